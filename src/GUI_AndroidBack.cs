@@ -1,0 +1,33 @@
+using System;
+
+[Serializable]
+public class GUI_AndroidBack : UnityEngine.MonoBehaviour
+{
+    public GUI_AndroidBack() : base()
+    {
+        this.escapeActive = true;
+    }
+
+    public virtual void Start()
+    {
+        UnityEngine.GameObject.Find("ChartBoostManager").SendMessage("AddMeToBacks", (UnityEngine.Object)this.gameObject);
+    }
+
+    /// <summary>
+    /// Does nothing unless escape handling is on and this object has an enabled collider, so a
+    /// disabled or hidden button ignores the back key.
+    /// </summary>
+    public virtual void GoBack()
+    {
+        if (this.escapeActive && (bool)this.collider && this.collider.enabled)
+        {
+            this.gameObject.SendMessage("OnClick");
+        }
+    }
+
+    public virtual void Main()
+    {
+    }
+
+    public bool escapeActive;
+}
