@@ -189,65 +189,6 @@ public partial class GUI_Control : MonoBehaviour {
 		if(!Gameplay.stopWhiles) gameplay.StartGame();
 	}
 
-	private IEnumerator FinishRound(int playerWon)
-	{
-		yield return null; while(Gameplay.stopWhiles) yield return null;
-		// ResetTwoPlayerGame(false) may clear the round counters, so they are saved first and
-		// written back after the reset.
-		Vector2 currentRounds = new Vector2(gameplay.p1RoundsWon, gameplay.p2RoundsWon);
-		ResetTwoPlayerGame(false);
-		gameplay.gameOver = true;
-		gameplay.p1RoundsWon = (int)currentRounds.x;
-		gameplay.p2RoundsWon = (int)currentRounds.y;
-		gameplay.round++;
-		var roundWonPanel = roundsPanel.transform.Find("Bkgnd_RoundWon").gameObject;
-		roundWonPanel.SetActive(true);
-		GameObject medalToOpen = null;
-		// Midpoint between the bottom and upper limits, e.g. limits 0 and 20 give 10; each branch
-		// below replaces it with the quarter point on the winner's side, so 5 for player 1 or 15
-		// for player 2.
-		var fullMedalBlinkPos = (Gameplay.realBottomLimit + Gameplay.upperLimit) / 2;
-		SoundManager.PlaySFX(SoundManager.Load("Fanfare 10"), 1, 1);
-		if(playerWon==1){
-			fullMedalBlinkPos = Gameplay.realBottomLimit + (Gameplay.upperLimit - Gameplay.realBottomLimit)/4;
-			roundWonPanel.transform.eulerAngles = new Vector3(0, 0, 0);
-			medalToOpen = duelMedalsParent.transform.Find("Anchor_BottomLeft/MedalIconR1").gameObject;
-		}
-		else{
-			fullMedalBlinkPos = Gameplay.upperLimit - (Gameplay.upperLimit - Gameplay.realBottomLimit)/4;
-			// Player 2 sits at the top of the screen, so the banner is turned 180 degrees to face
-			// that player.
-			roundWonPanel.transform.eulerAngles = new Vector3(0, 0, 180);
-			medalToOpen = duelMedalsParent.transform.Find("Anchor_TopRight/MedalIconR1").gameObject;
-		}
-		((UISprite)medalToOpen.GetComponent(typeof(UISprite))).spriteName = "DuelMedal_Full";
-		((UIPlayTween)medalToOpen.GetComponent(typeof(UIPlayTween))).Play(true);
-		roundWonPanel.transform.position = NGuiFromWorldPosition(new Vector3(0, 0, fullMedalBlinkPos));
-
-		playerSeparator.SetActive(false);
-		ToggleDuelWaveLabel(gameplay.round);
-		
-		yield return new WaitForSeconds(2F);
-		while(Gameplay.stopWhiles) yield return null;
-		// Second 2 s wait, counted by hand so that setting Gameplay.stopWhiles can cut it short;
-		// whiles counts the loops that are still running.
-		float restartBlinkTime = 0f;
-		Gameplay.stopWhiles = false;
-		whiles++;
-		while(restartBlinkTime < 2 && !Gameplay.stopWhiles){
-			restartBlinkTime += Time.deltaTime;
-			yield return null;
-		}
-		whiles--;
-		ToggleDuelWaveLabel(0);
-		playerSeparator.SetActive(true);
-		// If stopWhiles was raised during the wait, the next round is not started.
-		if(!Gameplay.stopWhiles){
-			gameplay.gameOver = false;
-			StartCoroutine(StartTwoPlayerGame(true, true));		
-		}
-	}
-
 	private IEnumerator Clicker_OnClickRestart()
 	{
 		if(menuState != 9){

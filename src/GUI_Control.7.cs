@@ -2,8 +2,19 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
 {
     internal sealed partial class p : Boo.Lang.GenericGenerator<object>
     {
+        internal GUI_Control hh;
+        public p(GUI_Control self_) => hh = self_;
+        public override System.Collections.Generic.IEnumerator<object> GetEnumerator() => new GUI_Control.p.q(hh);
+
         internal sealed partial class q : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
         {
+            internal int hi;
+            internal int hj;
+            internal int hk;
+            internal int hl;
+            internal int hm;
+            internal GUI_Control hn;
+            public q(GUI_Control self_) => hn = self_;
             public override bool MoveNext()
             {
                 switch (_state)
@@ -682,6 +693,111 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
             internal UnityEngine.Color ji;
             internal GUI_Control jj;
             public an(GUI_Control self_) => jj = self_;
+            public override bool MoveNext()
+            {
+                switch (_state)
+                {
+                    case 1:
+                        return false;
+                    case 2:
+                    case 3:
+                    case 4:
+                        break;
+                    default:
+                        iz = jj.menuPanels[21];
+                        ((MusicManager)jj.musicManager.GetComponent(typeof(MusicManager))).SetMusicVolume(0.5f);
+                        ((UIPlayTween)iz.GetComponent(typeof(UIPlayTween))).Play(true);
+                        ja = ((UITexture)((UnityEngine.Component)iz.transform.Find("Bkgnd_RankHeadline/Bkgnd_Rank")).gameObject.GetComponent(typeof(UITexture)));
+                        jb = ((UIWidget)((UnityEngine.Component)iz.transform.Find("Bkgnd_RankHeadline/Bkgnd_Rank/Bkgnd_RankGlow")).gameObject.GetComponent(typeof(UIWidget)));
+                        jc = ((UILabel)((UnityEngine.Component)iz.transform.Find("Bkgnd_RankHeadline/Label_Rank")).gameObject.GetComponent(typeof(UILabel)));
+                        jd = ((UIPlayTween)((UnityEngine.Component)iz.transform.Find("Bkgnd_RankHeadline")).gameObject.GetComponent(typeof(UIPlayTween)));
+                        // The glow starts dim at alpha 0.2 and is raised to full alpha once the new
+                        // rank is shown.
+                        je = 0.2f;
+                        jg = jb.color;
+                        jg.a = je;
+                        jb.color = jg;
+                        jf = 0;
+                        GUI_Control.whiles++;
+                        break;
+                }
+
+                // The old rank shows for 1 s of real time, the headline tweens out over 1 s, then
+                // the new rank glows for 3 s.
+                if (_state <= 2)
+                {
+                    if (jf < 1.0f)
+                    {
+                        jf += RealTime.deltaTime;
+                        return YieldDefault(2);
+                    }
+                    GUI_Control.whiles--;
+                    // Tween group 1 hides the old rank, and group 2 reveals the new one.
+                    jd.tweenGroup = 1;
+                    jd.Play(true);
+                    SoundManager.PlaySFX(SoundManager.Load("mss_popup_close_31"), (float)1, (float)1);
+                    jf = 0;
+                    GUI_Control.whiles++;
+                }
+
+                if (_state <= 3)
+                {
+                    if (jf < 1.0f)
+                    {
+                        jf += RealTime.deltaTime;
+                        return YieldDefault(3);
+                    }
+                    GUI_Control.whiles--;
+                    if (jj.gameplay.progressDifficulty > 3)
+                    {
+                        ja.mainTexture = (UnityEngine.Texture)AtlasManager.rankTextures[3];
+                        jc.text = "ELITE";
+                        jj.gameplayObj.SendMessage("ReachedRank", "Elite", UnityEngine.SendMessageOptions.DontRequireReceiver);
+                        jj.gameplayObj.SendMessage("MaxVeteranWave", MissionManager.stats[55], UnityEngine.SendMessageOptions.DontRequireReceiver);
+                    }
+                    else if (jj.gameplay.progressDifficulty > 2)
+                    {
+                        ja.mainTexture = (UnityEngine.Texture)AtlasManager.rankTextures[2];
+                        jc.text = "VETERAN";
+                        jj.gameplayObj.SendMessage("ReachedRank", "Veteran", UnityEngine.SendMessageOptions.DontRequireReceiver);
+                        jj.gameplayObj.SendMessage("MaxFighterWave", MissionManager.stats[54], UnityEngine.SendMessageOptions.DontRequireReceiver);
+                    }
+                    else if (jj.gameplay.progressDifficulty > 1)
+                    {
+                        ja.mainTexture = (UnityEngine.Texture)AtlasManager.rankTextures[1];
+                        jc.text = "FIGHTER";
+                        jj.gameplayObj.SendMessage("ReachedRank", "Fighter", UnityEngine.SendMessageOptions.DontRequireReceiver);
+                        jj.gameplayObj.SendMessage("MaxRookieWave", MissionManager.stats[53], UnityEngine.SendMessageOptions.DontRequireReceiver);
+                    }
+                    else
+                    {
+                        ja.mainTexture = (UnityEngine.Texture)AtlasManager.rankTextures[0];
+                        jc.text = "ROOKIE";
+                    }
+                    jh = 1;
+                    ji = jb.color;
+                    ji.a = jh;
+                    jb.color = ji;
+                    jd.tweenGroup = 2;
+                    jd.Play(true);
+                    SoundManager.PlaySFX(SoundManager.Load("Fanfare 10"), (float)1, (float)1);
+                    jf = 0;
+                    GUI_Control.whiles++;
+                }
+
+                if (jf < 3.0f)
+                {
+                    jf += RealTime.deltaTime;
+                    return YieldDefault(4);
+                }
+                GUI_Control.whiles--;
+                // Playing the panel tween a second time closes it, and the music returns to full
+                // volume.
+                ((UIPlayTween)iz.GetComponent(typeof(UIPlayTween))).Play(true);
+                ((MusicManager)jj.musicManager.GetComponent(typeof(MusicManager))).SetMusicVolume((float)1);
+                YieldDefault(1);
+                return false;
+            }
         }
     }
 }
