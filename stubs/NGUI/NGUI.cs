@@ -151,6 +151,8 @@ public abstract class UITweener : MonoBehaviour
 
     public bool forwardDirection { get { return amountPerDelta > 0; } }
 
+    public float tweenFactor { get { return factor; } }
+
     void Sample() { OnUpdate(Mathf.Clamp01(factor)); }
 
     public virtual void Update()
@@ -239,12 +241,14 @@ public class UIPlayTween : MonoBehaviour
             go.SetActive(true);
             for (Transform p = go.transform.parent; p != null; p = p.parent) p.gameObject.SetActive(true);
         }
-        this.forward = playDirection == 0 ? forward : forward == (playDirection > 0);
         playing.Clear();
         UITweener[] tweens = includeChildren ? go.GetComponentsInChildren<UITweener>(true) : go.GetComponents<UITweener>();
+        tweens = System.Array.FindAll(tweens, t => t.tweenGroup == tweenGroup);
+        // Toggle: a tween that has moved away from its start plays back, one at its start plays forward.
+        if (playDirection == 0) this.forward = tweens.Length == 0 || !(tweens[0].tweenFactor > 0);
+        else this.forward = forward == (playDirection > 0);
         foreach (UITweener t in tweens)
         {
-            if (t.tweenGroup != tweenGroup) continue;
             if (resetOnPlay) t.ResetToBeginning();
             t.Play(this.forward);
             playing.Add(t);

@@ -92,9 +92,13 @@ namespace UnityEngine
         {
             get
             {
-                for (Transform t = transform; t != null; t = t.parentT)
+                Transform t = transform;
+                for (; ; t = t.parentT)
+                {
                     if (!t.go.active) return false;
-                return !asset && !destroyed;
+                    if (t.parentT == null) break;
+                }
+                return !t.go.asset && !destroyed;
             }
         }
 

@@ -167,17 +167,22 @@ namespace UnityEngine
         public string error;
         public string url;
 
+        // Hosts the game names, mapped to where they are reached on this machine (set by the host).
+        public static Dictionary<string, string> hostMap = new Dictionary<string, string>();
+
         public WWW(string url)
         {
             this.url = url;
-            task = Fetch();
+            foreach (KeyValuePair<string, string> m in hostMap)
+                if (url.StartsWith(m.Key)) url = m.Value + url.Substring(m.Key.Length);
+            task = Fetch(url);
         }
 
-        async Task Fetch()
+        async Task Fetch(string target)
         {
             try
             {
-                HttpResponseMessage r = await client.GetAsync(url).ConfigureAwait(false);
+                HttpResponseMessage r = await client.GetAsync(target).ConfigureAwait(false);
                 if (!r.IsSuccessStatusCode) error = (int)r.StatusCode + " " + r.ReasonPhrase;
                 else body = await r.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
             }

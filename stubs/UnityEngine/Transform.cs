@@ -34,6 +34,12 @@ namespace UnityEngine
             }
         }
 
+        public void SetParent(Transform value, bool worldPositionStays)
+        {
+            if (worldPositionStays) parent = value;
+            else SetParentKeepLocal(value);
+        }
+
         internal void SetParentKeepLocal(Transform value)
         {
             bool was = go.activeInHierarchy;

@@ -1,0 +1,364 @@
+// Scene 1: the NGUI interface: the menu panels GUI_Control switches between, their labels and
+// buttons, the mission and weapon displays, and the inspector values of the managers that fill them.
+using System.Collections.Generic;
+using UnityEngine;
+using static Host.Build;
+
+namespace Host
+{
+    public static partial class MainScene
+    {
+        static readonly string[] PanelPaths =
+        {
+            "Container_Background/Panel_Background",       // 0
+            "Container_Missions/Panel_Missions",           // 1
+            "Container_Stats/Pnl_Stats_BtnsDown",          // 2
+            "Container_DuelInfo/Panel_DuelInfo",           // 3
+            "Container_Shop/Panel_Shop",                   // 4
+            "Container_Weapons/Panel_Weapons",             // 5
+            "Container_InGame/Panel_InGame",               // 6
+            "Container_Pause/Panel_Pause",                 // 7
+            "Container_Continue/Panel_Continue",           // 8
+            "Container_FinishMenu/Panel_FinishMenu",       // 9
+            "Container_RUSure/Panel_RUSure",               // 10
+            "Container_FinishOverlay/Panel_FinishOverlay", // 11
+            "Container_Gameplay/Pnl_Gameplay",             // 12
+            "Container_News/Panel_News",                   // 13
+            "Container_Weapons/Panel_SingleWpnMenu",       // 14
+            "Container_Boss/Panel_BossMenu",               // 15
+            "Container_BossFinish/Panel_BossFinish",       // 16
+            "Container_MenuTop/Pnl_MenuTop",               // 17
+            "Container_MenuBottom/Pnl_MenuBottom",         // 18
+            "Container_DuelResult/Panel_DuelResult",       // 19
+            "Container_DuelPause/Panel_DuelPause",         // 20
+            "Container_RankSwitch/Panel_RankSwitch",       // 21
+            "Container_ShortMessage/Panel_ShortMessage",   // 22
+            "Container_Share/Panel_Share",                 // 23
+            "Container_MissionsMenu/Panel_MissionsMenu",   // 24
+        };
+
+        // The panels the main menu shows when the game starts.
+        static readonly int[] ShownAtStart = { 0, 1, 2, 17, 18 };
+
+        static GameObject[] panels;
+
+        // A menu panel: faded in and out by its play tween, its colliders blocked under dialogs.
+        static GameObject Panel(int i)
+        {
+            GameObject p = Go(ui, PanelPaths[i]);
+            UIPanel up = p.Add<UIPanel>();
+            p.Add<GUI_PnlColliders>().collidersInPanel = new GameObject[0];
+            Fade(p);
+            Toggler(p);
+            bool shown = System.Array.IndexOf(ShownAtStart, i) >= 0;
+            up.alpha = shown ? 1 : 0;
+            if (shown) p.GetComponent<TweenAlpha>().ResetToBeginning();
+            if (shown) p.GetComponent<TweenAlpha>().Play(true);
+            else p.Off();
+            return p;
+        }
+
+        static void Interface()
+        {
+            panels = new GameObject[PanelPaths.Length];
+            for (int i = 0; i < panels.Length; i++) panels[i] = Panel(i);
+            gc.menuPanels = panels;
+            Go(ui, "Container_FinishOverlay").Add<TweenPosition>();
+
+            TopAndBottom();
+            GameplayHud();
+            Dialogs();
+            Missions();
+            Weapons();
+            Effects();
+            Atlases();
+        }
+
+        static void TopAndBottom()
+        {
+            GameObject top = panels[17], bottom = panels[18];
+            gc.coinsPanel = Go(top, "CoinsPanel");
+            Fade(gc.coinsPanel);
+            Toggler(gc.coinsPanel);
+            gc.coinsPanel.GetComponent<TweenAlpha>().Play(true);
+            gc.coinsLabelObj = Label(gc.coinsPanel, "Lbl_Coins").gameObject;
+            Toggler(gc.coinsLabelObj);
+            gc.repairLabelObj = Label(gc.coinsPanel, "Lbl_RepairKits").gameObject;
+            Toggler(gc.repairLabelObj);
+            gc.homeButtonExclamation = Go(top, "Sprite_HomeExclamation");
+
+            Go(bottom, "Sprite_2PExclamation").Off();
+            foreach (string b in new[] { "Logo/Btn_2P_Game", "Btn_NewBossFight" })
+            {
+                GameObject btn = Go(bottom, b);
+                TweenScale pulse = btn.Add<TweenScale>();
+                pulse.tweenGroup = 2;
+                pulse.style = UITweener.Style.PingPong;
+                pulse.to = Vector3.one * 1.1f;
+            }
+            Go(bottom, "Tut_Hand_Boss").Off();
+            Go(bottom, "Tut_Hand_2P").Off();
+            Button(Go(bottom, "Btn_Play"), gc, "StartGame");
+            Label(bottom, "Btn_Play/Label", "PLAY");
+
+            gc.bossButtonExclamation = Go(bottom, "Btn_NewBossFight/Sprite_Exclamation");
+            gc.unlockedBossFightExclamation = Go(panels[15], "Sprite_Exclamation");
+            gc.unlockedBossButton = Go(panels[15], "Btn_UnlockedBoss");
+            gc.bossButtons = new GameObject[3];
+            gc.bossQuasiButtons = new GameObject[3];
+            GameObject[] levels = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+            {
+                gc.bossButtons[i] = Go(panels[15], "Btn_Boss_" + (i + 1));
+                gc.bossQuasiButtons[i] = Go(panels[15], "QuasiBtn_Boss_" + (i + 1));
+                levels[i] = Go(panels[15], "LevelInfoBoss_" + (i + 1)).Off();
+                Label(levels[i], "BkgndLevel/Label");
+                Go(levels[i], "BkgndReward").Add<UISprite>();
+                Label(levels[i], "BkgndReward/Label");
+            }
+            gc.levelInfoBoss_1 = levels[0];
+            gc.levelInfoBoss_2 = levels[1];
+            gc.levelInfoBoss_3 = levels[2];
+
+            gc.sfxButtons = new[] { Go(panels[2], "Btn_Sfx"), Go(panels[7], "Btn_Sfx") };
+            gc.musicButtons = new[] { Go(panels[2], "Btn_Music"), Go(panels[7], "Btn_Music") };
+            foreach (GameObject b in gc.sfxButtons) { Button(b, null, null); b.Add<UISprite>(); b.Add<GUI_ToggleButton>().toggleWhat = "Sfx"; }
+            foreach (GameObject b in gc.musicButtons) { Button(b, null, null); b.Add<UISprite>(); b.Add<GUI_ToggleButton>().toggleWhat = "Music"; }
+            gc.quitButton = Go(panels[7], "Btn_Quit");
+
+            // The rank wheel on the finish menu and the rank switch panel.
+            GameObject rank = Go(panels[9], "Anchor_TopRight/Bkgnd_RankHeadline");
+            for (int i = 1; i <= 4; i++) Sprite(rank, "Ranks_Container/Bkgnd_Rank_0" + i);
+            Label(rank, "Label_Rank");
+            GameObject sw = Go(panels[21], "Bkgnd_RankHeadline");
+            Toggler(sw);
+            Go(sw, "Bkgnd_Rank").Add<UITexture>();
+            Sprite(sw, "Bkgnd_Rank/Bkgnd_RankGlow");
+            Label(sw, "Label_Rank");
+
+            gc.fbCoins = 100;
+            gc.twtCoins = 100;
+            gc.instaCoins = 100;
+            gc.fbCoinlabel = Label(panels[23], "Btn_Facebook/Lbl_Coins").gameObject;
+            gc.twtCoinlabel = Label(panels[23], "Btn_Twitter/Lbl_Coins").gameObject;
+            gc.instaCoinlabel = Label(panels[23], "Btn_Instagram/Lbl_Coins").gameObject;
+            gc.forceFinishButton = Go(panels[12], "Btn_ForceFinish").Off();
+        }
+
+        static void GameplayHud()
+        {
+            GameObject hud = panels[12];
+            gc.healthBarComplete = Go(hud, "HealthBar");
+            gc.p2_healthBarComplete = Go(hud, "HealthBar_P2");
+            foreach (GameObject bar in new[] { gc.healthBarComplete, gc.p2_healthBarComplete })
+            {
+                Sprite(bar, "Foreground", "health");
+                Go(bar, "Foreground").Add<TweenColor>();
+            }
+            gc.ammoBarComplete = Go(hud, "AmmoBar");
+            Sprite(gc.ammoBarComplete, "Foreground");
+            Label(gc.ammoBarComplete, "Label");
+            gc.ammoShieldMiniBar = Sprite(hud, "AmmoShieldMiniBar").gameObject;
+            gc.barsSize = new Vector2(200, 20);
+            gc.survivedStatsLabelObj = Label(panels[9], "Lbl_Survived").gameObject;
+
+            gc.wavePanel = Go(hud, "WavePanel");
+            Fade(gc.wavePanel, 0.3f);
+            Toggler(gc.wavePanel);
+            Label(gc.wavePanel, "Label");
+            Toggler(Go(gc.wavePanel, "Label"));
+            Toggler(Go(gc.wavePanel, "Label/EnemyIcons/Bkgnd_SwooshGlow"));
+            Toggler(Go(gc.wavePanel, "Background"));
+            gc.enemyWaveIcons = new GameObject[5];
+            for (int i = 0; i < 5; i++) gc.enemyWaveIcons[i] = Sprite(gc.wavePanel, "Label/EnemyIcons/Icon_" + i).gameObject;
+            gc.waveSpriteNames = new[] { "boat", "ship", "zigzag", "destroyer", "submarine" };
+            gc.waveCoin = Go(hud, "WaveCoin");
+            gc.waveCoin.Add<TweenScale>();
+            Label(gc.waveCoin, "Label_Multiplier");
+
+            gc.roundsPanel = Go(hud, "RoundsPanel");
+            Toggler(gc.roundsPanel);
+            foreach (string n in new[] { "Lbl_DuelSwipe_P1", "Lbl_DuelSwipe_P2" }) { Label(gc.roundsPanel, n); Toggler(Go(gc.roundsPanel, n)); }
+            foreach (string n in new[] { "Bkgnd_DuelSwipe_P1", "Bkgnd_DuelSwipe_P2" }) Toggler(Go(gc.roundsPanel, n));
+            Go(gc.roundsPanel, "Bkgnd_RoundWon").Off();
+            gc.duelMedalsParent = Go(hud, "DuelMedals");
+            foreach (string n in new[] { "Anchor_BottomLeft/MedalIconR1", "Anchor_BottomLeft/MedalIconR2", "Anchor_TopRight/MedalIconR1", "Anchor_TopRight/MedalIconR2" })
+            {
+                Sprite(gc.duelMedalsParent, n, "DuelMedal_Empty");
+                Toggler(Go(gc.duelMedalsParent, n));
+            }
+            gc.playerSeparator = Go(hud, "PlayerSeparator").Off();
+
+            gc.minesCntdwnPanelObj = Go(hud, "MinesCountdown").Off();
+            Toggler(gc.minesCntdwnPanelObj);
+            GameObject minesTime = Go(gc.minesCntdwnPanelObj, "Lbl_MinesTime");
+            minesTime.Add<UILabel>();
+            minesTime.Add<TweenAlpha>();
+            minesTime.Add<TweenScale>();
+            GUI_MinesCountdown mc = minesTime.Add<GUI_MinesCountdown>();
+            mc.myPanel = gc.minesCntdwnPanelObj;
+            gc.outOfAmmoPanel = Go(hud, "OutOfAmmo").Off();
+            Toggler(gc.outOfAmmoPanel);
+            Label(gc.outOfAmmoPanel, "Lbl_OutOfAmmo");
+
+            gc.tutorialHand = Go(hud, "TutorialHand").Off();
+            Label(gc.tutorialHand, "Sprite_Hand/Label_Hand");
+            mc.tutorialHand = gc.tutorialHand;
+            gc.tutorialInfo = Go(hud, "TutorialInfo").Off();
+            Label(gc.tutorialInfo, "Label");
+
+            GameObject cont = panels[8];
+            Label(cont, "Btn_Continue/Lbl_ContinuePrice/Label");
+            gc.continueProgress = Sprite(cont, "ContinueProgress").gameObject;
+
+            GameObject duelResult = panels[19];
+            Go(duelResult, "P1_WinLose/Background").Add<UITexture>();
+            Go(duelResult, "P2_WinLose/Background").Add<UITexture>();
+            Label(duelResult, "P1_Score");
+            Label(duelResult, "P2_Score");
+            Label(panels[20], "Lbl_Paused");
+        }
+
+        static void Dialogs()
+        {
+            GameObject rusr = panels[10];
+            gc.rusrElements = new[]
+            {
+                Label(rusr, "Bkgnd_R.U.SureBody/Lbl_Question").gameObject,
+                Go(rusr, "Bkgnd_R.U.SureBody/Btn_Yes"),
+                Go(rusr, "Bkgnd_R.U.SureBody/Btn_Back"),
+                Go(rusr, "Bkgnd_R.U.SureBody/Btn_GetCoins").Off(),
+            };
+            gc.rusrElements[1].Add<GUI_RUSR_Yes>().rusrPanel = rusr;
+            gc.rusrElements[1].Tappable();
+            BackButton(gc.rusrElements[2]);
+            GameObject share = panels[23];
+            gc.shareElements = new[]
+            {
+                Label(share, "Lbl_Caption").gameObject,
+                Go(share, "Btn_Yes"),
+                Go(share, "Btn_Back"),
+                Go(share, "Texture_Share"),
+                Label(share, "Lbl_Title").gameObject,
+            };
+            gc.shareElements[1].Add<GUI_RUSR_Yes>().rusrPanel = share;
+            BackButton(gc.shareElements[2]);
+            gc.shareElements[3].Add<UITexture>();
+            BackButton(Go(panels[4], "Container_MainShop/Btn_Back"));
+            BackButton(Go(panels[14], "Btn_Back"));
+            GameObject msg = panels[22];
+            GUI_ShortMessage sm = msg.Add<GUI_ShortMessage>();
+            sm.messageLabel = Label(msg, "Lbl_Message").gameObject;
+        }
+
+        static GUI_BackBtn BackButton(GameObject g)
+        {
+            g.Tappable();
+            GUI_BackBtn b = g.Add<GUI_BackBtn>();
+            b.GUI_controller = Go("GUI_Control");
+            b.tweenMe = true;
+            b.tweenNext = true;
+            return b;
+        }
+
+        static void Missions()
+        {
+            MissionManager mm = missionManagerObj.Add<MissionManager>();
+            mm.missionCoinsIncrement = 10;
+            mm.printCoinsAfterHowManyMissions = 3;
+            mm.boss_1_reward = 500; mm.boss_2_reward = 1000; mm.boss_3_reward = 1500;
+            mm.boss_1_levelReward = 500; mm.boss_2_levelReward = 1000; mm.boss_3_levelReward = 1500;
+            mm.boss_1_levelIncrement = 100; mm.boss_2_levelIncrement = 200; mm.boss_3_levelIncrement = 300;
+            mm.duelGameUnlockAt = 6;
+            mm.fighterAt = 5; mm.veteranAt = 10; mm.eliteAt = 15;
+            mm.laserUnlockAt = 4; mm.shieldUnlockAt = 6; mm.homingUnlockAt = 8; mm.machineGunUnlockAt = 10;
+            mm.torpedoUnlockAt = 12; mm.clusterUnlockAt = 14; mm.flamethrowerUnlockAt = 16;
+            mm.missionIconSprites = new string[20];
+            for (int i = 0; i < 20; i++) mm.missionIconSprites[i] = "mission_icon_" + i;
+
+            GameObject p = panels[1];
+            mm.missionObjs = new GameObject[3];
+            mm.missionFinishedLights = new GameObject[3];
+            mm.missionSkips = new GameObject[3];
+            mm.missionIconObjs = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+            {
+                GameObject m = Go(p, "Mission_" + (i + 1));
+                mm.missionObjs[i] = m;
+                Label(m, "Label");
+                mm.missionIconObjs[i] = Sprite(m, "Icon").gameObject;
+                mm.missionFinishedLights[i] = Go(m, "Light").Off();
+                mm.missionFinishedLights[i].Add<TweenScale>();
+                GameObject skip = Go(m, "Btn_Skip");
+                Button(skip, null, null);
+                skip.Add<GUI_SkipMission>().missionLabelNo = i + 1;
+                mm.missionSkips[i] = skip;
+            }
+            mm.allMissionsCompleteImage = Go(p, "AllMissionsComplete").Off();
+            Toggler(mm.allMissionsCompleteImage);
+            mm.missionInfoLabel1 = Label(p, "MissionsInfo/Label_1").gameObject;
+            mm.missionInfoLabel2 = Label(p, "MissionsInfo/Label_2").gameObject;
+            GUI_MissionsInfo info1 = mm.missionInfoLabel1.Add<GUI_MissionsInfo>();
+            GUI_MissionsInfo info2 = mm.missionInfoLabel2.Add<GUI_MissionsInfo>();
+            info1.otherLabel = mm.missionInfoLabel2.transform;
+            info2.otherLabel = mm.missionInfoLabel1.transform;
+            info1.clipBackground = info2.clipBackground = Go(p, "MissionsInfo").transform;
+            info1.scrollSpeed = info2.scrollSpeed = 50;
+
+            GameObject hud = panels[12];
+            mm.missionIconSmallObjs = new GameObject[3];
+            mm.missionLabelObjs = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+            {
+                mm.missionIconSmallObjs[i] = Sprite(hud, "MissionIconsSmall/Icon_" + (i + 1)).gameObject.At(0, -40 * i, 0);
+                mm.missionLabelObjs[i] = Label(mm.missionIconSmallObjs[i], "Label").gameObject;
+            }
+            mm.missionCoinsIconObj = Sprite(hud, "MissionIconsSmall/Icon_Coins").gameObject;
+            mm.missionCoinsLabelObj = Label(hud, "MissionIconsSmall/Icon_Coins/Label").gameObject;
+            mm.statsLabel = Label(panels[24], "Lbl_Stats").gameObject;
+            mm.statsLabel.Add<GUI_StatsLabel>().nGuiCam = Go("UI Root (2D)/NGUI_Camera").GetComponent<Camera>();
+        }
+
+        static void Effects()
+        {
+            GameObject fx = Go(ui, "Panel_Effects");
+            GUI_Effects e = fx.Add<GUI_Effects>();
+            e.nGuiCam = Go("UI Root (2D)/NGUI_Camera").GetComponent<Camera>();
+            e.coinEffects = new GameObject[4];
+            e.flashEffects = new GameObject[2];
+            for (int i = 0; i < e.coinEffects.Length; i++)
+            {
+                GameObject c = Go(fx, "CoinEffect_" + i).Off();
+                Sprite(c, "Sprite_Coin", "atlas_coin_01");
+                Label(c, "Sprite_Coin/Lbl_CoinsMultiplier");
+                Label(c, "Lbl_CoinsNo");
+                c.Add<TweenPosition>();
+                c.Add<TweenAlpha>();
+                e.coinEffects[i] = c;
+            }
+            for (int i = 0; i < e.flashEffects.Length; i++)
+            {
+                e.flashEffects[i] = Go(fx, "FlashEffect_" + i).Off();
+                e.flashEffects[i].Add<UISprite>();
+                e.flashEffects[i].Add<TweenAlpha>();
+            }
+
+            GameObject news = panels[13];
+            GUI_News n = Go("GUI_Control").GetComponent<GUI_News>();
+            n.newsScrollPanel = Go(news, "ScrollPanel");
+            n.newsScrollPanel.Add<UIScrollView>();
+            n.newsScrollPanel.Add<GUI_NewsSorter>();
+            n.newsTextLabelObj = Label(n.newsScrollPanel, "Lbl_NewsText").gameObject;
+            n.newsTextureObj = Go(n.newsScrollPanel, "Texture_News").Off();
+            n.newsTextureObj.Add<UITexture>();
+            n.menuExclamation = Go(panels[17], "Btn_News/Sprite_Exclamation").Off();
+            Toggler(n.menuExclamation);
+            n.newsExclamation = Go(panels[13], "Sprite_Exclamation").Off();
+
+            TutorialManager tm = Go("TutorialManager").GetComponent<TutorialManager>();
+            tm.tutorialHandAtFinish = Go(panels[9], "TutorialHand").Off();
+            Label(tm.tutorialHandAtFinish, "Sprite_Hand/Label_Hand");
+            tm.tutorialSign = Go(panels[12], "TutorialSign").Off();
+        }
+    }
+}

@@ -1,0 +1,128 @@
+// Scene 1: the players' turrets and the spawners, with the prefabs they launch and spawn.
+using UnityEngine;
+using static Host.Build;
+
+namespace Host
+{
+    public static partial class MainScene
+    {
+        static void Players()
+        {
+            foreach (GameObject p in new[] { player, player2 })
+            {
+                bool second = p == player2;
+                p.Layer(12);
+                BoxCollider pc = p.Add<BoxCollider>();
+                pc.size = new Vector3(2, 1, 2);
+                Cannon c = p.Add<Cannon>();
+                c.player_2 = second;
+                c.cannon = Go(p, "Cannon");
+                Animation anim = c.cannon.Add<Animation>();
+                foreach (string clip in new[] { "player_door_open", "player_door_close", "player_gun_shoot" })
+                    anim[clip].length = 0.3f;
+                c.toucher = Go("_GamePlay/TouchScaler/Touch_Plane");
+                c.bulletOrigin = Go(p, "Cannon/BulletOrigin").transform;
+                c.cannonLookAt = Go((second ? "Player_2" : "Player") + "LookAt");
+                c.lookAtSpeed = 10;
+                c.shootingPauseLimit = 0.1f;
+                c.shootParticlesObj = Go(p, "Cannon/ShootParticles");
+                c.shootParticlesObj.Add<ParticleSystem>();
+                c.shellParticlesObj = Go(p, "Cannon/ShellParticles");
+                c.shellParticlesObj.Add<ParticleSystem>();
+                c.shields = new[] { Go(p, "Shield_1").Off(), Go(p, "Shield_2").Off() };
+                c.coolDownSpeed = 1;
+                c.wpnSelector = Go(p, "WpnSelector").Off();
+                Toggler(c.wpnSelector, null);
+                c.nGuiWpnSelector = Go(ui, "Container_Gameplay/Pnl_Gameplay/NGUI_WpnSelector" + (second ? "_2" : "")).Off();
+                Toggler(c.nGuiWpnSelector, null);
+                if (second) continue;
+                c.flamethrowerParticlesObj = Go(p, "Cannon/FlamethrowerParticles");
+                c.flamethrowerParticlesObj.Add<ParticleSystem>();
+                c.heatingTextureObj = Go(p, "Cannon/HeatingTexture");
+                c.heatingTextureObj.Add<AudioSource>();
+                c.laserBzzOriginObj = Go(p, "Cannon/LaserBzzOrigin");
+                c.laserBzzOriginObj.Add<ParticleSystem>();
+                c.mGunShootingAnimObj = Go(p, "Cannon/MGunShootingAnim");
+                c.mGunShootingAnimObj.Add<Animation>();
+                c.mGunShootingAnimObj.Off();
+                c.wpnTexture = Go(p, "Cannon/WpnTexture");
+                c.wpnTexture.Add<MeshRenderer>();
+                c.wpnTexture.Add<MeshAtlas>();
+                c.bulletIconParent = Go(ui, "Container_Gameplay/Pnl_Gameplay/BulletIcons");
+                for (int i = 0; i < 5; i++) Sprite(c.bulletIconParent, "Bullet_" + i, "bullet");
+                c.torpedoIconParent = Go(ui, "Container_Gameplay/Pnl_Gameplay/TorpedoIcons");
+                c.missileIconParent = Go(ui, "Container_Gameplay/Pnl_Gameplay/MissileIcons");
+                c.warningIcon = Go(ui, "Container_Gameplay/Pnl_Gameplay/WarningIcon");
+                c.warningIcon.Add<UISprite>();
+                c.wpnLaser = Go(p, "Cannon/Wpn_Laser");
+                c.wpnFlamethrower = Prefab("Wpn_Flamethrower", go => { go.Add<FlamethrowerHit>().relativeDistanceLimit = 1; return go; });
+            }
+            gc.playerCannonObj = player;
+            gc.player2CannonObj = player2;
+            player.transform.position = new Vector3(0, 0, -8);
+            player2.transform.position = new Vector3(0, 0, 8);
+            player2.Off();
+        }
+
+        static GameObject[] Ships(params GameObject[] ships) { return ships; }
+
+        static void Spawners()
+        {
+            spawnerObj.Add<AudioSource>();
+            Go(spawnerObj, "SubmarineSoundObj").Add<AudioSource>();
+            EnemySpawner sp = spawnerObj.Add<EnemySpawner>();
+            sp.guiControlObj = Go("GUI_Control");
+            sp.spajz = Go("Spajz");
+            sp.enemiesMaterial = new Material { name = "enemies" };
+            sp.p2Material = new Material { name = "p2ships" };
+            sp.boatsPerWidth = 4;
+            sp.allShipSpeedsModifier = 1;
+            GameObject boat = ShipPrefab("Boat", 1);
+            sp.allEnemyTypes = new[] { boat };
+            GameObject[] w = Ships(boat);
+            sp.d1_wave_1Ships = sp.d1_wave_2Ships = sp.d1_wave_3Ships = sp.d1_wave_4Ships = sp.d1_wave_5Ships = w;
+            sp.d2_wave_1Ships = sp.d2_wave_2Ships = sp.d2_wave_3Ships = sp.d2_wave_4Ships = sp.d2_wave_5Ships = w;
+            sp.d3_wave_1Ships = sp.d3_wave_2Ships = sp.d3_wave_3Ships = sp.d3_wave_4Ships = sp.d3_wave_5Ships = w;
+            sp.d4_wave_1Ships = sp.d4_wave_2Ships = sp.d4_wave_3Ships = sp.d4_wave_4Ships = sp.d4_wave_5Ships = w;
+            sp.duelShips = new[] { boat, boat, boat, boat, boat };
+            sp.bosses = new GameObject[3];
+            GameObject icon = Go(ui, "Container_Gameplay/Pnl_Gameplay/DuelIcons/DuelIcon");
+            Sprite(icon, "Foreground");
+            sp.playerDuelIcons.Add(icon);
+
+            GameObject crates = Go("_GamePlay/CrateSpawner");
+            CrateSpawner cs = crates.Add<CrateSpawner>();
+            cs.crates = new GameObject[12];
+            for (int i = 0; i < 12; i++) cs.crates[i] = CratePrefab("Crate_" + i);
+            gc.spawnerObj = spawnerObj;
+            gc.gameplayObj = gameplayObj;
+        }
+
+        static GameObject ShipPrefab(string type, int typeNo)
+        {
+            return Prefab(type, go =>
+            {
+                Enemy e = go.Add<Enemy>();
+                e.type = type;
+                e.shipTypeNo = typeNo;
+                e.width = 1;
+                e.length = 2;
+                e.health = 1;
+                e.coinsIn = 5;
+                e.healthImpact = 0.1f;
+                e.shipRelativeSpeed = 1;
+                return go;
+            });
+        }
+
+        static GameObject CratePrefab(string name)
+        {
+            return Prefab(name, go =>
+            {
+                Crate c = go.Add<Crate>();
+                c.size = 2;
+                return go;
+            });
+        }
+    }
+}

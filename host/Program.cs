@@ -1,0 +1,58 @@
+// The host: does Unity's part for the game. It builds the scenes in code, runs the player loop,
+// and is the device: it reads a player's commands on standard input and answers on standard output.
+using System;
+using System.IO;
+using UnityEngine;
+
+namespace Host
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            Settings s = Settings.Parse(args);
+            if (s == null)
+            {
+                Console.Error.WriteLine("usage: Host [--width W] [--height H] [--save FILE] [--seed N] [--news-host URL] [--verbose]");
+                return 2;
+            }
+            Device device = Device.Start(s);
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                if (!device.Command(line.Trim(), Console.Out)) break;
+            }
+            device.Quit();
+            return 0;
+        }
+    }
+
+    public class Settings
+    {
+        public int width = 640, height = 1136, seed = 1;
+        public string save = "save.txt";
+        // Where the news host that the game names is reached: the news replacement on this machine.
+        public string newsHost = "http://127.0.0.1:8765";
+        public bool verbose;
+
+        public static Settings Parse(string[] args)
+        {
+            Settings s = new Settings();
+            for (int i = 0; i < args.Length; i++)
+            {
+                string v = i + 1 < args.Length ? args[i + 1] : null;
+                switch (args[i])
+                {
+                    case "--width": s.width = int.Parse(v); i++; break;
+                    case "--height": s.height = int.Parse(v); i++; break;
+                    case "--save": s.save = v; i++; break;
+                    case "--seed": s.seed = int.Parse(v); i++; break;
+                    case "--news-host": s.newsHost = v; i++; break;
+                    case "--verbose": s.verbose = true; break;
+                    default: return null;
+                }
+            }
+            return s;
+        }
+    }
+}
