@@ -110,6 +110,19 @@ namespace Host
             return p;
         }
 
+        // Scene wiring of a button: a click toggles each target panel (shown ones fade out, hidden ones in).
+        public static void Toggles(GameObject button, params GameObject[] targets)
+        {
+            foreach (GameObject t in targets)
+            {
+                UIPlayTween p = button.AddComponent<UIPlayTween>();
+                p.tweenTarget = t;
+                p.playDirection = 0;
+                p.ifDisabledOnPlay = UIPlayTween.EnableCondition.EnableThenPlay;
+                p.disableWhenFinished = UIPlayTween.DisableCondition.DisableAfterReverse;
+            }
+        }
+
         public static T Prefab<T>(string name, Func<GameObject, T> make)
         {
             bool was = Engine.buildingAsset;

@@ -123,6 +123,19 @@ namespace Host
                 if (l != null && l.text != "" && Visible(g)) o.WriteLine(PathOf(g) + ": " + l.text.Replace("\n", " | "));
             }
             o.WriteLine("menu state: " + GUI_Control.menuState);
+            // The run's state a player sees besides the labels: the banner's icons and the bars.
+            GUI_Control gc = GameObject.Find("GUI_Control")?.GetComponent<GUI_Control>();
+            if (gc == null) return;
+            if (Visible(gc.wavePanel))
+            {
+                Gameplay g = GameObject.Find("_GamePlay").GetComponent<Gameplay>();
+                List<string> icons = gc.enemyWaveIcons.Where(i => i.activeInHierarchy).Select(i => i.GetComponent<UISprite>().spriteName).ToList();
+                o.WriteLine("wave banner: wave " + g.wave + (icons.Count > 0 ? " (" + string.Join(", ", icons) + ")" : ""));
+            }
+            if (Visible(gc.healthBarComplete))
+                o.WriteLine("health: " + gc.healthBarComplete.transform.Find("Foreground").GetComponent<UISprite>().fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
+            if (Visible(gc.continueProgress))
+                o.WriteLine("continue countdown: " + gc.continueProgress.GetComponent<UISprite>().fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
         }
     }
 }

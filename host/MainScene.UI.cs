@@ -77,7 +77,7 @@ namespace Host
         static void TopAndBottom()
         {
             GameObject top = panels[17], bottom = panels[18];
-            gc.coinsPanel = Go(top, "CoinsPanel");
+            gc.coinsPanel = Go(ui, "Container_Coins/CoinsPanel");
             Fade(gc.coinsPanel);
             Toggler(gc.coinsPanel);
             gc.coinsPanel.GetComponent<TweenAlpha>().Play(true);
@@ -99,6 +99,8 @@ namespace Host
             Go(bottom, "Tut_Hand_Boss").Off();
             Go(bottom, "Tut_Hand_2P").Off();
             Button(Go(bottom, "Btn_Play"), gc, "StartGame");
+            MenuButton(Go(bottom, "Btn_Play"), 6);
+            Toggles(Go(bottom, "Btn_Play"), panels[0], panels[1], panels[2], panels[17], panels[18], gc.coinsPanel, panels[6], panels[12]);
             Label(bottom, "Btn_Play/Label", "PLAY");
 
             gc.bossButtonExclamation = Go(bottom, "Btn_NewBossFight/Sprite_Exclamation");
@@ -171,7 +173,7 @@ namespace Host
             Toggler(Go(gc.wavePanel, "Background"));
             gc.enemyWaveIcons = new GameObject[5];
             for (int i = 0; i < 5; i++) gc.enemyWaveIcons[i] = Sprite(gc.wavePanel, "Label/EnemyIcons/Icon_" + i).gameObject;
-            gc.waveSpriteNames = new[] { "boat", "ship", "zigzag", "destroyer", "submarine" };
+            gc.waveSpriteNames = new[] { "boat", "boat", "ship", "ship", "zigzag", "zigzag", "destroyer", "submarine", "submarine" };
             gc.waveCoin = Go(hud, "WaveCoin");
             gc.waveCoin.Add<TweenScale>();
             Label(gc.waveCoin, "Label_Multiplier");
@@ -249,6 +251,16 @@ namespace Host
             GameObject msg = panels[22];
             GUI_ShortMessage sm = msg.Add<GUI_ShortMessage>();
             sm.messageLabel = Label(msg, "Lbl_Message").gameObject;
+        }
+
+        // A button that sets the menu state when clicked (GUI_MenuChange, wired to its click).
+        static GUI_MenuChange MenuButton(GameObject g, int state)
+        {
+            GUI_MenuChange m = g.Add<GUI_MenuChange>();
+            m.nextMenuState = state;
+            g.Tappable();
+            g.Add<UIButton>().onClick.Insert(0, new EventDelegate(m, "MenuChange"));
+            return m;
         }
 
         static GUI_BackBtn BackButton(GameObject g)

@@ -31,10 +31,13 @@ namespace Host
                 c.shellParticlesObj.Add<ParticleSystem>();
                 c.shields = new[] { Go(p, "Shield_1").Off(), Go(p, "Shield_2").Off() };
                 c.coolDownSpeed = 1;
+                // The picker opens with Play(true) and closes with Play(false).
                 c.wpnSelector = Go(p, "WpnSelector").Off();
-                Toggler(c.wpnSelector, null);
+                Fade(c.wpnSelector);
+                Toggler(c.wpnSelector).playDirection = 1;
                 c.nGuiWpnSelector = Go(ui, "Container_Gameplay/Pnl_Gameplay/NGUI_WpnSelector" + (second ? "_2" : "")).Off();
-                Toggler(c.nGuiWpnSelector, null);
+                Fade(c.nGuiWpnSelector);
+                Toggler(c.nGuiWpnSelector).playDirection = 1;
                 if (second) continue;
                 c.flamethrowerParticlesObj = Go(p, "Cannon/FlamethrowerParticles");
                 c.flamethrowerParticlesObj.Add<ParticleSystem>();
@@ -64,8 +67,6 @@ namespace Host
             player2.Off();
         }
 
-        static GameObject[] Ships(params GameObject[] ships) { return ships; }
-
         static void Spawners()
         {
             spawnerObj.Add<AudioSource>();
@@ -77,15 +78,8 @@ namespace Host
             sp.p2Material = new Material { name = "p2ships" };
             sp.boatsPerWidth = 4;
             sp.allShipSpeedsModifier = 1;
-            GameObject boat = ShipPrefab("Boat", 1);
-            sp.allEnemyTypes = new[] { boat };
-            GameObject[] w = Ships(boat);
-            sp.d1_wave_1Ships = sp.d1_wave_2Ships = sp.d1_wave_3Ships = sp.d1_wave_4Ships = sp.d1_wave_5Ships = w;
-            sp.d2_wave_1Ships = sp.d2_wave_2Ships = sp.d2_wave_3Ships = sp.d2_wave_4Ships = sp.d2_wave_5Ships = w;
-            sp.d3_wave_1Ships = sp.d3_wave_2Ships = sp.d3_wave_3Ships = sp.d3_wave_4Ships = sp.d3_wave_5Ships = w;
-            sp.d4_wave_1Ships = sp.d4_wave_2Ships = sp.d4_wave_3Ships = sp.d4_wave_4Ships = sp.d4_wave_5Ships = w;
-            sp.duelShips = new[] { boat, boat, boat, boat, boat };
             sp.bosses = new GameObject[3];
+            EnemyPrefabs(sp);
             GameObject icon = Go(ui, "Container_Gameplay/Pnl_Gameplay/DuelIcons/DuelIcon");
             Sprite(icon, "Foreground");
             sp.playerDuelIcons.Add(icon);
@@ -93,33 +87,39 @@ namespace Host
             GameObject crates = Go("_GamePlay/CrateSpawner");
             CrateSpawner cs = crates.Add<CrateSpawner>();
             cs.crates = new GameObject[12];
-            for (int i = 0; i < 12; i++) cs.crates[i] = CratePrefab("Crate_" + i);
+            for (int i = 0; i < 12; i++) cs.crates[i] = CratePrefab(i);
             gc.spawnerObj = spawnerObj;
             gc.gameplayObj = gameplayObj;
         }
 
-        static GameObject ShipPrefab(string type, int typeNo)
+        // The crate kinds in CrateSpawner's fixed order: kits, coins, health, bullets, mines, then the refills.
+        static readonly string[][] CrateKinds =
         {
-            return Prefab(type, go =>
-            {
-                Enemy e = go.Add<Enemy>();
-                e.type = type;
-                e.shipTypeNo = typeNo;
-                e.width = 1;
-                e.length = 2;
-                e.health = 1;
-                e.coinsIn = 5;
-                e.healthImpact = 0.1f;
-                e.shipRelativeSpeed = 1;
-                return go;
-            });
-        }
+            new[] { "rpkits", "" }, new[] { "coins", "" }, new[] { "health", "" }, new[] { "bullets", "" }, new[] { "mines", "" },
+            new[] { "wpnRefill", "Laser" }, new[] { "wpnRefill", "Homing Missile" }, new[] { "wpnRefill", "Cluster Bomb" },
+            new[] { "wpnRefill", "Torpedo" }, new[] { "wpnRefill", "Machine Gun" }, new[] { "wpnRefill", "Shield" },
+            new[] { "wpnRefill", "Flamethrower" },
+        };
 
-        static GameObject CratePrefab(string name)
+        static GameObject CratePrefab(int i)
         {
-            return Prefab(name, go =>
+            return Prefab("Crate_" + CrateKinds[i][0] + CrateKinds[i][1].Replace(" ", ""), go =>
             {
+                go.layer = 16;
+                go.Add<MeshRenderer>().sharedMaterial = new Material { name = "crate" };
+                BoxCollider box = go.Add<BoxCollider>();
+                box.isTrigger = true;
+                box.size = new Vector3(1.5f, 1, 1.5f);
+                go.Add<EnemyCollider>().uberparent = go;
                 Crate c = go.Add<Crate>();
+                c.type = CrateKinds[i][0];
+                c.refillWpn = CrateKinds[i][1];
+                c.initialHealth = 1;
+                c.repairKitsIn = 1;
+                c.coinsIn = new[] { 10, 20, 30 };
+                c.bulletsIn = 1;
+                c.emergingSpeed = 4;
+                c.wait = 4;
                 c.size = 2;
                 return go;
             });

@@ -77,6 +77,7 @@ namespace Host
             g.initialmaxSpawnTime = 3;
             g.continuePriceFraction = 0.5f;
             g.continueTimeout = 5;
+            g.spawning = true;
 
             // The water, the coasts and their colliders.
             Go(environment, "Env_Water").Add<MeshRenderer>();

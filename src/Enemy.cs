@@ -168,14 +168,16 @@ public class Enemy : MonoBehaviour
     		   
 		   // SINGLE PLAYER
 		   if(!Gameplay.twoPlayerGame){	   
-		       // Free this lane
-		       if(transform.position.z >= spawner.transform.position.z - length/2 && !switchedlanes){
+		       // Free this lane once the ship has sailed half its length below the spawner (ships
+		       // sail toward lower z)
+		       if(transform.position.z <= spawner.transform.position.z - length/2 && !switchedlanes){
 		              spawnerScript.UnreserveLane(myLane);
 		              switchedlanes = true;
 		       }
 		       
-		       // Time to execute submarine or shooting action?
-               if(transform.position.z >= shootWhenAt && !didShoot)
+		       // Time to execute submarine or shooting action? Once the ship has come down to
+		       // shootWhenAt inside the play area.
+               if(transform.position.z <= shootWhenAt && !didShoot)
                {
                   didShoot = true;
                    

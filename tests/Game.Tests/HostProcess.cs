@@ -35,10 +35,10 @@ namespace Game.Tests
             {
                 p.StandardInput.Write(commands.Replace(";", "\n") + "\nquit\n");
                 p.StandardInput.Close();
-                string err = p.StandardError.ReadToEndAsync().Result;
+                var err = p.StandardError.ReadToEndAsync();
                 string output = p.StandardOutput.ReadToEnd();
                 p.WaitForExit();
-                if (p.ExitCode != 0) throw new Exception("host exited " + p.ExitCode + ": " + err);
+                if (p.ExitCode != 0) throw new Exception("host exited " + p.ExitCode + ": " + err.Result);
                 return output;
             }
         }
