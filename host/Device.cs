@@ -22,6 +22,8 @@ namespace Host
             Engine.scenes[1] = () => MainScene.Build(s);
             Engine.LoadLevel(0);
             Device d = new Device();
+            Engine.beforeFrame = d.FeedTouches;
+            Engine.afterFrame = d.AgeTouches;
             for (int i = 0; i < 500 && Application.loadedLevel != 1; i++) Engine.Frame();
             Engine.Run(1f);
             d.ReportErrors(Console.Out);
@@ -29,6 +31,76 @@ namespace Host
         }
 
         int errorsShown;
+
+        // The fingers on the screen: id, position and this frame's phase, as a device reports them.
+        class Finger { public int id; public Vector2 pos, delta; public TouchPhase phase; }
+        readonly List<Finger> fingers = new List<Finger>();
+        int nextFinger;
+
+        void FeedTouches()
+        {
+            Input.touches = fingers.Select(f => new Touch { fingerId = f.id, position = f.pos, deltaPosition = f.delta, phase = f.phase, tapCount = 1 }).ToList();
+        }
+
+        void AgeTouches()
+        {
+            fingers.RemoveAll(f => f.phase == TouchPhase.Ended);
+            foreach (Finger f in fingers)
+                if (f.phase == TouchPhase.Began || f.phase == TouchPhase.Moved) { f.phase = TouchPhase.Stationary; f.delta = Vector2.zero; }
+        }
+
+        Finger Down(int id, Vector2 at)
+        {
+            Finger f = new Finger { id = id, pos = at, phase = TouchPhase.Began };
+            fingers.Add(f);
+            UICamera.hoveredObject = null;
+            return f;
+        }
+
+        static void Move(Finger f, Vector2 to)
+        {
+            f.delta = to - f.pos;
+            f.pos = to;
+            if (f.phase != TouchPhase.Began) f.phase = TouchPhase.Moved;
+        }
+
+        static float F(string v) { return float.Parse(v, CultureInfo.InvariantCulture); }
+
+        // touch X Y [SECONDS]: a finger down on the screen (pixels, origin bottom left), held, then lifted.
+        // drag SECONDS X1 Y1 X2 Y2 [...]: a finger down at the first point, moved through the others, lifted.
+        void Drag(string[] a, bool drag)
+        {
+            float seconds = drag ? F(a[0]) : a.Length > 2 ? F(a[2]) : 0;
+            List<Vector2> pts = new List<Vector2>();
+            for (int i = drag ? 1 : 0; i + 1 < (drag ? a.Length : 2); i += 2) pts.Add(new Vector2(F(a[i]), F(a[i + 1])));
+            Finger f = Down(nextFinger++, pts[0]);
+            Engine.Frame();
+            int frames = Mathf.RoundToInt(seconds / Time.frameTime);
+            for (int k = 1; k <= frames; k++)
+            {
+                if (pts.Count > 1)
+                {
+                    float t = (float)k / frames * (pts.Count - 1);
+                    int seg = Mathf.Min((int)t, pts.Count - 2);
+                    Move(f, pts[seg] + (pts[seg + 1] - pts[seg]) * (t - seg));
+                }
+                Engine.Frame();
+            }
+            f.phase = TouchPhase.Ended;
+            Engine.Frame();
+        }
+
+        // finger ID down X Y | finger ID move X Y | finger ID up: fingers that stay and move on their own.
+        void FingerCommand(string[] a, TextWriter o)
+        {
+            int id = int.Parse(a[0]);
+            Finger f = fingers.FirstOrDefault(x => x.id == id + 1000);
+            if (a[1] == "down" && f == null) Down(id + 1000, new Vector2(F(a[2]), F(a[3])));
+            else if (a[1] == "move" && f != null) Move(f, new Vector2(F(a[2]), F(a[3])));
+            else if (a[1] == "up" && f != null) f.phase = TouchPhase.Ended;
+            else { o.WriteLine("no such finger action: finger " + string.Join(" ", a)); return; }
+            Engine.Frame();
+        }
 
         void ReportErrors(TextWriter o)
         {
@@ -45,6 +117,9 @@ namespace Host
                 case "click": Click(arg, o); break;
                 case "wait": Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
                 case "back": Back(o); break;
+                case "touch": Drag(arg.Split(' ', StringSplitOptions.RemoveEmptyEntries), false); break;
+                case "drag": Drag(arg.Split(' ', StringSplitOptions.RemoveEmptyEntries), true); break;
+                case "finger": FingerCommand(arg.Split(' ', StringSplitOptions.RemoveEmptyEntries), o); break;
                 case "show": Show(o); break;
                 case "quit": return false;
                 default: o.WriteLine("unknown command: " + p[0]); break;
@@ -117,6 +192,7 @@ namespace Host
 
         public void Show(TextWriter o)
         {
+            o.WriteLine("screen:");
             foreach (GameObject g in Engine.AllSceneObjects())
             {
                 UILabel l = g.GetComponent<UILabel>();
@@ -134,6 +210,18 @@ namespace Host
             }
             if (Visible(gc.healthBarComplete))
                 o.WriteLine("health: " + gc.healthBarComplete.transform.Find("Foreground").GetComponent<UISprite>().fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
+            Cannon c = gc.playerCannonObj.GetComponent<Cannon>();
+            if (Visible(c.bulletIconParent))
+            {
+                List<UISprite> icons = c.bulletIconParent.GetComponentsInChildren<UISprite>(false).ToList();
+                o.WriteLine("shells: " + icons.Count(i => i.color.a > 0.5f) + "/" + icons.Count);
+            }
+            foreach (Enemy e in Engine.all.OfType<Enemy>().Where(e => e.gameObject.activeInHierarchy && !e.destroyed))
+            {
+                Vector3 p = Camera.main.WorldToScreenPoint(e.transform.position);
+                o.WriteLine("ship " + e.name + " " + e.type + " at " + Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y)
+                    + " health " + e.healthRemaining.ToString("0.##", CultureInfo.InvariantCulture) + "/" + e.health.ToString("0.##", CultureInfo.InvariantCulture));
+            }
             if (Visible(gc.continueProgress))
                 o.WriteLine("continue countdown: " + gc.continueProgress.GetComponent<UISprite>().fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
         }

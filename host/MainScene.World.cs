@@ -6,8 +6,33 @@ namespace Host
 {
     public static partial class MainScene
     {
+        static GameObject crosshair, shell;
+
+        // The player's projectiles: pooled by SpajzSystem, flown by WeaponInfo.
+        static GameObject Projectile(string name, string type, float speed, float strength)
+        {
+            return Prefab(name, go =>
+            {
+                go.Add<MeshRenderer>().sharedMaterial = new Material { name = name };
+                GameObject trail = Go(go, "Trail");
+                trail.Add<ParticleSystem>().startLifetime = 0.1f;
+                WeaponInfo w = go.Add<WeaponInfo>();
+                w.projectileType = type;
+                w.speed = speed;
+                w.wpnInitialStrength = strength;
+                w.myParticleObj = trail;
+                return go;
+            });
+        }
+
         static void Players()
         {
+            crosshair = Prefab("Target", go =>
+            {
+                Go(go, "targgeting_system/target_ripple").Add<ParticleSystem>().loop = true;
+                return go;
+            });
+            shell = Projectile("Shell", "Cannon", 40, 1);
             foreach (GameObject p in new[] { player, player2 })
             {
                 bool second = p == player2;
@@ -21,7 +46,9 @@ namespace Host
                 foreach (string clip in new[] { "player_door_open", "player_door_close", "player_gun_shoot" })
                     anim[clip].length = 0.3f;
                 c.toucher = Go("_GamePlay/TouchScaler/Touch_Plane");
-                c.bulletOrigin = Go(p, "Cannon/BulletOrigin").transform;
+                c.bulletOrigin = Go(p, "Cannon/BulletOrigin").At(0, 0, 1).transform;
+                c.target = crosshair;
+                c.wpnDefault = shell;
                 c.cannonLookAt = Go((second ? "Player_2" : "Player") + "LookAt");
                 c.lookAtSpeed = 10;
                 c.shootingPauseLimit = 0.1f;

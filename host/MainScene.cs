@@ -110,7 +110,8 @@ namespace Host
             Go("PlaneLeftTarget");
 
             // The plane that catches touches on the water.
-            GameObject touchPlane = Go("_GamePlay/TouchScaler/Touch_Plane").Layer(11);
+            // The plane spans from the scaler's origin upward, so the scaler's position is its bottom edge.
+            GameObject touchPlane = Go("_GamePlay/TouchScaler/Touch_Plane").Layer(11).At(0, 0, 0.5f);
             BoxCollider tp = touchPlane.Add<BoxCollider>();
             tp.size = new Vector3(1, 0.1f, 1);
             TouchControl touch = touchPlane.Add<TouchControl>();

@@ -104,12 +104,11 @@ public class WeaponInfo : MonoBehaviour {
 		GUI_Control.whiles += 1;
 		
 		if (projectileType == "Cannon" || projectileType == "Cluster Bomb" || projectileType == "Splash") {
-			// The loop runs only while both x and y differ from the target, so a shell whose x or
-			// z already matches the target stops at once, before it has travelled the rest of the
-			// way.
+			// The shell flies until it is over the target in both x and z, so a shot straight
+			// ahead (x already matching) still travels the whole way.
 			while (
-				launchedWeapon2D.x != myTarget.transform.position.x && 
-				launchedWeapon2D.y != myTarget.transform.position.z &&
+				(launchedWeapon2D.x != myTarget.transform.position.x || 
+				launchedWeapon2D.y != myTarget.transform.position.z) &&
 				!Gameplay.stopWhiles 
 			){
 				launchedWeapon2D = Vector2.MoveTowards (launchedWeapon2D, new Vector2(myTarget.transform.position.x, myTarget.transform.position.z), usedSpeed * Time.deltaTime);

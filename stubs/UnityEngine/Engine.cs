@@ -14,6 +14,8 @@ namespace UnityEngine
         public static List<string> errors = new List<string>();
         public static Dictionary<int, Action> scenes = new Dictionary<int, Action>();
         public static int frameCount;
+        // The device's hooks around each frame (the host feeds the touches here).
+        public static Action beforeFrame, afterFrame;
         // Set while the host builds prefabs: objects made then are assets, outside the scene.
         public static bool buildingAsset;
         static bool loading;
@@ -323,6 +325,7 @@ namespace UnityEngine
         {
             frameCount++;
             Time.Advance();
+            if (beforeFrame != null) beforeFrame();
             foreach (Component c in all.ToArray())
             {
                 MonoBehaviour b = c as MonoBehaviour;
@@ -357,6 +360,7 @@ namespace UnityEngine
                 pendingLevel = -1;
                 LoadLevel(level);
             }
+            if (afterFrame != null) afterFrame();
         }
 
         public static void Run(float seconds)

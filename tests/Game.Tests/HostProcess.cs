@@ -43,6 +43,12 @@ namespace Game.Tests
             }
         }
 
+        // What each show printed, in order.
+        public static string[] Shows(string output)
+        {
+            return output.Split("screen:\n").Skip(1).ToArray();
+        }
+
         // The text a label shows, from show's "path: text" lines.
         public static string Label(string output, string pathEnd)
         {

@@ -26,10 +26,10 @@ namespace Game.Tests
             for (int i = 0; i < 80; i++) cmds.Append("wait 2;show;");
             string output = HostProcess.Run(save, cmds.ToString());
             Assert.DoesNotContain("error:", output);
-            string[] shows = output.Split("menu state: ");
+            string[] shows = HostProcess.Shows(output);
             int countdown = System.Array.FindIndex(shows, s => s.Contains("continue countdown: "));
-            int finish = System.Array.FindIndex(shows, s => s.StartsWith("9"));
-            Assert.True(countdown > 0, "the continue countdown opened");
+            int finish = System.Array.FindIndex(shows, s => s.Contains("menu state: 9"));
+            Assert.True(countdown >= 0, "the continue countdown opened");
             Assert.True(finish > countdown, "the finish screen followed the countdown");
             Assert.Contains("health: 0.00", shows[finish]);
 
