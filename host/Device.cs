@@ -211,6 +211,17 @@ namespace Host
             if (Visible(gc.healthBarComplete))
                 o.WriteLine("health: " + gc.healthBarComplete.transform.Find("Foreground").GetComponent<UISprite>().fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
             Cannon c = gc.playerCannonObj.GetComponent<Cannon>();
+            if (Visible(gc.menuPanels[12]))
+            {
+                Vector3 t = Camera.main.WorldToScreenPoint(c.transform.position);
+                o.WriteLine("turret at " + Mathf.RoundToInt(t.x) + " " + Mathf.RoundToInt(t.y) + " weapon " + c.wpnType);
+                if (c.wpnSelector.activeInHierarchy)
+                    foreach (GUI_WeaponSelector w in c.wpnSelector.GetComponentsInChildren<GUI_WeaponSelector>(false))
+                    {
+                        Vector3 p = Camera.main.WorldToScreenPoint(w.transform.position);
+                        o.WriteLine("picker slot " + w.name + " at " + Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y) + (w.collider.enabled ? "" : " (not bought)"));
+                    }
+            }
             if (Visible(c.bulletIconParent))
             {
                 List<UISprite> icons = c.bulletIconParent.GetComponentsInChildren<UISprite>(false).ToList();

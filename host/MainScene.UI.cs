@@ -199,8 +199,14 @@ namespace Host
             minesTime.Add<TweenScale>();
             GUI_MinesCountdown mc = minesTime.Add<GUI_MinesCountdown>();
             mc.myPanel = gc.minesCntdwnPanelObj;
+            // A warning that shows for a moment each time it is played.
             gc.outOfAmmoPanel = Go(hud, "OutOfAmmo").Off();
-            Toggler(gc.outOfAmmoPanel);
+            TweenAlpha flash = Fade(gc.outOfAmmoPanel, 1.5f);
+            flash.from = 1;
+            UIPlayTween fp = Toggler(gc.outOfAmmoPanel);
+            fp.playDirection = 1;
+            fp.resetOnPlay = true;
+            fp.disableWhenFinished = UIPlayTween.DisableCondition.DisableAfterForward;
             Label(gc.outOfAmmoPanel, "Lbl_OutOfAmmo");
 
             gc.tutorialHand = Go(hud, "TutorialHand").Off();

@@ -78,11 +78,12 @@ namespace Host
                 t.GetField(f + "LvlButtonTicks").SetValue(wm, ticks);
 
                 // The in-game picker: a slot in the world (layer 19) paired with its NGUI icon.
-                GameObject slot = Go(player, "WpnSelector/Slot_" + key).Layer(19);
+                GameObject slot = Go(Go("WpnSelector"), "Slot_" + key).Layer(19);
                 slot.name = wpn;
                 BoxCollider sc = slot.Add<BoxCollider>();
                 sc.size = new Vector3(1, 1, 1);
-                slot.At(-3 + i, 0, 2);
+                float angle = (160 - i * 140f / (WeaponNames.Length - 1)) * Mathf.Deg2Rad;
+                slot.At(2.5f * Mathf.Cos(angle), 0, 2.5f * Mathf.Sin(angle));
                 GUI_WeaponSelector ws = slot.Add<GUI_WeaponSelector>();
                 GameObject icon = Go(panels[12], "NGUI_WpnSelector/Icon_" + key);
                 GUI_WeaponSelector wi = icon.Add<GUI_WeaponSelector>();

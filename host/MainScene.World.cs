@@ -25,6 +25,39 @@ namespace Host
             });
         }
 
+        // The beam: its ray from Wpn_Laser's position along its facing, drawn by two scrolling planes.
+        static GameObject Laser(GameObject go)
+        {
+            LinearWpnInfo l = go.Add<LinearWpnInfo>();
+            l.wpnInitialStrength = 2;
+            l.relativeLaserDistance = 1;
+            l.laserScaler = Go(go, "Scaler");
+            l.laserPlaneMain = Go(go, "Scaler/PlaneMain");
+            l.laserPlaneSecondary = Go(go, "Scaler/PlaneSecondary");
+            foreach (GameObject plane in new[] { l.laserPlaneMain, l.laserPlaneSecondary })
+            {
+                plane.Add<MeshRenderer>().sharedMaterial = new Material { name = "laser" };
+                plane.Add<MaterialMotion>();
+            }
+            l.laserHitParticleObj = Go(go, "HitParticles");
+            l.laserHitParticleObj.Add<ParticleSystem>();
+            return go;
+        }
+
+        // A machine-gun bullet or flame probe: flies straight and hits by trigger.
+        static GameObject Probe(string name, System.Action<GameObject> setUp)
+        {
+            return Prefab(name, go =>
+            {
+                BoxCollider c = go.Add<BoxCollider>();
+                c.isTrigger = true;
+                c.size = new Vector3(0.3f, 1, 0.5f);
+                go.Add<Rigidbody>().isKinematic = true;
+                setUp(go);
+                return go;
+            });
+        }
+
         static void Players()
         {
             crosshair = Prefab("Target", go =>
@@ -46,7 +79,7 @@ namespace Host
                 foreach (string clip in new[] { "player_door_open", "player_door_close", "player_gun_shoot" })
                     anim[clip].length = 0.3f;
                 c.toucher = Go("_GamePlay/TouchScaler/Touch_Plane");
-                c.bulletOrigin = Go(p, "Cannon/BulletOrigin").At(0, 0, 1).transform;
+                c.bulletOrigin = Go(p, "Cannon/BulletOrigin").At(0, 2, 1).transform;
                 c.target = crosshair;
                 c.wpnDefault = shell;
                 c.cannonLookAt = Go((second ? "Player_2" : "Player") + "LookAt");
@@ -59,9 +92,14 @@ namespace Host
                 c.shields = new[] { Go(p, "Shield_1").Off(), Go(p, "Shield_2").Off() };
                 c.coolDownSpeed = 1;
                 // The picker opens with Play(true) and closes with Play(false).
-                c.wpnSelector = Go(p, "WpnSelector").Off();
+                // The 3D picker sits above the turret at y 10, where the finger's ray from the
+                // turret meets its slots; its tween's end tells the turret (FinishWpnSelectorAnim).
+                c.wpnSelector = Go(second ? "WpnSelector_2" : "WpnSelector").At(0, 10, 0).Off();
                 Fade(c.wpnSelector);
-                Toggler(c.wpnSelector).playDirection = 1;
+                UIPlayTween pt = Toggler(c.wpnSelector);
+                pt.playDirection = 1;
+                pt.disableWhenFinished = UIPlayTween.DisableCondition.DoNotDisable;
+                pt.onFinished.Add(new EventDelegate(c, "FinishWpnSelectorAnim"));
                 c.nGuiWpnSelector = Go(ui, "Container_Gameplay/Pnl_Gameplay/NGUI_WpnSelector" + (second ? "_2" : "")).Off();
                 Fade(c.nGuiWpnSelector);
                 Toggler(c.nGuiWpnSelector).playDirection = 1;
@@ -84,8 +122,10 @@ namespace Host
                 c.missileIconParent = Go(ui, "Container_Gameplay/Pnl_Gameplay/MissileIcons");
                 c.warningIcon = Go(ui, "Container_Gameplay/Pnl_Gameplay/WarningIcon");
                 c.warningIcon.Add<UISprite>();
-                c.wpnLaser = Go(p, "Cannon/Wpn_Laser");
-                c.wpnFlamethrower = Prefab("Wpn_Flamethrower", go => { go.Add<FlamethrowerHit>().relativeDistanceLimit = 1; return go; });
+                c.wpnLaser = Laser(Go(p, "Cannon/Wpn_Laser"));
+                c.wpnMchnGun = Probe("Wpn_MachineGun", go => { MGunBullet b = go.Add<MGunBullet>(); b.speed = 25; b.relativeDistanceLimit = 1; b.wpnInitialStrength = 1; });
+                c.wpnFlamethrower = Probe("Wpn_Flamethrower", go => { FlamethrowerHit f = go.Add<FlamethrowerHit>(); f.speed = 12; f.relativeDistanceLimit = 0.4f; f.wpnInitialStrength = 1; });
+                foreach (GameObject sh in c.shields) sh.Add<ShieldSound>();
             }
             gc.playerCannonObj = player;
             gc.player2CannonObj = player2;
