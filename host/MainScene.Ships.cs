@@ -88,7 +88,8 @@ namespace Host
                 col.layer = 9;
                 BoxCollider box = col.Add<BoxCollider>();
                 box.isTrigger = true;
-                box.size = new Vector3(e.width, 1, e.length);
+                // From the waterline (torpedoes) up past the deck (shells, probes, the beam).
+                box.size = new Vector3(e.width, 3, e.length);
                 col.Add<Rigidbody>().isKinematic = true;
                 col.Add<EnemyCollider>().uberparent = go;
                 e.myColliderObj = col;
@@ -133,6 +134,13 @@ namespace Host
             pm.mgunHitLimit = 10;
             foreach (System.Reflection.FieldInfo f in typeof(ParticleManager).GetFields())
                 if (f.FieldType == typeof(GameObject)) f.SetValue(pm, ParticlePrefab(f.Name));
+            // The cluster bomb's shards: they fall onto the water's touch plane, whose TouchControl
+            // resolves each hit; the tag names the weapon.
+            ParticleSystem shards = pm.casetXplosionPrtObj.GetComponent<ParticleSystem>();
+            pm.casetXplosionPrtObj.tag = "ClusterBomb";
+            shards.collides = true;
+            shards.collidesWithMask = 1 << 11;
+            shards.collisionSpread = 2;
         }
     }
 }

@@ -58,6 +58,41 @@ namespace Host
             });
         }
 
+        // A projectile that flies by its rigidbody and hits by trigger (homing missile, torpedo, mine).
+        static GameObject Flier(string name, string type, float speed, float strength, string meshPath, bool kinematic)
+        {
+            return Prefab(name, go =>
+            {
+                GameObject mesh = Go(go, meshPath);
+                mesh.Add<MeshRenderer>().sharedMaterial = new Material { name = name };
+                if (type == "Mine")
+                {
+                    SphereCollider sc = go.Add<SphereCollider>();
+                    sc.isTrigger = true;
+                    sc.radius = 0.5f;
+                    Animation a = mesh.Add<Animation>();
+                    a.clip = "mine_float";
+                    a.loop = true;
+                }
+                else
+                {
+                    BoxCollider c = go.Add<BoxCollider>();
+                    c.isTrigger = true;
+                    c.size = new Vector3(0.4f, 0.5f, 1);
+                }
+                go.Add<Rigidbody>().isKinematic = kinematic;
+                GameObject trail = Go(go, "Trail");
+                trail.Add<ParticleSystem>().startLifetime = 0.1f;
+                WeaponInfo w = go.Add<WeaponInfo>();
+                w.projectileType = type;
+                w.speed = speed;
+                w.wpnInitialStrength = strength;
+                w.homingTorque = 5;
+                w.myParticleObj = trail;
+                return go;
+            });
+        }
+
         static void Players()
         {
             crosshair = Prefab("Target", go =>
@@ -82,6 +117,11 @@ namespace Host
                 c.bulletOrigin = Go(p, "Cannon/BulletOrigin").At(0, 2, 1).transform;
                 c.target = crosshair;
                 c.wpnDefault = shell;
+                c.wpnCaset = Projectile("ClusterBomb", "Cluster Bomb", 30, 1);
+                c.wpnSplash = Projectile("SplashBomb", "Splash", 30, 1);
+                c.wpnHoming = Flier("HomingMissile", "Homing Missile", 10, 2, "mesh", false);
+                c.wpnTorpedo = Flier("Torpedo", "Torpedo", 10, 3, "mesh", false);
+                c.wpnMine = Flier("Mine", "Mine", 0, 3, "scaler/mesh", true);
                 c.cannonLookAt = Go((second ? "Player_2" : "Player") + "LookAt");
                 c.lookAtSpeed = 10;
                 c.shootingPauseLimit = 0.1f;
@@ -120,6 +160,8 @@ namespace Host
                 for (int i = 0; i < 5; i++) Sprite(c.bulletIconParent, "Bullet_" + i, "bullet");
                 c.torpedoIconParent = Go(ui, "Container_Gameplay/Pnl_Gameplay/TorpedoIcons");
                 c.missileIconParent = Go(ui, "Container_Gameplay/Pnl_Gameplay/MissileIcons");
+                for (int i = 0; i < 4; i++) Sprite(c.missileIconParent, "Missile_" + i, "missile");
+                for (int i = 0; i < 3; i++) Sprite(c.torpedoIconParent, "Torpedo_" + i, "torpedo");
                 c.warningIcon = Go(ui, "Container_Gameplay/Pnl_Gameplay/WarningIcon");
                 c.warningIcon.Add<UISprite>();
                 c.wpnLaser = Laser(Go(p, "Cannon/Wpn_Laser"));

@@ -93,9 +93,11 @@ namespace Host
                 foreach (string col in new[] { "Env_CoastCollider", "Env_DuelCollider" })
                 {
                     GameObject cc = Go(c, col);
+                    // At deck height, above the torpedoes that run at the waterline.
                     BoxCollider box = cc.Add<BoxCollider>();
                     box.isTrigger = true;
-                    box.size = new Vector3(40, 4, 1);
+                    box.size = new Vector3(40, 1, 1);
+                    box.center = new Vector3(0, 2.5f, 0);
                     Coast k = cc.Add<Coast>();
                     k.mainCam = Go("Main Camera");
                     k.gameplayObj = gameplayObj;
@@ -118,7 +120,7 @@ namespace Host
             touch.cannonObj = player;
             touch.cannonP2Obj = player2;
             touch.particleManagerObj = Go("ParticleManager");
-            GameObject seeker = Go("LockOnSeeker");
+            GameObject seeker = Go("LockOnSeeker").Off();
             Go(seeker, "homming_seeker/seeker01").Add<MeshRenderer>();
             Go(seeker, "homming_seeker/seeker02").Add<MeshRenderer>();
             touch.lockOnSeeker = seeker;

@@ -40,5 +40,30 @@ namespace Game.Tests
             File.Delete(look);
             File.Delete(save);
         }
+
+        [Fact]
+        public void HomingLocksTwoShipsAndFiresAMissileAtEach()
+        {
+            const string homing = RunTests.Veteran + "BtHoming\tbool\ttrue\nhomingUnlocked\tbool\ttrue\n";
+            string look = HostProcess.NewSave(), save = HostProcess.NewSave();
+            File.WriteAllText(look, homing);
+            File.WriteAllText(save, homing);
+            string pick = "click Btn_Play;wait 3;finger 0 down 320 34;wait 0.5;finger 0 move 237 113;wait 0.2;finger 0 up;wait 3;";
+            string seen = HostProcess.Shows(HostProcess.Run(look, pick + "wait 0.1;show"))[0];
+            string[][] ships = seen.Split('\n').Where(l => l.StartsWith("ship ")).Take(2).Select(l => l.Split(' ')).ToArray();
+
+            // One finger held on the water, moved over the two ships, lifted.
+            string output = HostProcess.Run(save, pick + "finger 1 down 400 600;finger 1 move " + ships[0][4] + " " + ships[0][5]
+                + ";wait 0.1;finger 1 move " + ships[1][4] + " " + ships[1][5] + ";wait 0.1;finger 1 up;show;wait 4;show");
+            string[] shows = HostProcess.Shows(output);
+            Assert.Contains("weapon Homing Missile", shows[0]);
+            Assert.Contains("AmmoBar/Label: 19", shows[0]);
+            Assert.Contains("AmmoBar/Label: 18", shows[1]);
+            foreach (string[] ship in ships)
+                Assert.DoesNotContain("ship " + ship[1] + " Boat at " + ship[4] + " ", shows[1]);
+            Assert.Contains("CoinsPanel/Lbl_Coins: 110", shows[1]);
+            File.Delete(look);
+            File.Delete(save);
+        }
     }
 }
