@@ -210,6 +210,14 @@ namespace Host
             }
             if (Visible(gc.healthBarComplete))
                 o.WriteLine("health: " + gc.healthBarComplete.transform.Find("Foreground").GetComponent<UISprite>().fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
+            if (Visible(gc.menuPanels[14]))
+            {
+                WeaponManager wm = GameObject.Find("WeaponManager").GetComponent<WeaponManager>();
+                List<string> levels = new List<string>();
+                foreach (GUI_WpnButton b in gc.menuPanels[14].transform.Find("Levels").GetComponentsInChildren<GUI_WpnButton>(false))
+                    levels.Add(b.wpn + " " + b.transform.Cast<Transform>().Count(k => k.name.StartsWith("Tick_") && k.GetComponent<UIWidget>().color == wm.equippedButtonColor));
+                o.WriteLine("weapon levels: " + string.Join(", ", levels));
+            }
             Cannon c = gc.playerCannonObj.GetComponent<Cannon>();
             if (Visible(gc.menuPanels[12]))
             {

@@ -45,16 +45,18 @@ namespace Host
         // A menu panel: faded in and out by its play tween, its colliders blocked under dialogs.
         static GameObject Panel(int i)
         {
+            // Every panel wakes with the scene; the hidden ones are transparent and switch
+            // themselves off after their first frame (disableAtStart).
             GameObject p = Go(ui, PanelPaths[i]);
             UIPanel up = p.Add<UIPanel>();
-            p.Add<GUI_PnlColliders>().collidersInPanel = new GameObject[0];
+            GUI_PnlColliders pc = p.Add<GUI_PnlColliders>();
+            pc.collidersInPanel = new GameObject[0];
             Fade(p);
             Toggler(p);
             bool shown = System.Array.IndexOf(ShownAtStart, i) >= 0;
             up.alpha = shown ? 1 : 0;
-            if (shown) p.GetComponent<TweenAlpha>().ResetToBeginning();
+            pc.disableAtStart = !shown;
             if (shown) p.GetComponent<TweenAlpha>().Play(true);
-            else p.Off();
             return p;
         }
 
@@ -98,6 +100,14 @@ namespace Host
             }
             Go(bottom, "Tut_Hand_Boss").Off();
             Go(bottom, "Tut_Hand_2P").Off();
+            // The weapons menu, and its way back to the main menu.
+            GameObject weapons = Go(bottom, "Btn_Weapons");
+            MenuButton(weapons, 5);
+            Toggles(weapons, panels[1], panels[2], panels[17], panels[18], panels[5]);
+            Label(weapons, "Label", "WEAPONS");
+            GameObject weaponsBack = Go(panels[5], "Btn_Back");
+            BackButton(weaponsBack).myBackWas = 1;
+            Toggles(weaponsBack, panels[1], panels[2], panels[17], panels[18]);
             Button(Go(bottom, "Btn_Play"), gc, "StartGame");
             MenuButton(Go(bottom, "Btn_Play"), 6);
             Toggles(Go(bottom, "Btn_Play"), panels[0], panels[1], panels[2], panels[17], panels[18], gc.coinsPanel, panels[6], panels[12]);
@@ -237,8 +247,9 @@ namespace Host
                 Go(rusr, "Bkgnd_R.U.SureBody/Btn_Back"),
                 Go(rusr, "Bkgnd_R.U.SureBody/Btn_GetCoins").Off(),
             };
-            gc.rusrElements[1].Add<GUI_RUSR_Yes>().rusrPanel = rusr;
-            gc.rusrElements[1].Tappable();
+            GUI_RUSR_Yes yes = gc.rusrElements[1].Add<GUI_RUSR_Yes>();
+            yes.rusrPanel = rusr;
+            Button(gc.rusrElements[1], yes, "ExecuteCommand");
             BackButton(gc.rusrElements[2]);
             GameObject share = panels[23];
             gc.shareElements = new[]
@@ -249,14 +260,60 @@ namespace Host
                 Go(share, "Texture_Share"),
                 Label(share, "Lbl_Title").gameObject,
             };
-            gc.shareElements[1].Add<GUI_RUSR_Yes>().rusrPanel = share;
+            GUI_RUSR_Yes shareYes = gc.shareElements[1].Add<GUI_RUSR_Yes>();
+            shareYes.rusrPanel = share;
+            Button(gc.shareElements[1], shareYes, "ExecuteCommand");
             BackButton(gc.shareElements[2]);
             gc.shareElements[3].Add<UITexture>();
             BackButton(Go(panels[4], "Container_MainShop/Btn_Back"));
+            CoinShop(Go(panels[4], "Container_MainShop"));
             BackButton(Go(panels[14], "Btn_Back"));
             GameObject msg = panels[22];
             GUI_ShortMessage sm = msg.Add<GUI_ShortMessage>();
             sm.messageLabel = Label(msg, "Lbl_Message").gameObject;
+        }
+
+        // The coin shop: tabs that swap the packages in one scrolling list, each package a purchase.
+        static readonly string[][] Packages =
+        {
+            new[] { "Coins", "1 000 COINS" }, new[] { "Coins", "5 000 COINS" }, new[] { "Coins", "20 000 COINS" },
+            new[] { "Kits", "5 REPAIR KITS" }, new[] { "Kits", "20 REPAIR KITS" },
+            new[] { "Extras", "COIN DOUBLER" }, new[] { "Extras", "TWO PLAYER DUEL" },
+        };
+
+        static void CoinShop(GameObject shop)
+        {
+            GameObject list = Go(shop, "Container_ScrollView/ScrollPanel");
+            list.Add<UIScrollView>();
+            GameObject master = Go(shop, "Container_ScrollView/Bkgnd_ScrollView");
+            master.Tappable();
+            GUI_AutoScroll auto = master.Add<GUI_AutoScroll>();
+            auto.objToAutoScroll = list;
+            auto.timeout = 3;
+            auto.speed = 0.5f;
+            Dictionary<string, List<GameObject>> byTab = new Dictionary<string, List<GameObject>>();
+            for (int i = 0; i < Packages.Length; i++)
+            {
+                GameObject pkg = Go(list, "Package_" + i);
+                pkg.Tappable();
+                GUI_IncreaseCoins ic = pkg.Add<GUI_IncreaseCoins>();
+                ic.buyingInApp = true;
+                ic.packageIndex = i;
+                Label(pkg, "Label", Packages[i][1]);
+                if (Packages[i][0] != "Coins") pkg.Off();
+                if (!byTab.ContainsKey(Packages[i][0])) byTab[Packages[i][0]] = new List<GameObject>();
+                byTab[Packages[i][0]].Add(pkg);
+            }
+            foreach (KeyValuePair<string, List<GameObject>> tab in byTab)
+            {
+                GameObject t = Go(shop, "Tabs/Tab_" + tab.Key);
+                t.Tappable();
+                GUI_ShopMenu m = t.Add<GUI_ShopMenu>();
+                m.packages = tab.Value.ToArray();
+                m.containers = new GameObject[0];
+                m.scrollPanel = list;
+                Label(t, "Label", tab.Key.ToUpper());
+            }
         }
 
         // A button that sets the menu state when clicked (GUI_MenuChange, wired to its click).
@@ -269,13 +326,14 @@ namespace Host
             return m;
         }
 
+        // A back button: its click swaps the panel shown for the one it came from (PlayTweens).
         static GUI_BackBtn BackButton(GameObject g)
         {
-            g.Tappable();
             GUI_BackBtn b = g.Add<GUI_BackBtn>();
             b.GUI_controller = Go("GUI_Control");
             b.tweenMe = true;
             b.tweenNext = true;
+            Button(g, b, "PlayTweens");
             return b;
         }
 

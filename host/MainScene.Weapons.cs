@@ -65,13 +65,17 @@ namespace Host
                 string key = wpn.Replace(" ", "");
                 GUI_WpnButton sb = WeaponButton(shop, "Btn_" + key, wpn);
                 sb.fromMenuButton = true;
+                sb.gameObject.Add<GUI_MenuChange>().nextMenuState = 14;
                 shopButtons[i] = sb.gameObject;
                 GUI_WpnButton fb = WeaponButton(finish, "Weapons/Btn_" + key, wpn);
                 fb.fromFinishedButton = true;
                 fb.gameObject.Add<GUI_MenuChange>().nextMenuState = 14;
                 t.GetField(f + "Button").SetValue(wm, sb.gameObject);
                 t.GetField(f + "ButtonAtFinish").SetValue(wm, fb.gameObject);
-                GameObject lvl = Go(single, "Levels/Lvl_" + key);
+                // Its level button on the single-weapon panel: ticks for the level, a tap upgrades.
+                GUI_WpnButton lb = WeaponButton(single, "Levels/Lvl_" + key, wpn);
+                lb.upgradeBtn = true;
+                GameObject lvl = lb.gameObject;
                 t.GetField(f + "LvlButton").SetValue(wm, lvl);
                 GameObject[] ticks = new GameObject[3];
                 for (int k = 0; k < 3; k++) ticks[k] = Sprite(lvl, "Tick_" + (k + 1)).gameObject;
@@ -102,13 +106,14 @@ namespace Host
                 t.GetField(extra[1] + "LvlButton").SetValue(wm, lvl);
                 t.GetField(extra[1] + "LvlButtonTicks").SetValue(wm, new[] { Sprite(lvl, "Tick_1").gameObject, Sprite(lvl, "Tick_2").gameObject, Sprite(lvl, "Tick_3").gameObject });
             }
-            WeaponButton(shop, "Btn_AllWeapons", "All Weapons").fromMenuButton = true;
+            GUI_WpnButton all = WeaponButton(shop, "Btn_AllWeapons", "All Weapons");
+            all.fromMenuButton = true;
+            all.gameObject.Add<GUI_MenuChange>().nextMenuState = 14;
 
             Label(single, "SingleWpnMenuBox/Label_SingleWpnMenuHeadline");
             Sprite(single, "Bkgnd_WpnIcon/Background");
             GUI_WpnButton buy = WeaponButton(single, "Btn_WpnBuy", "");
             buy.buyBtn = true;
-            WeaponButton(single, "Btn_WpnUpgrade", "").upgradeBtn = true;
             WeaponButton(single, "Btn_WpnRefill", "").refillBtn = true;
             Sprite(single, "Bar_Ammo/Foreground");
             Go(single, "Bkgnd_WpnTutorial").Add<UITexture>();

@@ -135,7 +135,8 @@ public class GUI_RUSR_Yes : MonoBehaviour
 												{
 													Debug.Log("BuyingWeaponUpgrade");
 													this.PlayAllTweens();
-													GUI_Control.menuState = 5;
+													// Back on the single-weapon panel the upgrade was asked from.
+													GUI_Control.menuState = 14;
 													this.guiController.BuyWeaponUpgrade();
 												}
 												else

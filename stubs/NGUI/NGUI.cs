@@ -276,18 +276,26 @@ public class UIPlayTween : MonoBehaviour
 
 public class UIScrollView : MonoBehaviour
 {
-    public Vector3 offset;
+    // How far the content scrolls (its height beyond the view), and how far it has scrolled.
+    public float scrollRange = 200f;
+    public float offset;
 
-    public void ResetPosition() { transform.localPosition -= offset; offset = Vector3.zero; }
-    public bool RestrictWithinBounds(bool instant, bool horizontal, bool vertical) { return false; }
+    void MoveTo(float to) { transform.localPosition += new Vector3(0, to - offset, 0); offset = to; }
+
+    public void ResetPosition() { MoveTo(0); }
+
+    // Pulls the content back inside its range; true when it had gone past it.
+    public bool RestrictWithinBounds(bool instant, bool horizontal, bool vertical)
+    {
+        float clamped = Mathf.Clamp(offset, 0, scrollRange);
+        if (clamped == offset) return false;
+        if (vertical) MoveTo(clamped);
+        return true;
+    }
+
     public void UpdatePosition() { }
 
-    public void Scroll(float delta)
-    {
-        Vector3 d = new Vector3(0, -delta * 100f, 0);
-        offset += d;
-        transform.localPosition += d;
-    }
+    public void Scroll(float delta) { MoveTo(offset + delta * 100f); }
 }
 
 public static class NGUITools

@@ -1,0 +1,45 @@
+using System.IO;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ShopTests
+    {
+        const string Rich = RunTests.Veteran + "laserUnlocked\tbool\ttrue\n";
+
+        [Fact]
+        public void BuyAndUpgradeTheLaserThenASecondStartShowsItBoughtAtLevelTwo()
+        {
+            string save = HostProcess.NewSave();
+            File.WriteAllText(save, Rich.Replace("Coins\tint\t100", "Coins\tint\t5000"));
+            string output = HostProcess.Run(save, "click Btn_Weapons;wait 1;click Btn_Laser;wait 1;click Btn_WpnBuy;wait 1;show;"
+                + "click Btn_Yes;wait 1;click Lvl_Laser;wait 1;show;click Btn_Yes;wait 1;show");
+            string[] shows = HostProcess.Shows(output);
+            Assert.Contains("Lbl_Question: Buy Laser | For 1 000 Coins?", shows[0]);
+            Assert.Contains("Lbl_Question: Upgrade Laser | For 500 Coins?", shows[1]);
+            Assert.Contains("CoinsPanel/Lbl_Coins: 3 500", shows[2]);
+            Assert.Contains("weapon levels: Cluster Bomb 1, Homing Missile 1, Laser 2,", shows[2]);
+            Assert.Equal("3500", RunTests.Saved(save, "Coins"));
+            Assert.NotNull(RunTests.Saved(save, "BtLaser"));
+            Assert.Equal("2", RunTests.Saved(save, "LvLaser"));
+
+            string again = HostProcess.Shows(HostProcess.Run(save, "click Btn_Weapons;wait 1;click Btn_Laser;wait 1;show"))[0];
+            Assert.DoesNotContain("Btn_WpnBuy", again);
+            Assert.Contains("Laser 2,", again);
+            File.Delete(save);
+        }
+
+        [Fact]
+        public void TooFewCoinsOffersTheCoinShopAndBuysNothing()
+        {
+            string save = HostProcess.NewSave();
+            File.WriteAllText(save, Rich);
+            string[] shows = HostProcess.Shows(HostProcess.Run(save, "click Btn_Weapons;wait 1;click Btn_Laser;wait 1;click Btn_WpnBuy;wait 1;show;click Btn_Yes;wait 1;show"));
+            Assert.Contains("Lbl_Question: Not Enough Coins! | 1 000 needed. | Get More Coins?", shows[0]);
+            Assert.Contains("menu state: 4", shows[1]);
+            Assert.Null(RunTests.Saved(save, "BtLaser"));
+            Assert.Equal("100", RunTests.Saved(save, "Coins"));
+            File.Delete(save);
+        }
+    }
+}
