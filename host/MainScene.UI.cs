@@ -366,10 +366,22 @@ namespace Host
                 mm.missionFinishedLights[i] = Go(m, "Light").Off();
                 mm.missionFinishedLights[i].Add<TweenScale>();
                 GameObject skip = Go(m, "Btn_Skip");
-                Button(skip, null, null);
-                skip.Add<GUI_SkipMission>().missionLabelNo = i + 1;
+                GUI_SkipMission sk = skip.Add<GUI_SkipMission>();
+                sk.missionLabelNo = i + 1;
+                Button(skip, sk, "OnClickSkipMission");
                 mm.missionSkips[i] = skip;
             }
+            // The missions menu (state 24): the list moves up and gets its way back.
+            GameObject open = Go(panels[18], "Btn_Missions");
+            MenuButton(open, 24);
+            Toggles(open, panels[2], panels[17], panels[18], panels[24]);
+            open.GetComponent<UIButton>().onClick.Add(new EventDelegate(p.GetComponent<GUI_PnlColliders>(), "EnableMissionsExit"));
+            Label(open, "Label", "MISSIONS");
+            GameObject exit = Go(p, "Btn_MissionsBack").Off();
+            BackButton(exit).myBackWas = 1;
+            Toggles(exit, panels[2], panels[17], panels[18], panels[24]);
+            exit.GetComponent<UIButton>().onClick.Add(new EventDelegate(p.GetComponent<GUI_PnlColliders>(), "DisableMissionsExit"));
+            p.GetComponent<GUI_PnlColliders>().collidersInPanel = new[] { exit };
             mm.allMissionsCompleteImage = Go(p, "AllMissionsComplete").Off();
             Toggler(mm.allMissionsCompleteImage);
             mm.missionInfoLabel1 = Label(p, "MissionsInfo/Label_1").gameObject;

@@ -34,7 +34,7 @@ namespace Game.Tests
             Assert.Contains("health: 0.00", shows[finish]);
 
             // The survived time shown is the one saved; the coins gain the finished mission's pay
-            // (the third mission, survive 30 s: 1 finished x 10 coins).
+            // (the first mission, survive 30 s: 1 finished x 10 coins).
             string survived = HostProcess.Label(output, "Panel_FinishMenu/Lbl_Survived");
             float shown = float.Parse(survived.Split(' ')[2], CultureInfo.InvariantCulture);
             Assert.Equal(shown, float.Parse(Saved(save, "survivedTotal"), CultureInfo.InvariantCulture), 1);

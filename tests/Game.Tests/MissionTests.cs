@@ -1,0 +1,47 @@
+using System.IO;
+using System.Linq;
+using System.Text;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MissionTests
+    {
+        [Fact]
+        public void ARunThatMeetsTheFirstMissionPaysItAndHandsOutTheNext()
+        {
+            string save = HostProcess.NewSave();
+            File.WriteAllText(save, RunTests.Veteran);
+            StringBuilder cmds = new StringBuilder("show;click Btn_Play;");
+            for (int i = 0; i < 60; i++) cmds.Append("wait 2;");
+            cmds.Append("show");
+            string[] shows = HostProcess.Shows(HostProcess.Run(save, cmds.ToString()));
+            Assert.Contains("Mission_1/Label: SURVIVE FOR 30 SECONDS", shows[0]);
+            Assert.Contains("menu state: 9", shows[1]);
+            // The first mission finished is paid 1 x 10 coins; the catalogue's next row, the
+            // fourth, takes its slot; it is all saved.
+            Assert.Contains("Mission_1/Label: DESTROY 10 BOATS [10 TO GO]", shows[1]);
+            Assert.Contains("CoinsPanel/Lbl_Coins: 110", shows[1]);
+            Assert.Equal("110", RunTests.Saved(save, "Coins"));
+            Assert.Equal("1", RunTests.Saved(save, "missionsFinished"));
+            Assert.Equal("4", RunTests.Saved(save, "mission_1_No"));
+            Assert.Equal("4", RunTests.Saved(save, "lastMission"));
+            File.Delete(save);
+        }
+
+        [Fact]
+        public void SkippingAMissionPaysItsPriceAndReplacesIt()
+        {
+            string save = HostProcess.NewSave();
+            File.WriteAllText(save, RunTests.Veteran.Replace("Coins\tint\t100", "Coins\tint\t1000"));
+            string[] shows = HostProcess.Shows(HostProcess.Run(save, "click Btn_Missions;wait 1;click Mission_2/Btn_Skip;wait 1;show;click Btn_Yes;wait 3;show"));
+            // 6 x (0 finished + 1) x 10 coins.
+            Assert.Contains("Lbl_Question: Pay 60 Coins | To Skip This | Mission?", shows[0]);
+            Assert.Contains("Mission_2/Label: DESTROY 10 BOATS [10 TO GO]", shows[1]);
+            Assert.Contains("CoinsPanel/Lbl_Coins: 940", shows[1]);
+            Assert.Equal("940", RunTests.Saved(save, "Coins"));
+            Assert.Equal("4", RunTests.Saved(save, "mission_2_No"));
+            File.Delete(save);
+        }
+    }
+}
