@@ -55,6 +55,8 @@ namespace Host
             Toggler(p);
             bool shown = System.Array.IndexOf(ShownAtStart, i) >= 0;
             up.alpha = shown ? 1 : 0;
+            // Dialogs and messages draw over the menus, the shop and the single-weapon panel over theirs.
+            up.depth = i == 10 || i == 22 ? 10 : i == 4 || i == 14 || i == 7 ? 5 : 1;
             pc.disableAtStart = !shown;
             if (shown) p.GetComponent<TweenAlpha>().Play(true);
             return p;
@@ -70,6 +72,7 @@ namespace Host
             TopAndBottom();
             GameplayHud();
             Dialogs();
+            PauseMenu();
             Missions();
             Weapons();
             Effects();
@@ -79,10 +82,13 @@ namespace Host
         static void TopAndBottom()
         {
             GameObject top = panels[17], bottom = panels[18];
+            // The coins and kits stay on screen; their panel slides between its menu and game places.
             gc.coinsPanel = Go(ui, "Container_Coins/CoinsPanel");
-            Fade(gc.coinsPanel);
-            Toggler(gc.coinsPanel);
-            gc.coinsPanel.GetComponent<TweenAlpha>().Play(true);
+            TweenPosition slide = gc.coinsPanel.Add<TweenPosition>();
+            slide.from = new Vector3(0, 500, 0);
+            slide.to = new Vector3(200, 540, 0);
+            slide.duration = 0.2f;
+            Toggler(gc.coinsPanel).disableWhenFinished = UIPlayTween.DisableCondition.DoNotDisable;
             gc.coinsLabelObj = Label(gc.coinsPanel, "Lbl_Coins").gameObject;
             Toggler(gc.coinsLabelObj);
             gc.repairLabelObj = Label(gc.coinsPanel, "Lbl_RepairKits").gameObject;
@@ -107,6 +113,7 @@ namespace Host
             Label(weapons, "Label", "WEAPONS");
             GameObject weaponsBack = Go(panels[5], "Btn_Back");
             BackButton(weaponsBack).myBackWas = 1;
+            weaponsBack.Add<GUI_AndroidBack>();
             Toggles(weaponsBack, panels[1], panels[2], panels[17], panels[18]);
             Button(Go(bottom, "Btn_Play"), gc, "StartGame");
             MenuButton(Go(bottom, "Btn_Play"), 6);
@@ -136,7 +143,6 @@ namespace Host
             gc.musicButtons = new[] { Go(panels[2], "Btn_Music"), Go(panels[7], "Btn_Music") };
             foreach (GameObject b in gc.sfxButtons) { Button(b, null, null); b.Add<UISprite>(); b.Add<GUI_ToggleButton>().toggleWhat = "Sfx"; }
             foreach (GameObject b in gc.musicButtons) { Button(b, null, null); b.Add<UISprite>(); b.Add<GUI_ToggleButton>().toggleWhat = "Music"; }
-            gc.quitButton = Go(panels[7], "Btn_Quit");
 
             // The rank wheel on the finish menu and the rank switch panel.
             GameObject rank = Go(panels[9], "Anchor_TopRight/Bkgnd_RankHeadline");
@@ -155,6 +161,32 @@ namespace Host
             gc.twtCoinlabel = Label(panels[23], "Btn_Twitter/Lbl_Coins").gameObject;
             gc.instaCoinlabel = Label(panels[23], "Btn_Instagram/Lbl_Coins").gameObject;
             gc.forceFinishButton = Go(panels[12], "Btn_ForceFinish").Off();
+        }
+
+        // Pause, and from the pause menu resume, restart or quit (the last two ask first).
+        static void PauseMenu()
+        {
+            GameObject pause = Go(panels[6], "Btn_Pause");
+            Button(pause, gc, "PauseByButton");
+            pause.Add<GUI_AndroidBack>();
+            GameObject resume = Go(panels[7], "Btn_Resume");
+            MenuButton(resume, 6);
+            resume.GetComponent<UIButton>().onClick.Add(new EventDelegate(gc, "ResumeGame"));
+            Toggles(resume, panels[7], panels[1], panels[0], panels[6], gc.coinsPanel);
+            resume.Add<GUI_AndroidBack>();
+            Label(resume, "Label", "RESUME");
+            gc.quitButton = Go(panels[7], "Btn_Quit");
+            Asking(gc.quitButton, "QuitPlay", "Quit This Game?", panels[7], panels[18], panels[2], null, null);
+            Asking(Go(panels[7], "Btn_Restart"), "Restart", "Restart This Game?", panels[7], panels[6], null, panels[0], panels[1]);
+            Asking(Go(panels[9], "Btn_Home"), "QuitPlay", "Back To The Main Menu?", panels[9], panels[18], panels[2], null, null);
+            // Play again from the finish screen: straight away, counted as a new playthrough.
+            GameObject replay = Go(panels[9], "Btn_Replay");
+            Button(replay, gc, "RestartGame");
+            GUI_MenuChange toGame = replay.Add<GUI_MenuChange>();
+            toGame.nextMenuState = 6;
+            replay.GetComponent<UIButton>().onClick.Add(new EventDelegate(toGame, "MenuChange"));
+            Toggles(replay, panels[11], panels[9], panels[1], panels[0], panels[6]);
+            Label(replay, "Label", "PLAY AGAIN");
         }
 
         static void GameplayHud()
@@ -250,7 +282,9 @@ namespace Host
             GUI_RUSR_Yes yes = gc.rusrElements[1].Add<GUI_RUSR_Yes>();
             yes.rusrPanel = rusr;
             Button(gc.rusrElements[1], yes, "ExecuteCommand");
-            BackButton(gc.rusrElements[2]);
+            // Back from the dialog: it fades out over the panel that stays shown under it.
+            BackButton(gc.rusrElements[2]).tweenNext = false;
+            gc.rusrElements[2].Add<GUI_AndroidBack>();
             GameObject share = panels[23];
             gc.shareElements = new[]
             {
@@ -265,12 +299,16 @@ namespace Host
             Button(gc.shareElements[1], shareYes, "ExecuteCommand");
             BackButton(gc.shareElements[2]);
             gc.shareElements[3].Add<UITexture>();
-            BackButton(Go(panels[4], "Container_MainShop/Btn_Back"));
+            BackButton(Go(panels[4], "Container_MainShop/Btn_Back")).gameObject.Add<GUI_AndroidBack>();
             CoinShop(Go(panels[4], "Container_MainShop"));
-            BackButton(Go(panels[14], "Btn_Back"));
+            BackButton(Go(panels[14], "Btn_Back")).gameObject.Add<GUI_AndroidBack>();
+            // A short message closes on a tap; its fade-out's end lets the next one show.
             GameObject msg = panels[22];
             GUI_ShortMessage sm = msg.Add<GUI_ShortMessage>();
             sm.messageLabel = Label(msg, "Lbl_Message").gameObject;
+            Button(msg, sm, "GoBack");
+            msg.Add<GUI_AndroidBack>();
+            msg.GetComponent<UIPlayTween>().onFinished.Add(new EventDelegate(gc, "ShortMessageClosed"));
         }
 
         // The coin shop: tabs that swap the packages in one scrolling list, each package a purchase.
@@ -327,6 +365,29 @@ namespace Host
         }
 
         // A back button: its click swaps the panel shown for the one it came from (PlayTweens).
+        // A button that asks first: it opens the are-you-sure dialog (menu state 10) set up to run
+        // the command on yes and to show and hide the given panels.
+        static GUI_RUSR_Calling Asking(GameObject g, string command, string headline, GameObject thisPanel, GameObject next,
+            GameObject additionalNext, GameObject background, GameObject additional)
+        {
+            GUI_RUSR_Calling c = g.Add<GUI_RUSR_Calling>();
+            c.yesCommand = command;
+            c.headline = headline;
+            c.thisPanel = thisPanel;
+            c.nextPanel = next;
+            c.additionalNextPanel = additionalNext;
+            c.backgroundPanel = background;
+            c.additionalPanel = additional;
+            c.rusrPanel = panels[10];
+            c.rusrHeadlineLabel = gc.rusrElements[0];
+            MenuButton(g, 10);
+            g.GetComponent<UIButton>().onClick.Add(new EventDelegate(c, "SetRUSure"));
+            g.GetComponent<UIButton>().onClick.Add(new EventDelegate(gc.rusrElements[2].GetComponent<GUI_BackBtn>(), "MyBackWas"));
+            Toggles(g, panels[10]);
+            Label(g, "Label", command.ToUpper());
+            return c;
+        }
+
         static GUI_BackBtn BackButton(GameObject g)
         {
             GUI_BackBtn b = g.Add<GUI_BackBtn>();
@@ -379,6 +440,7 @@ namespace Host
             Label(open, "Label", "MISSIONS");
             GameObject exit = Go(p, "Btn_MissionsBack").Off();
             BackButton(exit).myBackWas = 1;
+            exit.Add<GUI_AndroidBack>();
             Toggles(exit, panels[2], panels[17], panels[18], panels[24]);
             exit.GetComponent<UIButton>().onClick.Add(new EventDelegate(p.GetComponent<GUI_PnlColliders>(), "DisableMissionsExit"));
             p.GetComponent<GUI_PnlColliders>().collidersInPanel = new[] { exit };

@@ -73,6 +73,7 @@ public class UITexture : UIWidget
 public class UIPanel : MonoBehaviour
 {
     public float alpha = 1f;
+    public int depth;
 }
 
 public class UIRoot : MonoBehaviour
@@ -126,6 +127,8 @@ public abstract class UITweener : MonoBehaviour
     public int tweenGroup;
     public bool ignoreTimeScale = true;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
+    // Who waits for this play to end (a UIPlayTween), told once.
+    internal List<Action> finishedOnce = new List<Action>();
     float factor;
     float amountPerDelta = 1f;
     float delayLeft;
@@ -168,6 +171,9 @@ public abstract class UITweener : MonoBehaviour
             Sample();
             enabled = false;
             EventDelegate.Execute(onFinished);
+            Action[] once = finishedOnce.ToArray();
+            finishedOnce.Clear();
+            foreach (Action a in once) a();
             return;
         }
         Sample();
@@ -227,7 +233,7 @@ public class UIPlayTween : MonoBehaviour
     public EnableCondition ifDisabledOnPlay = EnableCondition.DoNothing;
     public DisableCondition disableWhenFinished = DisableCondition.DoNotDisable;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
-    List<UITweener> playing = new List<UITweener>();
+    int playing, generation;
     bool forward;
 
     public void OnClick() { if (trigger == Trigger.OnClick && enabled) Play(true); }
@@ -241,27 +247,21 @@ public class UIPlayTween : MonoBehaviour
             go.SetActive(true);
             for (Transform p = go.transform.parent; p != null; p = p.parent) p.gameObject.SetActive(true);
         }
-        playing.Clear();
         UITweener[] tweens = includeChildren ? go.GetComponentsInChildren<UITweener>(true) : go.GetComponents<UITweener>();
         tweens = System.Array.FindAll(tweens, t => t.tweenGroup == tweenGroup);
         // Toggle: a tween that has moved away from its start plays back, one at its start plays forward.
         if (playDirection == 0) this.forward = tweens.Length == 0 || !(tweens[0].tweenFactor > 0);
         else this.forward = forward == (playDirection > 0);
+        // Like NGUI, it hears from each tween when it ends, even while its own object is hidden.
+        int gen = ++generation;
+        playing = tweens.Length;
         foreach (UITweener t in tweens)
         {
+            t.finishedOnce.Add(() => { if (gen == generation && --playing == 0) Finish(); });
             if (resetOnPlay) t.ResetToBeginning();
             t.Play(this.forward);
-            playing.Add(t);
         }
-        if (playing.Count == 0) Finish();
-    }
-
-    public virtual void Update()
-    {
-        if (playing.Count == 0) return;
-        if (playing.Exists(t => t.enabled && t.gameObject.activeInHierarchy)) return;
-        playing.Clear();
-        Finish();
+        if (tweens.Length == 0) Finish();
     }
 
     void Finish()

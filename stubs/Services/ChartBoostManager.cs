@@ -9,10 +9,20 @@ public class ChartBoostManager : MonoBehaviour
 
     public void AddMeToBacks(Object button) { backs.Add((GameObject)button); }
 
-    // The device's back key: each registered button that is shown and whose collider is on clicks itself.
+    // The device's back key goes to the registered button on the frontmost panel (the deepest
+    // UIPanel depth) that is shown and takes taps; it clicks itself if its back handling is on.
     public void BackKey()
     {
-        foreach (GameObject b in backs.ToArray())
-            if (b != null && b.activeInHierarchy) b.SendMessage("GoBack", SendMessageOptions.DontRequireReceiver);
+        GameObject front = null;
+        int frontDepth = int.MinValue;
+        foreach (GameObject b in backs)
+        {
+            if (b == null || !b.activeInHierarchy || b.collider == null || !b.collider.enabled) continue;
+            int depth = 0;
+            for (Transform t = b.transform; t != null; t = t.parent)
+                if (t.GetComponent<UIPanel>() != null) { depth = t.GetComponent<UIPanel>().depth; break; }
+            if (depth >= frontDepth) { front = b; frontDepth = depth; }
+        }
+        if (front != null) front.SendMessage("GoBack", SendMessageOptions.DontRequireReceiver);
     }
 }
