@@ -202,6 +202,11 @@ namespace Host
             // The run's state a player sees besides the labels: the banner's icons and the bars.
             GUI_Control gc = GameObject.Find("GUI_Control")?.GetComponent<GUI_Control>();
             if (gc == null) return;
+            // What is heard: the music track and its volume, and whether sound effects are on.
+            AudioSource music = gc.musicManager.GetComponent<AudioSource>();
+            o.WriteLine("music: " + (music.clip == null ? "none" : music.clip.name) + (music.isPlaying ? " playing" : " stopped")
+                + " at volume " + music.volume.ToString("0.00", CultureInfo.InvariantCulture) + (MusicManager.isOn ? ", music on" : ", music off")
+                + (SoundManager.sfxMuted ? ", sound off" : ", sound on"));
             if (Visible(gc.wavePanel))
             {
                 Gameplay g = GameObject.Find("_GamePlay").GetComponent<Gameplay>();

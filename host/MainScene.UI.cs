@@ -141,8 +141,8 @@ namespace Host
 
             gc.sfxButtons = new[] { Go(panels[2], "Btn_Sfx"), Go(panels[7], "Btn_Sfx") };
             gc.musicButtons = new[] { Go(panels[2], "Btn_Music"), Go(panels[7], "Btn_Music") };
-            foreach (GameObject b in gc.sfxButtons) { Button(b, null, null); b.Add<UISprite>(); b.Add<GUI_ToggleButton>().toggleWhat = "Sfx"; }
-            foreach (GameObject b in gc.musicButtons) { Button(b, null, null); b.Add<UISprite>(); b.Add<GUI_ToggleButton>().toggleWhat = "Music"; }
+            foreach (GameObject b in gc.sfxButtons) Toggle(b, "Sfx");
+            foreach (GameObject b in gc.musicButtons) Toggle(b, "Music");
 
             // The rank wheel on the finish menu and the rank switch panel.
             GameObject rank = Go(panels[9], "Anchor_TopRight/Bkgnd_RankHeadline");
@@ -352,6 +352,16 @@ namespace Host
                 m.scrollPanel = list;
                 Label(t, "Label", tab.Key.ToUpper());
             }
+        }
+
+        // A music or sound button: a tap turns it on or off.
+        static void Toggle(GameObject b, string what)
+        {
+            b.Add<UISprite>();
+            GUI_ToggleButton t = b.Add<GUI_ToggleButton>();
+            t.toggleWhat = what;
+            Button(b, t, "Toggle");
+            Label(b, "Label", what.ToUpper());
         }
 
         // A button that sets the menu state when clicked (GUI_MenuChange, wired to its click).
