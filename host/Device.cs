@@ -202,6 +202,9 @@ namespace Host
             // The run's state a player sees besides the labels: the banner's icons and the bars.
             GUI_Control gc = GameObject.Find("GUI_Control")?.GetComponent<GUI_Control>();
             if (gc == null) return;
+            // The exclamation marks that call for attention.
+            List<string> marks = Engine.AllSceneObjects().Where(g => g.name.Contains("Exclamation") && Visible(g)).Select(g => g.transform.parent.name + "/" + g.name).ToList();
+            if (marks.Count > 0) o.WriteLine("exclamation marks: " + string.Join(", ", marks));
             // What is heard: the music track and its volume, and whether sound effects are on.
             AudioSource music = gc.musicManager.GetComponent<AudioSource>();
             o.WriteLine("music: " + (music.clip == null ? "none" : music.clip.name) + (music.isPlaying ? " playing" : " stopped")

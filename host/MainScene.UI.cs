@@ -503,7 +503,35 @@ namespace Host
                 e.flashEffects[i].Add<TweenAlpha>();
             }
 
+            // The news screen (menu state 13), opened from the top menu's news button.
             GameObject news = panels[13];
+            GameObject openNews = Go(panels[17], "Btn_News");
+            MenuButton(openNews, 13);
+            Toggles(openNews, panels[1], panels[2], panels[17], panels[18], panels[13]);
+            Label(openNews, "Label", "NEWS");
+            GameObject newsBack = Go(news, "Btn_Back");
+            BackButton(newsBack).myBackWas = 1;
+            newsBack.Add<GUI_AndroidBack>();
+            Toggles(newsBack, panels[1], panels[2], panels[17], panels[18]);
+
+            // The credits, over the main menu.
+            GameObject credits = Go(ui, "Container_Credits/Panel_Credits");
+            credits.Add<UIPanel>().depth = 5;
+            GUI_PnlColliders cp = credits.Add<GUI_PnlColliders>();
+            cp.collidersInPanel = new GameObject[0];
+            cp.disableAtStart = true;
+            credits.GetComponent<UIPanel>().alpha = 0;
+            Fade(credits);
+            Toggler(credits);
+            Label(credits, "Lbl_Credits").gameObject.Add<GUI_CreditsLabel>();
+            GameObject openCredits = Go(panels[2], "Btn_Credits");
+            Button(openCredits, null, null);
+            Toggles(openCredits, credits);
+            Label(openCredits, "Label", "CREDITS");
+            GameObject creditsBack = Go(credits, "Btn_Back");
+            Button(creditsBack, null, null);
+            Toggles(creditsBack, credits);
+            creditsBack.Add<GUI_AndroidBack>();
             GUI_News n = Go("GUI_Control").GetComponent<GUI_News>();
             n.newsScrollPanel = Go(news, "ScrollPanel");
             n.newsScrollPanel.Add<UIScrollView>();
@@ -512,6 +540,8 @@ namespace Host
             n.newsTextureObj = Go(n.newsScrollPanel, "Texture_News").Off();
             n.newsTextureObj.Add<UITexture>();
             n.menuExclamation = Go(panels[17], "Btn_News/Sprite_Exclamation").Off();
+            openNews.GetComponent<UIButton>().onClick.Add(new EventDelegate(n, "StartAttemptToReadNews"));
+            newsBack.GetComponent<UIButton>().onClick.Add(new EventDelegate(n, "ClearNews"));
             Toggler(n.menuExclamation);
             n.newsExclamation = Go(panels[13], "Sprite_Exclamation").Off();
 

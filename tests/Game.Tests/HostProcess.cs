@@ -9,12 +9,17 @@ namespace Game.Tests
     // returns what it printed.
     public static class HostProcess
     {
-        static string HostDll()
+        public static string Root()
         {
             string dir = AppContext.BaseDirectory;
-            string config = dir.Contains("/Release/") ? "Release" : "Debug";
             while (!File.Exists(Path.Combine(dir, "Game.slnx"))) dir = Path.GetDirectoryName(dir.TrimEnd('/'));
-            return Path.Combine(dir, "host", "bin", config, "net10.0", "Host.dll");
+            return dir;
+        }
+
+        static string HostDll()
+        {
+            string config = AppContext.BaseDirectory.Contains("/Release/") ? "Release" : "Debug";
+            return Path.Combine(Root(), "host", "bin", config, "net10.0", "Host.dll");
         }
 
         public static string NewSave()
