@@ -24,7 +24,15 @@ namespace Host
             Device d = new Device();
             Engine.beforeFrame = d.FeedTouches;
             Engine.afterFrame = d.AgeTouches;
-            for (int i = 0; i < 500 && Application.loadedLevel != 1; i++) Engine.Frame();
+            // The splash screen shows first; the device tells which image it shows.
+            string splash = null;
+            for (int i = 0; i < 500 && Application.loadedLevel != 1; i++)
+            {
+                UITexture t = Application.loadedLevel == 0 ? UnityEngine.Object.FindObjectOfType<UITexture>() : null;
+                if (t != null && t.mainTexture != null) splash = t.mainTexture.name;
+                Engine.Frame();
+            }
+            Console.WriteLine("splash: " + splash);
             Engine.Run(1f);
             d.ReportErrors(Console.Out);
             return d;
@@ -202,6 +210,12 @@ namespace Host
             // The run's state a player sees besides the labels: the banner's icons and the bars.
             GUI_Control gc = GameObject.Find("GUI_Control")?.GetComponent<GUI_Control>();
             if (gc == null) return;
+            // The art in use: the UI atlas and a shared material's texture (the screen's tier).
+            AtlasManager am = UnityEngine.Object.FindObjectOfType<AtlasManager>();
+            if (am != null)
+                o.WriteLine("art: UI atlas " + (am.ReferenceAtlas.replacement == null ? "none" : am.ReferenceAtlas.replacement.name)
+                    + ", font " + (am.fontReferenceAtlases[0].replacement == null ? "none" : am.fontReferenceAtlases[0].replacement.name)
+                    + ", coast texture " + (am.coastMat.mainTexture == null ? "none" : am.coastMat.mainTexture.name));
             // The exclamation marks that call for attention.
             List<string> marks = Engine.AllSceneObjects().Where(g => g.name.Contains("Exclamation") && Visible(g)).Select(g => g.transform.parent.name + "/" + g.name).ToList();
             if (marks.Count > 0) o.WriteLine("exclamation marks: " + string.Join(", ", marks));
