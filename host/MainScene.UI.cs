@@ -157,9 +157,13 @@ namespace Host
             gc.fbCoins = 100;
             gc.twtCoins = 100;
             gc.instaCoins = 100;
-            gc.fbCoinlabel = Label(panels[23], "Btn_Facebook/Lbl_Coins").gameObject;
-            gc.twtCoinlabel = Label(panels[23], "Btn_Twitter/Lbl_Coins").gameObject;
-            gc.instaCoinlabel = Label(panels[23], "Btn_Instagram/Lbl_Coins").gameObject;
+            // Sharing from the finish screen, each network's button showing its prize.
+            gc.fbCoinlabel = Label(panels[9], "Btn_Facebook/Lbl_Coins").gameObject;
+            gc.twtCoinlabel = Label(panels[9], "Btn_Twitter/Lbl_Coins").gameObject;
+            gc.instaCoinlabel = Label(panels[9], "Btn_Instagram/Lbl_Coins").gameObject;
+            Button(Go(panels[9], "Btn_Facebook"), gc, "AskForFBPermission");
+            Button(Go(panels[9], "Btn_Twitter"), gc, "AskForTwtPermission");
+            Button(Go(panels[9], "Btn_Instagram"), gc, "AskForInstaPost");
             gc.forceFinishButton = Go(panels[12], "Btn_ForceFinish").Off();
         }
 
@@ -257,8 +261,12 @@ namespace Host
             gc.tutorialInfo = Go(hud, "TutorialInfo").Off();
             Label(gc.tutorialInfo, "Label");
 
+            // The continue countdown: continue for kits, or watch a video for the missing ones.
             GameObject cont = panels[8];
             Label(cont, "Btn_Continue/Lbl_ContinuePrice/Label");
+            Button(Go(cont, "Btn_Continue"), gc, "CheckForContinueGame");
+            GameObject video = Go(cont, "Btn_VideoContinue").Off();
+            Label(video, "Label", "WATCH A VIDEO TO CONTINUE");
             gc.continueProgress = Sprite(cont, "ContinueProgress").gameObject;
 
             GameObject duelResult = panels[19];
@@ -297,9 +305,17 @@ namespace Host
             GUI_RUSR_Yes shareYes = gc.shareElements[1].Add<GUI_RUSR_Yes>();
             shareYes.rusrPanel = share;
             Button(gc.shareElements[1], shareYes, "ExecuteCommand");
-            BackButton(gc.shareElements[2]);
+            BackButton(gc.shareElements[2]).tweenNext = false;
+            gc.shareElements[2].Add<GUI_AndroidBack>();
             gc.shareElements[3].Add<UITexture>();
-            BackButton(Go(panels[4], "Container_MainShop/Btn_Back")).gameObject.Add<GUI_AndroidBack>();
+            GUI_BackBtn shopBack = BackButton(Go(panels[4], "Container_MainShop/Btn_Back"));
+            shopBack.gameObject.Add<GUI_AndroidBack>();
+            // The get-coins button opens the shop over the main menu.
+            GameObject getCoins = Go(panels[17], "Btn_GetCoins");
+            MenuButton(getCoins, 4);
+            getCoins.GetComponent<UIButton>().onClick.Add(new EventDelegate(shopBack, "MyBackWas"));
+            Toggles(getCoins, panels[4]);
+            Label(getCoins, "Label", "GET COINS");
             CoinShop(Go(panels[4], "Container_MainShop"));
             BackButton(Go(panels[14], "Btn_Back")).gameObject.Add<GUI_AndroidBack>();
             // A short message closes on a tap; its fade-out's end lets the next one show.
@@ -342,6 +358,18 @@ namespace Host
                 if (!byTab.ContainsKey(Packages[i][0])) byTab[Packages[i][0]] = new List<GameObject>();
                 byTab[Packages[i][0]].Add(pkg);
             }
+            // Free stuff: a video for coins or for a repair kit.
+            AdColonyManager ads = Go("AdColonyManager").Add<AdColonyManager>();
+            byTab["Free"] = new List<GameObject>();
+            foreach (string[] free in new[] { new[] { "Btn_FreeCoins", "PlayVideoForCoins" }, new[] { "Btn_FreeKits", "PlayVideoForKits" } })
+            {
+                GameObject b = Go(list, free[0]).Off();
+                Button(b, ads, free[1]);
+                b.GetComponent<UIButton>().onClick.Add(new EventDelegate(gc, "EnteredFreeStuff"));
+                byTab["Free"].Add(b);
+            }
+            ads.freeCoinsLabel = Label(Go(list, "Btn_FreeCoins"), "Label");
+            ads.freeKitsLabel = Label(Go(list, "Btn_FreeKits"), "Label");
             foreach (KeyValuePair<string, List<GameObject>> tab in byTab)
             {
                 GameObject t = Go(shop, "Tabs/Tab_" + tab.Key);

@@ -156,10 +156,12 @@ namespace Host
 
         static void Services()
         {
-            Go("AdColonyManager").Add<AdColonyManager>();
+            AdColonyManager ads = Go("AdColonyManager").Add<AdColonyManager>();
+            ads.continueVideoButton = Go(panels[8], "Btn_VideoContinue");
+            Button(ads.continueVideoButton, ads, "PlayVideoForContinueAtCountdown");
             Go("ChartBoostManager").Add<ChartBoostManager>();
             Go("UnibillManager").Add<UnibillManager>();
-            Go("SocialManager").Add<SocialManager>();
+            Go("SocialManager").Add<SocialManager>().image = new Texture2D(4, 4) { name = "share_image" };
         }
     }
 }

@@ -9,6 +9,9 @@ public class ChartBoostManager : MonoBehaviour
 
     public void AddMeToBacks(Object button) { backs.Add((GameObject)button); }
 
+    // An interstitial shows at once and is reported finished.
+    public void ShowInterstitial() { GameObject.Find("GUI_Control").SendMessage("ChartboostFinished"); }
+
     // The device's back key goes to the registered button on the frontmost panel (the deepest
     // UIPanel depth) that is shown and takes taps; it clicks itself if its back handling is on.
     public void BackKey()
