@@ -263,6 +263,11 @@ namespace Host
                 o.WriteLine("ship " + e.name + " " + e.type + " at " + Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y)
                     + " health " + e.healthRemaining.ToString("0.##", CultureInfo.InvariantCulture) + "/" + e.health.ToString("0.##", CultureInfo.InvariantCulture));
             }
+            foreach (Crate k in Engine.all.OfType<Crate>().Where(k => k.gameObject.activeInHierarchy && k.transform.position.x < 19))
+            {
+                Vector3 p = Camera.main.WorldToScreenPoint(k.transform.position);
+                o.WriteLine("crate " + k.type + (k.refillWpn != "" ? " " + k.refillWpn : "") + " at " + Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y));
+            }
             if (Visible(gc.continueProgress))
                 o.WriteLine("continue countdown: " + gc.continueProgress.GetComponent<UISprite>().fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
         }

@@ -1,0 +1,71 @@
+using System.IO;
+using System.Linq;
+using System.Text;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class CrateTests
+    {
+        // Plays a run, looking every second, until a crate floats up: when and where, and what it holds.
+        static (int second, string[] crate) FirstCrate(string saveText, string seed)
+        {
+            string look = HostProcess.NewSave();
+            File.WriteAllText(look, saveText);
+            StringBuilder cmds = new StringBuilder("click Btn_Play;");
+            for (int i = 0; i < 60; i++) cmds.Append("wait 1;show;");
+            string[] shows = HostProcess.Shows(HostProcess.Run(look, cmds.ToString(), "--seed " + seed));
+            File.Delete(look);
+            int at = System.Array.FindIndex(shows, s => s.Contains("\ncrate "));
+            Assert.True(at >= 0, "a crate floated up");
+            return (at + 1, shows[at].Split('\n').First(l => l.StartsWith("crate ")).Split(' '));
+        }
+
+        static string Shoot(string save, string saveText, string seed, int second, string[] crate)
+        {
+            File.WriteAllText(save, saveText);
+            string at = crate[crate.Length - 2] + " " + crate[crate.Length - 1];
+            return HostProcess.Run(save, "click Btn_Play;wait " + second + ";show;touch " + at + ";wait 1;show;wait 100", "--seed " + seed);
+        }
+
+        [Fact]
+        public void ShootingARepairKitCrateAddsAKit()
+        {
+            var (second, crate) = FirstCrate(RunTests.Veteran, "1");
+            Assert.Equal("rpkits", crate[1]);
+            string save = HostProcess.NewSave();
+            string[] shows = HostProcess.Shows(Shoot(save, RunTests.Veteran, "1", second, crate));
+            Assert.Contains("Lbl_RepairKits: 4", shows[0]);
+            Assert.Contains("Lbl_RepairKits: 5", shows[1]);
+            Assert.DoesNotContain("\ncrate ", shows[1]);
+            Assert.Equal("5", RunTests.Saved(save, "repairKits"));
+            File.Delete(save);
+        }
+
+        [Fact]
+        public void ShootingACoinsCratePaysItsCoins()
+        {
+            // Kit crates held back (one was given long ago by the saved clock): a seed whose
+            // first crate holds coins.
+            string saveText = RunTests.Veteran + "rpKitsSpawnedLastTime\tfloat\t1000000\n";
+            string seed = null;
+            int second = 0;
+            string[] crate = null;
+            for (int s = 1; s <= 12 && seed == null; s++)
+            {
+                var found = FirstCrate(saveText, s.ToString());
+                if (found.crate[1] == "coins") { seed = s.ToString(); second = found.second; crate = found.crate; }
+            }
+            Assert.NotNull(seed);
+            string save = HostProcess.NewSave();
+            string[] shows = HostProcess.Shows(Shoot(save, saveText, seed, second, crate));
+            int before = int.Parse(HostProcess.Label(shows[0], "CoinsPanel/Lbl_Coins"));
+            int after = int.Parse(HostProcess.Label(shows[1], "CoinsPanel/Lbl_Coins"));
+            // The crate holds 10, 20 or 30 coins; the coin effect shows what it gave.
+            string given = HostProcess.Label(shows[1], "Lbl_CoinsNo");
+            Assert.Contains(after - before, new[] { 10, 20, 30 });
+            Assert.Equal("+" + (after - before), given);
+            File.Delete(save);
+        }
+    }
+}
