@@ -263,6 +263,11 @@ namespace Host
                 o.WriteLine("ship " + e.name + " " + e.type + " at " + Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y)
                     + " health " + e.healthRemaining.ToString("0.##", CultureInfo.InvariantCulture) + "/" + e.health.ToString("0.##", CultureInfo.InvariantCulture));
             }
+            if (Visible(gc.tutorialHand))
+            {
+                Vector3 h = GameObject.Find("NGUI_Camera").GetComponent<Camera>().WorldToScreenPoint(gc.tutorialHand.transform.position);
+                o.WriteLine("tutorial hand at " + Mathf.RoundToInt(h.x) + " " + Mathf.RoundToInt(h.y));
+            }
             foreach (Crate k in Engine.all.OfType<Crate>().Where(k => k.gameObject.activeInHierarchy && k.transform.position.x < 19))
             {
                 Vector3 p = Camera.main.WorldToScreenPoint(k.transform.position);
