@@ -268,6 +268,11 @@ namespace Host
                 Vector3 h = GameObject.Find("NGUI_Camera").GetComponent<Camera>().WorldToScreenPoint(gc.tutorialHand.transform.position);
                 o.WriteLine("tutorial hand at " + Mathf.RoundToInt(h.x) + " " + Mathf.RoundToInt(h.y));
             }
+            foreach (BossParts b in Engine.all.OfType<BossParts>().Where(b => b.gameObject.activeInHierarchy && !b.destroyed))
+            {
+                Vector3 p = Camera.main.WorldToScreenPoint(b.transform.position);
+                o.WriteLine("boss part " + b.parentBoss.name + "/" + b.name + " at " + Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y));
+            }
             foreach (Crate k in Engine.all.OfType<Crate>().Where(k => k.gameObject.activeInHierarchy && k.transform.position.x < 19))
             {
                 Vector3 p = Camera.main.WorldToScreenPoint(k.transform.position);

@@ -77,6 +77,7 @@ namespace Host
             Weapons();
             Effects();
             Atlases();
+            Bosses(spawnerObj.GetComponent<EnemySpawner>());
         }
 
         static void TopAndBottom()

@@ -187,7 +187,6 @@ namespace Host
             sp.p2Material = new Material { name = "p2ships" };
             sp.boatsPerWidth = 4;
             sp.allShipSpeedsModifier = 1;
-            sp.bosses = new GameObject[3];
             EnemyPrefabs(sp);
             GameObject icon = Go(ui, "Container_Gameplay/Pnl_Gameplay/DuelIcons/DuelIcon");
             Sprite(icon, "Foreground");

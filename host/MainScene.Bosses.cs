@@ -1,0 +1,85 @@
+// Scene 1: the three boss prefabs (destroyer, submarine, aircraft carrier): each sweeps across the
+// screen with guns that fire at the coast; the guns are its essential parts, and with them gone
+// the boss dies at the end of its pass.
+using UnityEngine;
+using static Host.Build;
+
+namespace Host
+{
+    public static partial class MainScene
+    {
+        static GameObject BossPrefab(string name, string type, int guns, float speed, float z, GameObject escort)
+        {
+            GameObject bullet = EnemyShot(name + "Bullet", "BossBullet", 4, 0.1f);
+            return Prefab(name, go =>
+            {
+                go.Add<MeshRenderer>().sharedMaterial = new Material { name = name };
+                Boss b = go.Add<Boss>();
+                b.type = type;
+                b.startingPos = new Vector3(-14, 2, z);
+                b.initialSpeed = speed;
+                b.speedToSpawnFactor = 1;
+                b.levelSpeedStep = 0.1f;
+                b.levelSpeedLimit = 4;
+                b.partsHealthLeveling = 1;
+                b.projectileSpeedLeveling = 0.5f;
+                b.spawn = escort;
+                b.boatSpawner = Go(go, "BoatSpawner").transform;
+                b.explosionSize = new Vector2(4, 2);
+                b.deadState = 2;
+                b.guns = new GameObject[guns];
+                for (int i = 0; i < guns; i++)
+                {
+                    GameObject gun = Go(go, "Gun_" + (i + 1)).At((i - (guns - 1) / 2f) * 2.5f, 0, 0).Layer(17);
+                    BoxCollider c = gun.Add<BoxCollider>();
+                    c.isTrigger = true;
+                    c.size = new Vector3(2.4f, 3, 2.4f);
+                    gun.Add<EnemyCollider>().uberparent = go;
+                    BossParts p = gun.Add<BossParts>();
+                    p.parentBoss = go;
+                    p.myNormalMeshes = new GameObject[0];
+                    p.myDamagedMeshes = new GameObject[0];
+                    p.myDestroyedMeshes = new GameObject[0];
+                    p.health = 1;
+                    p.essentialsGroup = 1;
+                    p.shooting = true;
+                    p.weapon = bullet;
+                    p.bulletOrigin = Go(gun, "BulletOrigin");
+                    b.guns[i] = gun;
+                }
+                b.essentials_1 = b.guns;
+                b.essentials_2 = b.hangars = b.doors = b.additionalObjects = b.deactivatesAt4 = b.activatesAt4 = b.fireParticles = new GameObject[0];
+                return go;
+            });
+        }
+
+        static void Bosses(EnemySpawner sp)
+        {
+            sp.bosses = new[]
+            {
+                BossPrefab("Boss_Destroyer", "Destroyer", 2, 1.5f, 6, sp.allEnemyTypes[0]),
+                BossPrefab("Boss_Submarine", "Submarine", 3, 1.2f, 5, sp.allEnemyTypes[0]),
+                BossPrefab("Boss_AircraftCarrier", "AircraftCarrier", 4, 1, 5, sp.allEnemyTypes[1]),
+            };
+
+            // The boss menu: a button for each boss, and the way back.
+            GameObject menu = panels[15];
+            for (int i = 0; i < 3; i++)
+            {
+                GameObject b = gc.bossButtons[i];
+                b.Tappable();
+                b.Add<GUI_BossButton>().myBossNo = i + 1;
+                MenuButton(b, 6);
+                Toggles(b, panels[15], panels[1], panels[6], panels[12], gc.coinsPanel);
+                Label(b, "Label", new[] { "CONTINENTAL DESTROYER", "NUCLEAR SUBMARINE", "AIRCRAFT CARRIER" }[i]);
+            }
+            GameObject back = Go(menu, "Btn_Back");
+            BackButton(back).myBackWas = 1;
+            back.Add<GUI_AndroidBack>();
+            Toggles(back, panels[2], panels[0], panels[18], panels[17], gc.coinsPanel);
+            Button(Go(panels[18], "Btn_NewBossFight"), gc, "GoToBossMenu");
+            Label(panels[18], "Btn_NewBossFight/Label", "BOSS FIGHT");
+            Asking(Go(panels[16], "Btn_Home"), "QuitPlay", "Back To The Main Menu?", panels[16], panels[18], panels[2], null, null);
+        }
+    }
+}
