@@ -230,6 +230,11 @@ namespace Host
                 List<string> icons = gc.enemyWaveIcons.Where(i => i.activeInHierarchy).Select(i => i.GetComponent<UISprite>().spriteName).ToList();
                 o.WriteLine("wave banner: wave " + g.wave + (icons.Count > 0 ? " (" + string.Join(", ", icons) + ")" : ""));
             }
+            if (Gameplay.twoPlayerGame && Visible(gc.p2_healthBarComplete))
+                o.WriteLine("player 2 health: " + gc.p2_healthBarComplete.transform.Find("Foreground").GetComponent<UISprite>().fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
+            if (Visible(gc.menuPanels[19]))
+                o.WriteLine("duel result: player 1 " + gc.menuPanels[19].transform.Find("P1_WinLose/Background").GetComponent<UITexture>().mainTexture?.name
+                    + ", player 2 " + gc.menuPanels[19].transform.Find("P2_WinLose/Background").GetComponent<UITexture>().mainTexture?.name);
             if (Visible(gc.healthBarComplete))
                 o.WriteLine("health: " + gc.healthBarComplete.transform.Find("Foreground").GetComponent<UISprite>().fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
             if (Visible(gc.menuPanels[14]))
@@ -260,8 +265,10 @@ namespace Host
             foreach (Enemy e in Engine.all.OfType<Enemy>().Where(e => e.gameObject.activeInHierarchy && !e.destroyed))
             {
                 Vector3 p = Camera.main.WorldToScreenPoint(e.transform.position);
+                int side = e.myCollider == null ? -1 : e.myCollider.affiliation;
                 o.WriteLine("ship " + e.name + " " + e.type + " at " + Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y)
-                    + " health " + e.healthRemaining.ToString("0.##", CultureInfo.InvariantCulture) + "/" + e.health.ToString("0.##", CultureInfo.InvariantCulture));
+                    + " health " + e.healthRemaining.ToString("0.##", CultureInfo.InvariantCulture) + "/" + e.health.ToString("0.##", CultureInfo.InvariantCulture)
+                    + (side > 0 ? " of player " + side + (e.parked ? " parked" : "") : ""));
             }
             if (Visible(gc.tutorialHand))
             {

@@ -80,6 +80,21 @@ namespace Host
             Button(Go(panels[18], "Btn_NewBossFight"), gc, "GoToBossMenu");
             Label(panels[18], "Btn_NewBossFight/Label", "BOSS FIGHT");
             Asking(Go(panels[16], "Btn_Home"), "QuitPlay", "Back To The Main Menu?", panels[16], panels[18], panels[2], null, null);
+
+            // The duel: the 2P button, and on the result panel a rematch button for each player
+            // and the way home.
+            Button(Go(panels[18], "Logo/Btn_2P_Game"), gc, "StartTwoPlayerGame");
+            Label(panels[18], "Logo/Btn_2P_Game/Label", "2 PLAYERS");
+            foreach (int player in new[] { 1, 2 })
+            {
+                GameObject r = Go(panels[19], "Btn_Rematch_P" + player);
+                Label(r, "Label");
+                r.Add<GUI_Rematch>().player = player;
+                Button(r, null, null);
+            }
+            GameObject quit2P = Go(panels[19], "Btn_Quit");
+            Button(quit2P, gc, "QuitTwoPlayerGame");
+            Label(quit2P, "Label", "QUIT");
         }
     }
 }

@@ -58,11 +58,11 @@ namespace Host
                 e.health = health;
                 e.coinsIn = coins;
                 e.healthImpact = impact;
-                e.width = 1;
-                e.length = type == "Boat" ? 1.5f : 2.5f;
+                e.width = 3;
+                e.length = type == "Boat" ? 4.5f : 7.5f;
                 e.zigZag = type == "ZigZag";
-                e.submarine = type == "Submarine";
-                e.shooting = type == "Destroyer" || type == "Submarine";
+                e.submarine = type.EndsWith("Submarine");
+                e.shooting = type.EndsWith("Destroyer") || type.EndsWith("Submarine");
                 e.emergingSpeed = 8;
                 e.emergingWait = 1;
                 e.duelEmergeFactor = 4;
@@ -127,7 +127,14 @@ namespace Host
             sp.d2_wave_1Ships = waves[1]; sp.d2_wave_2Ships = waves[2]; sp.d2_wave_3Ships = waves[3]; sp.d2_wave_4Ships = waves[4]; sp.d2_wave_5Ships = waves[4];
             sp.d3_wave_1Ships = waves[2]; sp.d3_wave_2Ships = waves[3]; sp.d3_wave_3Ships = waves[4]; sp.d3_wave_4Ships = waves[4]; sp.d3_wave_5Ships = waves[4];
             sp.d4_wave_1Ships = waves[3]; sp.d4_wave_2Ships = waves[4]; sp.d4_wave_3Ships = waves[4]; sp.d4_wave_4Ships = waves[4]; sp.d4_wave_5Ships = waves[4];
-            sp.duelShips = new[] { boat, ship, zigzag, destroyer, submarine };
+            // The duel's ships, by spawner level: the two strongest fire at the other coast.
+            GameObject duelDestroyer = ShipPrefab("DuelDestroyer", 7, 0.8f, 3, 0, 0.25f);
+            GameObject duelSubmarine = ShipPrefab("DuelSubmarine", 9, 0.8f, 2, 0, 0.25f);
+            sp.duelShips = new[] { boat, ship, zigzag, duelDestroyer, duelSubmarine };
+            sp.duelSpawner = Prefab("DuelSpawner", go => { go.Add<DuelSpawner>().relativeWidth = 4; return go; });
+            sp.duelP1SpawnTimeoutMin = sp.duelP2SpawnTimeoutMin = 1;
+            sp.duelP1SpawnTimeoutMax = sp.duelP2SpawnTimeoutMax = 2;
+            sp.duelSpawnersMergeSpeed = 1;
 
             ParticleManager pm = Go("ParticleManager").GetComponent<ParticleManager>();
             pm.mgunMissLimit = 10;

@@ -185,7 +185,7 @@ namespace Host
             sp.spajz = Go("Spajz");
             sp.enemiesMaterial = new Material { name = "enemies" };
             sp.p2Material = new Material { name = "p2ships" };
-            sp.boatsPerWidth = 4;
+            sp.boatsPerWidth = 5;
             sp.allShipSpeedsModifier = 1;
             EnemyPrefabs(sp);
             GameObject icon = Go(ui, "Container_Gameplay/Pnl_Gameplay/DuelIcons/DuelIcon");

@@ -1,0 +1,37 @@
+using System.IO;
+using System.Linq;
+using System.Text;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class DuelTests
+    {
+        [Fact]
+        public void PlayerOneSailsIntoTheOtherCoastTwiceWinsAndBothCallARematch()
+        {
+            string save = HostProcess.NewSave();
+            File.WriteAllText(save, RunTests.Veteran + "twoPlayerGameUnlocked\tbool\ttrue\n");
+            // A look at the first round: where player 1's ships wait to be launched.
+            string look = HostProcess.Shows(HostProcess.Run(save, "click Btn_2P_Game;wait 5;show"))[0];
+            var lanes = look.Split('\n').Where(l => l.StartsWith("ship ") && l.EndsWith("of player 1 parked")).Select(l => l.Split(' ')).ToList();
+            Assert.NotEmpty(lanes);
+
+            // Player 1 keeps launching from each lane; player 2 does nothing.
+            StringBuilder cmds = new StringBuilder("click Btn_2P_Game;wait 5;");
+            for (int i = 0; i < 100; i++)
+                foreach (string[] l in lanes) cmds.Append("touch " + l[4] + " " + l[5] + ";wait 0.2;");
+            cmds.Append("show;click Btn_Rematch_P1;show;click Btn_Rematch_P2;wait 1;show");
+            string[] shows = HostProcess.Shows(HostProcess.Run(save, cmds.ToString()));
+            Assert.Contains("menu state: 19", shows[0]);
+            Assert.Contains("duel result: player 1 winner_texture_HD, player 2 loser_texture_HD", shows[0]);
+            Assert.Contains("P1_Score: 1", shows[0]);
+            Assert.Contains("P2_Score: 0", shows[0]);
+            Assert.Contains("Btn_Rematch_P1/Label: READY", shows[1]);
+            Assert.Contains("menu state: 19", shows[1]);
+            Assert.Contains("menu state: 6", shows[2]);
+            Assert.Contains("Lbl_DuelSwipe_P1: Round 1", shows[2]);
+            File.Delete(save);
+        }
+    }
+}
