@@ -55,8 +55,9 @@ namespace Host
             Toggler(p);
             bool shown = System.Array.IndexOf(ShownAtStart, i) >= 0;
             up.alpha = shown ? 1 : 0;
-            // Dialogs and messages draw over the menus, the shop and the single-weapon panel over theirs.
-            up.depth = i == 10 || i == 22 ? 10 : i == 4 || i == 14 || i == 7 ? 5 : 1;
+            // Menus draw over the main menu and the run, the shop, the single-weapon panel and the
+            // pause menu over theirs, dialogs and messages over everything.
+            up.depth = i == 10 || i == 22 ? 10 : i == 4 || i == 14 || i == 7 ? 5 : shown || i == 6 || i == 12 ? 1 : 2;
             pc.disableAtStart = !shown;
             if (shown) p.GetComponent<TweenAlpha>().Play(true);
             return p;
@@ -165,7 +166,11 @@ namespace Host
             Button(Go(panels[9], "Btn_Facebook"), gc, "AskForFBPermission");
             Button(Go(panels[9], "Btn_Twitter"), gc, "AskForTwtPermission");
             Button(Go(panels[9], "Btn_Instagram"), gc, "AskForInstaPost");
+            // Shown in testing mode only: ends the run at once.
             gc.forceFinishButton = Go(panels[12], "Btn_ForceFinish").Off();
+            Button(gc.forceFinishButton, gc, "FinishOnDemand");
+            gc.forceFinishButton.GetComponent<UIButton>().onClick.Add(new EventDelegate(gc, "ForceFinish"));
+            Label(gc.forceFinishButton, "Label", "FINISH");
         }
 
         // Pause, and from the pause menu resume, restart or quit (the last two ask first).
@@ -261,6 +266,8 @@ namespace Host
             mc.tutorialHand = gc.tutorialHand;
             gc.tutorialInfo = Go(hud, "TutorialInfo").Off();
             Label(gc.tutorialInfo, "Label");
+            // The tutorial's hand and hint go when the gameplay HUD goes.
+            hud.Add<OnDisableMe>().toDeactivates = new[] { gc.tutorialHand, gc.tutorialInfo };
 
             // The continue countdown: continue for kits, or watch a video for the missing ones.
             GameObject cont = panels[8];
@@ -553,14 +560,13 @@ namespace Host
             Fade(credits);
             Toggler(credits);
             Label(credits, "Lbl_Credits").gameObject.Add<GUI_CreditsLabel>();
-            GameObject openCredits = Go(panels[2], "Btn_Credits");
+            // The top menu's Menu/Back button opens and closes them (the back key too, while open).
+            GameObject openCredits = Go(panels[17], "Btn_MainMenu");
             Button(openCredits, null, null);
+            openCredits.Add<GUI_MainMenuBtn>();
+            openCredits.Add<GUI_AndroidBack>().escapeActive = false;
             Toggles(openCredits, credits);
-            Label(openCredits, "Label", "CREDITS");
-            GameObject creditsBack = Go(credits, "Btn_Back");
-            Button(creditsBack, null, null);
-            Toggles(creditsBack, credits);
-            creditsBack.Add<GUI_AndroidBack>();
+            Label(openCredits, "Label", "Menu");
             GUI_News n = Go("GUI_Control").GetComponent<GUI_News>();
             n.newsScrollPanel = Go(news, "ScrollPanel");
             n.newsScrollPanel.Add<UIScrollView>();

@@ -38,6 +38,7 @@ namespace Host
             {
                 plane.Add<MeshRenderer>().sharedMaterial = new Material { name = "laser" };
                 plane.Add<MaterialMotion>();
+                plane.Add<RenderQueue>().queue = 310;
             }
             l.laserHitParticleObj = Go(go, "HitParticles");
             l.laserHitParticleObj.Add<ParticleSystem>();

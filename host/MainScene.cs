@@ -78,9 +78,11 @@ namespace Host
             g.continuePriceFraction = 0.5f;
             g.continueTimeout = 5;
             g.spawning = true;
+            g.testing = settings.testing;
 
             // The water, the coasts and their colliders.
-            Go(environment, "Env_Water").Add<MeshRenderer>();
+            Go(environment, "Env_Water").Add<MeshRenderer>().sharedMaterial = new Material { name = "water" };
+            Go(environment, "Env_Water").Add<UpdateRenederQueue>().queue = 1000;
             Go(environment, "Env_Water/Water_background").Add<MeshRenderer>();
             foreach (string coast in new[] { "Env_Coast", "Env_Coast_2" })
             {

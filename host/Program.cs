@@ -13,7 +13,7 @@ namespace Host
             Settings s = Settings.Parse(args);
             if (s == null)
             {
-                Console.Error.WriteLine("usage: Host [--width W] [--height H] [--save FILE] [--seed N] [--news-host URL] [--verbose]");
+                Console.Error.WriteLine("usage: Host [--width W] [--height H] [--save FILE] [--seed N] [--news-host URL] [--verbose] [--testing]");
                 return 2;
             }
             Device device = Device.Start(s);
@@ -34,6 +34,8 @@ namespace Host
         // Where the news host that the game names is reached: the news replacement on this machine.
         public string newsHost = "http://127.0.0.1:8765";
         public bool verbose;
+        // The game's testing mode (Gameplay.testing): a force-finish button, free mission skips.
+        public bool testing;
 
         public static Settings Parse(string[] args)
         {
@@ -49,6 +51,7 @@ namespace Host
                     case "--seed": s.seed = int.Parse(v); i++; break;
                     case "--news-host": s.newsHost = v; i++; break;
                     case "--verbose": s.verbose = true; break;
+                    case "--testing": s.testing = true; break;
                     default: return null;
                 }
             }
