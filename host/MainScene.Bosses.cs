@@ -92,9 +92,20 @@ namespace Host
                 r.Add<GUI_Rematch>().player = player;
                 Button(r, null, null);
             }
+            // Home from the duel: the run ends and, a frame on, the single-player layout returns.
             GameObject quit2P = Go(panels[19], "Btn_Quit");
-            Button(quit2P, gc, "QuitTwoPlayerGame");
+            MenuButton(quit2P, 1);
+            quit2P.GetComponent<UIButton>().onClick.Add(new EventDelegate(gc, "QuitPlay"));
+            quit2P.GetComponent<UIButton>().onClick.Add(new EventDelegate(gc, "Quit2PGameCoroutine"));
+            Toggles(quit2P, panels[19], panels[2], panels[18], panels[1]);
             Label(quit2P, "Label", "QUIT");
+            // The duel's pause after a foul: play on.
+            GameObject resume = Go(panels[20], "Btn_Resume");
+            MenuButton(resume, 6);
+            resume.GetComponent<UIButton>().onClick.Add(new EventDelegate(gc, "ResumeGame"));
+            Toggles(resume, panels[20], panels[0]);
+            resume.Add<GUI_AndroidBack>();
+            Label(resume, "Label", "RESUME");
         }
     }
 }
