@@ -27,10 +27,7 @@ namespace Host
             {
                 go.tag = "EnemyBullet";
                 go.layer = 18;
-                BoxCollider c = go.Add<BoxCollider>();
-                c.isTrigger = true;
-                c.size = new Vector3(0.3f, 1, 0.6f);
-                go.Add<Rigidbody>().isKinematic = true;
+                Trigger(go, new Vector3(0.3f, 1, 0.6f), true);
                 GameObject mesh = Go(go, "Mesh");
                 mesh.Add<MeshRenderer>().sharedMaterial = new Material { name = name };
                 GameObject particles = Go(go, "Trail");
@@ -86,11 +83,8 @@ namespace Host
                 GameObject col = Go(hull, "Collider");
                 col.tag = "Enemy";
                 col.layer = 9;
-                BoxCollider box = col.Add<BoxCollider>();
-                box.isTrigger = true;
                 // From the waterline (torpedoes) up past the deck (shells, probes, the beam).
-                box.size = new Vector3(e.width, 3, e.length);
-                col.Add<Rigidbody>().isKinematic = true;
+                Trigger(col, new Vector3(e.width, 3, e.length), true);
                 col.Add<EnemyCollider>().uberparent = go;
                 e.myColliderObj = col;
                 if (e.shooting)

@@ -8,19 +8,35 @@ namespace Host
     {
         static GameObject crosshair, shell;
 
+        // WeaponInfo flies a projectile of the player's; its trail is the particle it waits on.
+        static void Arm(GameObject go, string type, float speed, float strength)
+        {
+            GameObject trail = Go(go, "Trail");
+            trail.Add<ParticleSystem>().startLifetime = 0.1f;
+            WeaponInfo w = go.Add<WeaponInfo>();
+            w.projectileType = type;
+            w.speed = speed;
+            w.wpnInitialStrength = strength;
+            w.homingTorque = 5;
+            w.myParticleObj = trail;
+        }
+
+        // A trigger box with a rigidbody, which is what meets other colliders in flight.
+        public static void Trigger(GameObject go, Vector3 size, bool kinematic)
+        {
+            BoxCollider c = go.Add<BoxCollider>();
+            c.isTrigger = true;
+            c.size = size;
+            go.Add<Rigidbody>().isKinematic = kinematic;
+        }
+
         // The player's projectiles: pooled by SpajzSystem, flown by WeaponInfo.
         static GameObject Projectile(string name, string type, float speed, float strength)
         {
             return Prefab(name, go =>
             {
                 go.Add<MeshRenderer>().sharedMaterial = new Material { name = name };
-                GameObject trail = Go(go, "Trail");
-                trail.Add<ParticleSystem>().startLifetime = 0.1f;
-                WeaponInfo w = go.Add<WeaponInfo>();
-                w.projectileType = type;
-                w.speed = speed;
-                w.wpnInitialStrength = strength;
-                w.myParticleObj = trail;
+                Arm(go, type, speed, strength);
                 return go;
             });
         }
@@ -50,10 +66,7 @@ namespace Host
         {
             return Prefab(name, go =>
             {
-                BoxCollider c = go.Add<BoxCollider>();
-                c.isTrigger = true;
-                c.size = new Vector3(0.3f, 1, 0.5f);
-                go.Add<Rigidbody>().isKinematic = true;
+                Trigger(go, new Vector3(0.3f, 1, 0.5f), true);
                 setUp(go);
                 return go;
             });
@@ -71,25 +84,13 @@ namespace Host
                     SphereCollider sc = go.Add<SphereCollider>();
                     sc.isTrigger = true;
                     sc.radius = 0.5f;
+                    go.Add<Rigidbody>().isKinematic = kinematic;
                     Animation a = mesh.Add<Animation>();
                     a.clip = "mine_float";
                     a.loop = true;
                 }
-                else
-                {
-                    BoxCollider c = go.Add<BoxCollider>();
-                    c.isTrigger = true;
-                    c.size = new Vector3(0.4f, 0.5f, 1);
-                }
-                go.Add<Rigidbody>().isKinematic = kinematic;
-                GameObject trail = Go(go, "Trail");
-                trail.Add<ParticleSystem>().startLifetime = 0.1f;
-                WeaponInfo w = go.Add<WeaponInfo>();
-                w.projectileType = type;
-                w.speed = speed;
-                w.wpnInitialStrength = strength;
-                w.homingTorque = 5;
-                w.myParticleObj = trail;
+                else Trigger(go, new Vector3(0.4f, 0.5f, 1), kinematic);
+                Arm(go, type, speed, strength);
                 return go;
             });
         }
