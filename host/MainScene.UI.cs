@@ -58,7 +58,10 @@ namespace Host
             // Menus draw over the main menu and the run, the shop, the single-weapon panel and the
             // pause menu over theirs, dialogs and messages over everything.
             up.depth = i == 10 || i == 22 ? 10 : i == 4 || i == 14 || i == 7 ? 5 : shown || i == 6 || i == 12 ? 1 : 2;
-            pc.disableAtStart = !shown;
+            // The rank switch and short messages can come up in the first frames, so they start
+            // switched off rather than switching themselves off then.
+            pc.disableAtStart = !shown && i != 21 && i != 22;
+            if (i == 21 || i == 22) p.Off();
             if (shown) p.GetComponent<TweenAlpha>().Play(true);
             return p;
         }
