@@ -100,9 +100,8 @@ public class UIButton : UIButtonColor
 {
     public List<EventDelegate> onClick = new List<EventDelegate>();
     public string normalSprite = "";
-    public bool isEnabled = true;
 
-    public virtual void OnClick() { if (isEnabled) EventDelegate.Execute(onClick); }
+    public virtual void OnClick() { EventDelegate.Execute(onClick); }
 
     public void SetSprite(string sp)
     {

@@ -286,7 +286,7 @@ namespace UnityEngine
             for (Type t = GetType(); t != typeof(Component) && t != null; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) continue;
                     if (!f.IsPublic && f.DeclaringType.Assembly != typeof(Component).Assembly && !f.IsDefined(typeof(SerializeField), true)) continue;
                     f.SetValue(target, remap(f.GetValue(this)));
                 }
