@@ -143,15 +143,12 @@ public abstract class UITweener : MonoBehaviour
     }
 
     public void PlayForward() { Play(true); }
-    public void PlayReverse() { Play(false); }
 
     public void ResetToBeginning()
     {
         factor = amountPerDelta < 0 ? 1f : 0f;
         Sample();
     }
-
-    public bool forwardDirection { get { return amountPerDelta > 0; } }
 
     public float tweenFactor { get { return factor; } }
 
@@ -308,13 +305,6 @@ public static class NGUITools
         return go;
     }
 
-    public static GameObject AddChild(GameObject parent)
-    {
-        GameObject go = new GameObject("GameObject");
-        go.transform.SetParentKeepLocal(parent.transform);
-        go.layer = parent.layer;
-        return go;
-    }
 }
 
 public static class NGUIMath

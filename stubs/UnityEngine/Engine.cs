@@ -303,12 +303,6 @@ namespace UnityEngine
             routines.RemoveAll(r => r.stopped || r.done || r.owner.destroyed);
         }
 
-        internal static IEnumerator InvokeLater(MonoBehaviour b, string name, float time)
-        {
-            yield return new WaitForSeconds(time);
-            Message(b, name);
-        }
-
         static void Call(string message)
         {
             foreach (Component c in all.ToArray())

@@ -89,7 +89,6 @@ namespace UnityEngine
         public void Play() { playing = true; paused = false; startedAt = Time.realtimeSinceStartup; }
         public void Stop() { playing = false; paused = false; }
         public void Pause() { if (playing) { playing = false; paused = true; } }
-        public void PlayOneShot(AudioClip c) { }
     }
 
     public class AnimationState
@@ -99,7 +98,6 @@ namespace UnityEngine
         public float time;
         public float length = 1f;
         public bool enabled;
-        public float normalizedTime { get { return length > 0 ? time / length : 0; } set { time = value * length; } }
     }
 
     public class Animation : Component, ISimulated
@@ -139,8 +137,6 @@ namespace UnityEngine
             st.time = 0;
             return true;
         }
-
-        public bool IsPlaying(string name) { return this[name].enabled; }
 
         public void Stop() { foreach (AnimationState s in states) s.enabled = false; }
 
@@ -215,7 +211,7 @@ namespace UnityEngine
                 float a = i * 2 * Mathf.PI / collisionPoints, r = collisionSpread * (i % 2 == 0 ? 1f : 0.5f);
                 Vector3 from = center + new Vector3(Mathf.Cos(a) * r, 50, Mathf.Sin(a) * r);
                 RaycastHit hit;
-                if (Physics.Raycast(new Ray(from, Vector3.down), out hit, 100, collidesWithMask))
+                if (Physics.Raycast(new Ray(from, -Vector3.up), out hit, 100, collidesWithMask))
                     collisions.Add(new KeyValuePair<GameObject, CollisionEvent>(hit.collider.gameObject,
                         new CollisionEvent { intersection = hit.point, normal = Vector3.up, collider = hit.collider }));
             }

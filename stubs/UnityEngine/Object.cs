@@ -205,13 +205,6 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
         }
 
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-            foreach (Transform ch in transform.children.ToArray())
-                if (ch.go.activeInHierarchy) ch.go.BroadcastMessage(methodName, options);
-        }
-
         public static GameObject Find(string name)
         {
             if (name.Contains("/"))
@@ -227,13 +220,6 @@ namespace UnityEngine
             }
             foreach (GameObject g in Engine.AllSceneObjects())
                 if (g.name == name && g.activeInHierarchy) return g;
-            return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject g in Engine.AllSceneObjects())
-                if (g.tag == tag && g.activeInHierarchy) return g;
             return null;
         }
 
@@ -342,10 +328,6 @@ namespace UnityEngine
         {
             foreach (Engine.Routine r in routines) r.stopped = true;
         }
-
-        public void Invoke(string methodName, float time) { StartCoroutine(Engine.InvokeLater(this, methodName, time)); }
-
-        public void CancelInvoke() { }
 
         public static void print(object message) { Debug.Log(message); }
     }

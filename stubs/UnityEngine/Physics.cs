@@ -75,17 +75,13 @@ namespace UnityEngine
         }
     }
 
-    public class MeshCollider : BoxCollider { }
-
     public class Rigidbody : Component
     {
         public Vector3 velocity;
         public bool isKinematic;
         public bool detectCollisions = true;
-        public bool useGravity;
 
         public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
-        public void MovePosition(Vector3 pos) { transform.position = pos; }
     }
 
     public static class Physics

@@ -58,7 +58,6 @@ namespace UnityEngine
         public bool orthographic = true;
         public float orthographicSize = 5f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public TransparencySortMode transparencySortMode;
 
         public static Camera main
@@ -110,7 +109,6 @@ namespace UnityEngine
         public static TextWriter output = Console.Error;
 
         public static void Log(object message) { output.WriteLine(message); }
-        public static void LogWarning(object message) { output.WriteLine("Warning: " + message); }
         public static void LogError(object message) { output.WriteLine("Error: " + message); }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
@@ -193,8 +191,6 @@ namespace UnityEngine
         public bool isDone { get { task.Wait(TimeSpan.FromSeconds(10)); return task.IsCompleted; } }
 
         public string text { get { return isDone && body != null ? System.Text.Encoding.UTF8.GetString(body) : ""; } }
-
-        public byte[] bytes { get { return isDone ? body : null; } }
 
         public void LoadImageIntoTexture(Texture2D tex)
         {

@@ -52,12 +52,6 @@ namespace UnityEngine
             if (was != now) Engine.HierarchyActivationChanged(go, now);
         }
 
-        public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
-
-        public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int i) { return children[i]; }
-
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
         public Transform Find(string path)
@@ -73,8 +67,6 @@ namespace UnityEngine
             }
             return t;
         }
-
-        public Transform FindChild(string name) { return Find(name); }
 
         public Vector3 position
         {
@@ -123,18 +115,11 @@ namespace UnityEngine
             return new Vector3(s.x == 0 ? 0 : l.x / s.x, s.y == 0 ? 0 : l.y / s.y, s.z == 0 ? 0 : l.z / s.z);
         }
 
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-
         public void LookAt(Vector3 worldPosition)
         {
             Vector3 d = worldPosition - position;
             if (d != Vector3.zero) rotation = Quaternion.LookRotation(d);
         }
 
-        public void LookAt(Transform target) { LookAt(target.position); }
-
-        public void Translate(Vector3 d) { position += rotation * d; }
-
-        public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
     }
 }
