@@ -120,6 +120,9 @@ namespace Host
                 p.playDirection = 0;
                 p.ifDisabledOnPlay = UIPlayTween.EnableCondition.EnableThenPlay;
                 p.disableWhenFinished = UIPlayTween.DisableCondition.DisableAfterReverse;
+                // A menu panel that has come up takes taps again.
+                GUI_PnlColliders pc = t.GetComponent<GUI_PnlColliders>();
+                if (pc != null) p.onFinished.Add(new EventDelegate(pc, "EnableColliders"));
             }
         }
 

@@ -82,6 +82,7 @@ namespace Host
             Effects();
             Atlases();
             Bosses(spawnerObj.GetComponent<EnemySpawner>());
+            PanelButtons();
         }
 
         static void TopAndBottom()
@@ -444,7 +445,33 @@ namespace Host
             b.tweenMe = true;
             b.tweenNext = true;
             Button(g, b, "PlayTweens");
+            // When the panel it goes back to has come up, that panel's buttons take taps again
+            // (timed by a tween outside the panels, which keeps running as they hide).
+            TweenAlpha timer = Fade(Go("BackTimers/" + Device.PathOf(g).Replace("/", "_")), 0.25f);
+            UIPlayTween wait = g.AddComponent<UIPlayTween>();
+            wait.tweenTarget = timer.gameObject;
+            wait.resetOnPlay = true;
+            wait.onFinished.Add(new EventDelegate(b, "EnablePreviousColliders"));
             return b;
+        }
+
+        // Each panel's buttons (objects that take taps) are what GUI_PnlColliders blocks under a
+        // dialog; a panel's buttons take taps again when it has faded in.
+        static void PanelButtons()
+        {
+            foreach (GameObject p in panels)
+            {
+                GUI_PnlColliders pc = p.GetComponent<GUI_PnlColliders>();
+                List<GameObject> buttons = new List<GameObject>(pc.collidersInPanel);
+                foreach (BoxCollider c in p.GetComponentsInChildren<BoxCollider>(true))
+                {
+                    Transform t = c.transform;
+                    while (t.parent != null && t.GetComponent<GUI_PnlColliders>() == null) t = t.parent;
+                    if (t.gameObject == p && !buttons.Contains(c.gameObject)) buttons.Add(c.gameObject);
+                }
+                pc.collidersInPanel = buttons.ToArray();
+                p.GetComponent<UIPlayTween>().onFinished.Add(new EventDelegate(pc, "EnableColliders"));
+            }
         }
 
         static void Missions()
