@@ -34,8 +34,12 @@ namespace Game.Tests
         {
             string save = HostProcess.NewSave();
             File.WriteAllText(save, Rich);
-            string[] shows = HostProcess.Shows(HostProcess.Run(save, "click Btn_Weapons;wait 1;click Btn_Laser;wait 1;click Btn_WpnBuy;wait 1;show;click Btn_Yes;wait 1;show"));
+            string output = HostProcess.Run(save, "click Btn_Weapons;wait 1;click Btn_Laser;wait 1;click Btn_WpnBuy;wait 1;show;"
+                + "click Panel_SingleWpnMenu/Btn_Back;click Btn_Yes;wait 1;show");
+            string[] shows = HostProcess.Shows(output);
             Assert.Contains("Lbl_Question: Not Enough Coins! | 1 000 needed. | Get More Coins?", shows[0]);
+            // The dialog blocks the panel under it.
+            Assert.Contains("nothing took the tap: Panel_SingleWpnMenu/Btn_Back", output);
             Assert.Contains("menu state: 4", shows[1]);
             Assert.Null(RunTests.Saved(save, "BtLaser"));
             Assert.Equal("100", RunTests.Saved(save, "Coins"));
