@@ -219,6 +219,8 @@ namespace Host
             // The exclamation marks that call for attention.
             List<string> marks = Engine.AllSceneObjects().Where(g => g.name.Contains("Exclamation") && Visible(g)).Select(g => g.transform.parent.name + "/" + g.name).ToList();
             if (marks.Count > 0) o.WriteLine("exclamation marks: " + string.Join(", ", marks));
+            List<string> hands = Engine.AllSceneObjects().Where(g => g.name.StartsWith("Tut_Hand") && Visible(g)).Select(g => g.name).ToList();
+            if (hands.Count > 0) o.WriteLine("hint hands: " + string.Join(", ", hands));
             // What is heard: the music track and its volume, and whether sound effects are on.
             AudioSource music = gc.musicManager.GetComponent<AudioSource>();
             o.WriteLine("music: " + (music.clip == null ? "none" : music.clip.name) + (music.isPlaying ? " playing" : " stopped")
