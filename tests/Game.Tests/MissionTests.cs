@@ -43,5 +43,21 @@ namespace Game.Tests
             Assert.Equal("4", RunTests.Saved(save, "mission_2_No"));
             File.Delete(save);
         }
+
+        [Fact]
+        public void TheFifthMissionFinishedRaisesTheRankToFighter()
+        {
+            string save = HostProcess.NewSave();
+            File.WriteAllText(save, RunTests.Veteran + "missionsFinished\tfloat\t4\n");
+            StringBuilder cmds = new StringBuilder("click Btn_Play;wait 60;");
+            for (int i = 0; i < 70; i++) cmds.Append("wait 0.5;show;");
+            string output = HostProcess.Run(save, cmds.ToString());
+            // The rank switch shows the new rank, and the finish menu's wheel keeps it; the fifth
+            // mission pays 5 x 10 coins.
+            Assert.Contains("Panel_RankSwitch/Bkgnd_RankHeadline/Label_Rank: FIGHTER", output);
+            Assert.Contains("Panel_FinishMenu/Anchor_TopRight/Bkgnd_RankHeadline/Label_Rank: FIGHTER", HostProcess.Shows(output).Last());
+            Assert.Equal("150", RunTests.Saved(save, "Coins"));
+            File.Delete(save);
+        }
     }
 }
