@@ -136,9 +136,9 @@ namespace Host
             foreach (System.Reflection.FieldInfo f in typeof(ParticleManager).GetFields())
                 if (f.FieldType == typeof(GameObject)) f.SetValue(pm, ParticlePrefab(f.Name));
             // The cluster bomb's shards: they fall onto the water's touch plane, whose TouchControl
-            // resolves each hit; the tag names the weapon.
+            // resolves each hit; the tag names the weapon as the kill counts know it.
             ParticleSystem shards = pm.casetXplosionPrtObj.GetComponent<ParticleSystem>();
-            pm.casetXplosionPrtObj.tag = "ClusterBomb";
+            pm.casetXplosionPrtObj.tag = "Cluster Shards";
             shards.collides = true;
             shards.collidesWithMask = 1 << 11;
             shards.collisionSpread = 2;
