@@ -20,7 +20,14 @@ namespace Host
             string line;
             while ((line = Console.ReadLine()) != null)
             {
-                if (!device.Command(line.Trim(), Console.Out)) break;
+                bool more;
+                try { more = device.Command(line.Trim(), Console.Out); }
+                catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentOutOfRangeException)
+                {
+                    Console.WriteLine("cannot read the command: " + line);
+                    more = true;
+                }
+                if (!more) break;
             }
             device.Quit();
             return 0;
