@@ -11,7 +11,7 @@ namespace Host
         static readonly string[] PanelPaths =
         {
             "Container_Background/Panel_Background",       // 0
-            "Container_Missions/Panel_Missions",           // 1
+            "Container_Missions/Panel_Missions",           // 1 (and 24, the missions menu)
             "Container_Stats/Pnl_Stats_BtnsDown",          // 2
             "Container_DuelInfo/Panel_DuelInfo",           // 3
             "Container_Shop/Panel_Shop",                   // 4
@@ -34,7 +34,6 @@ namespace Host
             "Container_RankSwitch/Panel_RankSwitch",       // 21
             "Container_ShortMessage/Panel_ShortMessage",   // 22
             "Container_Share/Panel_Share",                 // 23
-            "Container_MissionsMenu/Panel_MissionsMenu",   // 24
         };
 
         // The panels the main menu shows when the game starts.
@@ -68,8 +67,10 @@ namespace Host
 
         static void Interface()
         {
-            panels = new GameObject[PanelPaths.Length];
-            for (int i = 0; i < panels.Length; i++) panels[i] = Panel(i);
+            panels = new GameObject[PanelPaths.Length + 1];
+            for (int i = 0; i < PanelPaths.Length; i++) panels[i] = Panel(i);
+            // The missions menu (state 24) is the missions panel, moved up with its way back.
+            panels[24] = panels[1];
             gc.menuPanels = panels;
             Go(ui, "Container_FinishOverlay").Add<TweenPosition>();
 
@@ -508,16 +509,21 @@ namespace Host
                 Button(skip, sk, "OnClickSkipMission");
                 mm.missionSkips[i] = skip;
             }
-            // The missions menu (state 24): the list moves up and gets its way back.
+            // The missions menu (state 24): the list moves up and gets its way back, whatever its alpha;
+            // when it has come up with a run's end, its popup (the free-coins tip) may show.
+            p.GetComponent<GUI_PnlColliders>().alphaIndependent = true;
+            p.GetComponent<UIPlayTween>().onFinished.Add(new EventDelegate(p.GetComponent<GUI_PnlColliders>(), "EnableColliders"));
             GameObject open = Go(panels[18], "Btn_Missions");
             MenuButton(open, 24);
-            Toggles(open, panels[2], panels[17], panels[18], panels[24]);
+            Toggles(open, panels[2], panels[17], panels[18]);
             open.GetComponent<UIButton>().onClick.Add(new EventDelegate(p.GetComponent<GUI_PnlColliders>(), "EnableMissionsExit"));
             Label(open, "Label", "MISSIONS");
             GameObject exit = Go(p, "Btn_MissionsBack").Off();
-            BackButton(exit).myBackWas = 1;
+            GUI_BackBtn exitBack = BackButton(exit);
+            exitBack.myBackWas = 1;
+            exitBack.tweenMe = false;
             exit.Add<GUI_AndroidBack>();
-            Toggles(exit, panels[2], panels[17], panels[18], panels[24]);
+            Toggles(exit, panels[2], panels[17], panels[18]);
             exit.GetComponent<UIButton>().onClick.Add(new EventDelegate(p.GetComponent<GUI_PnlColliders>(), "DisableMissionsExit"));
             p.GetComponent<GUI_PnlColliders>().collidersInPanel = new[] { exit };
             mm.allMissionsCompleteImage = Go(p, "AllMissionsComplete").Off();
@@ -541,7 +547,7 @@ namespace Host
             }
             mm.missionCoinsIconObj = Sprite(hud, "MissionIconsSmall/Icon_Coins").gameObject;
             mm.missionCoinsLabelObj = Label(hud, "MissionIconsSmall/Icon_Coins/Label").gameObject;
-            mm.statsLabel = Label(panels[24], "Lbl_Stats").gameObject;
+            mm.statsLabel = Label(p, "Lbl_Stats").gameObject;
             mm.statsLabel.Add<GUI_StatsLabel>().nGuiCam = Go("UI Root (2D)/NGUI_Camera").GetComponent<Camera>();
         }
 

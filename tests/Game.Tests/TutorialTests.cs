@@ -30,5 +30,21 @@ namespace Game.Tests
             File.Delete(look);
             File.Delete(save);
         }
+
+        [Fact]
+        public void FreeCoinsTipComesWithTheAdAfterSeveralRunsAndOpensTheShop()
+        {
+            // Eight runs in one session: the third and eighth end with a video ad, and from the fourth
+            // on the tip waits for one.
+            string save = HostProcess.NewSave();
+            StringBuilder cmds = new StringBuilder();
+            for (int i = 1; i <= 8; i++)
+                cmds.Append(i == 1 ? "click Btn_Play" : "click Panel_ShortMessage;wait 1;click Btn_Replay").Append(";wait 2;click Btn_ForceFinish;wait 3;show;");
+            string[] shows = HostProcess.Shows(HostProcess.Run(save, cmds + "click Btn_Yes;wait 2;show", "--testing"));
+            Assert.DoesNotContain(shows.Take(7), s => s.Contains("FREE!"));
+            Assert.Contains("Lbl_Question: You can get coins and repair-kits for | FREE! | Take a look?", shows[7]);
+            Assert.Contains("menu state: 4", shows[8]);
+            File.Delete(save);
+        }
     }
 }
