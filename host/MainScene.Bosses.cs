@@ -1,6 +1,8 @@
 // Scene 1: the three boss prefabs (destroyer, submarine, aircraft carrier): each sweeps across the
-// screen with guns that fire at the coast; the guns are its essential parts, and with them gone
-// the boss dies at the end of its pass.
+// screen with guns that fire at the coast. The destroyer's and the submarine's guns are their
+// essential parts, and with them gone the boss dies at the end of its pass. The carrier then brings
+// up its hangars, which launch planes at the coast, opens its doors to its bridge and launches
+// escorts; with the bridge gone it dies at the end of the pass.
 using UnityEngine;
 using static Host.Build;
 
@@ -8,9 +10,11 @@ namespace Host
 {
     public static partial class MainScene
     {
-        static GameObject BossPrefab(string name, string type, int guns, float speed, float z, GameObject escort)
+        static GameObject BossPrefab(string name, string type, int guns, float speed, float z, GameObject escort, bool hangars = false)
         {
             GameObject bullet = EnemyShot(name + "Bullet", "BossBullet", 4, 0.1f);
+            GameObject plane = hangars ? EnemyShot(name + "Plane", "Airplane", 4, 0.1f) : null;
+            if (hangars) Go(plane, "Mesh").Add<RenderQueue>().queue = 27;
             return Prefab(name, go =>
             {
                 go.Add<MeshRenderer>().sharedMaterial = new Material { name = name };
@@ -26,31 +30,51 @@ namespace Host
                 b.spawn = escort;
                 b.boatSpawner = Go(go, "BoatSpawner").transform;
                 b.explosionSize = new Vector2(4, 2);
-                b.deadState = 2;
+                b.deadState = hangars ? 4 : 2;
                 b.guns = new GameObject[guns];
                 for (int i = 0; i < guns; i++)
                 {
-                    GameObject gun = Go(go, "Gun_" + (i + 1)).At((i - (guns - 1) / 2f) * 2.5f, 0, 0).Layer(17);
-                    BoxCollider c = gun.Add<BoxCollider>();
-                    c.isTrigger = true;
-                    c.size = new Vector3(2.4f, 3, 2.4f);
-                    gun.Add<EnemyCollider>().uberparent = go;
-                    BossParts p = gun.Add<BossParts>();
-                    p.parentBoss = go;
-                    p.myNormalMeshes = new GameObject[0];
-                    p.myDamagedMeshes = new GameObject[0];
-                    p.myDestroyedMeshes = new GameObject[0];
-                    p.health = 1;
-                    p.essentialsGroup = 1;
-                    p.shooting = true;
-                    p.weapon = bullet;
-                    p.bulletOrigin = Go(gun, "BulletOrigin");
-                    b.guns[i] = gun;
+                    b.guns[i] = BossPart(go, "Gun_" + (i + 1), (i - (guns - 1) / 2f) * 2.5f, hangars ? 0 : 1, bullet);
+                    b.guns[i].GetComponent<BossParts>().shooting = true;
                 }
-                b.essentials_1 = b.guns;
-                b.essentials_2 = b.hangars = b.doors = b.additionalObjects = b.deactivatesAt4 = b.activatesAt4 = b.fireParticles = new GameObject[0];
+                b.hangars = new GameObject[hangars ? 2 : 0];
+                b.doors = new GameObject[b.hangars.Length];
+                for (int i = 0; i < b.hangars.Length; i++)
+                {
+                    b.hangars[i] = BossPart(go, "Hangar_" + (i + 1), i * 4 - 2, 0, plane).Off();
+                    b.hangars[i].GetComponent<BossParts>().myProjectileType = "Airplane";
+                    // Its cover keeps it from being hit until it launches its first plane.
+                    b.hangars[i].GetComponent<BossParts>().myShield = Go(b.hangars[i], "Cover");
+                    Animation open = Go(go, "Door_" + (i + 1)).Add<Animation>();
+                    open.states.Add(new AnimationState { name = "Open" });
+                    b.doors[i] = open.gameObject;
+                }
+                // The open doors show its bridge, the part that sinks it.
+                b.additionalObjects = hangars ? new[] { BossPart(go, "Bridge", 0, 1, null).Off() } : new GameObject[0];
+                b.essentials_1 = hangars ? b.additionalObjects : b.guns;
+                b.essentials_2 = b.deactivatesAt4 = b.activatesAt4 = b.fireParticles = new GameObject[0];
                 return go;
             });
+        }
+
+        // A part that the player's shots hit, with the weapon it fires.
+        static GameObject BossPart(GameObject boss, string name, float x, int essentialsGroup, GameObject weapon)
+        {
+            GameObject part = Go(boss, name).At(x, 0, 0).Layer(17);
+            BoxCollider c = part.Add<BoxCollider>();
+            c.isTrigger = true;
+            c.size = new Vector3(2.4f, 3, 2.4f);
+            part.Add<EnemyCollider>().uberparent = boss;
+            BossParts p = part.Add<BossParts>();
+            p.parentBoss = boss;
+            p.myNormalMeshes = new GameObject[0];
+            p.myDamagedMeshes = new GameObject[0];
+            p.myDestroyedMeshes = new GameObject[0];
+            p.health = 1;
+            p.essentialsGroup = essentialsGroup;
+            p.weapon = weapon;
+            p.bulletOrigin = Go(part, "BulletOrigin");
+            return part;
         }
 
         static void Bosses(EnemySpawner sp)
@@ -59,7 +83,7 @@ namespace Host
             {
                 BossPrefab("Boss_Destroyer", "Destroyer", 2, 1.5f, 6, sp.allEnemyTypes[0]),
                 BossPrefab("Boss_Submarine", "Submarine", 3, 1.2f, 5, sp.allEnemyTypes[0]),
-                BossPrefab("Boss_AircraftCarrier", "AircraftCarrier", 4, 1, 5, sp.allEnemyTypes[1]),
+                BossPrefab("Boss_AircraftCarrier", "AircraftCarrier", 4, 1, 5, sp.allEnemyTypes[1], true),
             };
 
             // The boss menu: a button for each boss, and the way back.

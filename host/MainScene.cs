@@ -109,9 +109,10 @@ namespace Host
                 }
             }
             Go("BufferZone");
-            Go("PlaneCoastTarget");
-            Go("PlaneRightTarget");
-            Go("PlaneLeftTarget");
+            // Where the carrier's planes strike the coast, and where they fly off to.
+            Go(player, "PlaneCoastTarget");
+            Go(player, "PlaneRightTarget").At(20, 0, 6);
+            Go(player, "PlaneLeftTarget").At(-20, 0, 6);
 
             // The plane that catches touches on the water.
             // The plane spans from the scaler's origin upward, so the scaler's position is its bottom edge.
