@@ -123,10 +123,17 @@ namespace Host
             quit2P.GetComponent<UIButton>().onClick.Add(new EventDelegate(gc, "Quit2PGameCoroutine"));
             Toggles(quit2P, panels[19], panels[2], panels[18], panels[1]);
             Label(quit2P, "Label", "QUIT");
-            // The duel's pause after a foul: play on.
+            // The duel's pause, on the line between the players while a round is on; its panel says
+            // PAUSED.
+            GameObject duelPause = Go(gc.playerSeparator, "Btn_DuelPause");
+            MenuButton(duelPause, 20);
+            duelPause.GetComponent<UIButton>().onClick.Add(new EventDelegate(gc, "PauseGame"));
+            Toggles(duelPause, panels[20], panels[0]);
+            // The duel's pause, or the one after a foul: play on.
             GameObject resume = Go(panels[20], "Btn_Resume");
             MenuButton(resume, 6);
             resume.GetComponent<UIButton>().onClick.Add(new EventDelegate(gc, "ResumeGame"));
+            resume.GetComponent<UIButton>().onClick.Add(new EventDelegate(panels[12].GetComponent<GUI_PnlColliders>(), "EnableColliders"));
             Toggles(resume, panels[20], panels[0]);
             resume.Add<GUI_AndroidBack>();
             Label(resume, "Label", "RESUME");

@@ -509,10 +509,8 @@ namespace Host
                 Button(skip, sk, "OnClickSkipMission");
                 mm.missionSkips[i] = skip;
             }
-            // The missions menu (state 24): the list moves up and gets its way back, whatever its alpha;
-            // when it has come up with a run's end, its popup (the free-coins tip) may show.
+            // The missions menu (state 24): the list moves up and gets its way back, whatever its alpha.
             p.GetComponent<GUI_PnlColliders>().alphaIndependent = true;
-            p.GetComponent<UIPlayTween>().onFinished.Add(new EventDelegate(p.GetComponent<GUI_PnlColliders>(), "EnableColliders"));
             GameObject open = Go(panels[18], "Btn_Missions");
             MenuButton(open, 24);
             Toggles(open, panels[2], panels[17], panels[18]);
