@@ -10,11 +10,11 @@ namespace Host
 {
     public static partial class MainScene
     {
-        static GameObject BossPrefab(string name, string type, int guns, float speed, float z, GameObject escort, bool hangars = false)
+        static GameObject BossPrefab(string name, string type, int guns, float speed, float z, GameObject escort, bool withHangars = false)
         {
             GameObject bullet = EnemyShot(name + "Bullet", "BossBullet", 4, 0.1f);
-            GameObject plane = hangars ? EnemyShot(name + "Plane", "Airplane", 4, 0.1f) : null;
-            if (hangars) Go(plane, "Mesh").Add<RenderQueue>().queue = 27;
+            GameObject plane = withHangars ? EnemyShot(name + "Plane", "Airplane", 4, 0.1f) : null;
+            if (withHangars) Go(plane, "Mesh").Add<RenderQueue>().queue = 27;
             return Prefab(name, go =>
             {
                 go.Add<MeshRenderer>().sharedMaterial = new Material { name = name };
@@ -30,14 +30,14 @@ namespace Host
                 b.spawn = escort;
                 b.boatSpawner = Go(go, "BoatSpawner").transform;
                 b.explosionSize = new Vector2(4, 2);
-                b.deadState = hangars ? 4 : 2;
+                b.deadState = withHangars ? 4 : 2;
                 b.guns = new GameObject[guns];
                 for (int i = 0; i < guns; i++)
                 {
-                    b.guns[i] = BossPart(go, "Gun_" + (i + 1), (i - (guns - 1) / 2f) * 2.5f, hangars ? 0 : 1, bullet);
+                    b.guns[i] = BossPart(go, "Gun_" + (i + 1), (i - (guns - 1) / 2f) * 2.5f, withHangars ? 0 : 1, bullet);
                     b.guns[i].GetComponent<BossParts>().shooting = true;
                 }
-                b.hangars = new GameObject[hangars ? 2 : 0];
+                b.hangars = new GameObject[withHangars ? 2 : 0];
                 b.doors = new GameObject[b.hangars.Length];
                 for (int i = 0; i < b.hangars.Length; i++)
                 {
@@ -50,8 +50,8 @@ namespace Host
                     b.doors[i] = open.gameObject;
                 }
                 // The open doors show its bridge, the part that sinks it.
-                b.additionalObjects = hangars ? new[] { BossPart(go, "Bridge", 0, 1, null).Off() } : new GameObject[0];
-                b.essentials_1 = hangars ? b.additionalObjects : b.guns;
+                b.additionalObjects = withHangars ? new[] { BossPart(go, "Bridge", 0, 1, null).Off() } : new GameObject[0];
+                b.essentials_1 = withHangars ? b.additionalObjects : b.guns;
                 b.essentials_2 = b.deactivatesAt4 = b.activatesAt4 = b.fireParticles = new GameObject[0];
                 return go;
             });

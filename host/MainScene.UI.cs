@@ -415,7 +415,6 @@ namespace Host
             return m;
         }
 
-        // A back button: its click swaps the panel shown for the one it came from (PlayTweens).
         // A button that asks first: it opens the are-you-sure dialog (menu state 10) set up to run
         // the command on yes and to show and hide the given panels.
         static GUI_RUSR_Calling Asking(GameObject g, string command, string headline, GameObject thisPanel, GameObject next,
@@ -439,6 +438,7 @@ namespace Host
             return c;
         }
 
+        // A back button: its click swaps the panel shown for the one it came from (PlayTweens).
         static GUI_BackBtn BackButton(GameObject g)
         {
             GUI_BackBtn b = g.Add<GUI_BackBtn>();
@@ -460,7 +460,8 @@ namespace Host
         // dialog; a panel's buttons take taps again when it has faded in.
         static void PanelButtons()
         {
-            foreach (GameObject p in panels)
+            // The missions panel stands twice (1 and 24) and is set up once.
+            foreach (GameObject p in new HashSet<GameObject>(panels))
             {
                 GUI_PnlColliders pc = p.GetComponent<GUI_PnlColliders>();
                 List<GameObject> buttons = new List<GameObject>(pc.collidersInPanel);
