@@ -223,7 +223,10 @@ namespace Host
 
             gc.wavePanel = Go(hud, "WavePanel");
             Fade(gc.wavePanel, 0.3f);
-            Toggler(gc.wavePanel);
+            // Each wave's call fades the banner in afresh; the call that ends it hides it at once.
+            UIPlayTween banner = Toggler(gc.wavePanel);
+            banner.playDirection = 1;
+            banner.resetOnPlay = true;
             Label(gc.wavePanel, "Label");
             Toggler(Go(gc.wavePanel, "Label"));
             Toggler(Go(gc.wavePanel, "Label/EnemyIcons/Bkgnd_SwooshGlow"));
@@ -248,11 +251,14 @@ namespace Host
             }
             gc.playerSeparator = Go(hud, "PlayerSeparator").Off();
 
+            // The mines countdown fades in when played forward and out, hidden, when played back;
+            // each second's number fades in and out.
             gc.minesCntdwnPanelObj = Go(hud, "MinesCountdown").Off();
-            Toggler(gc.minesCntdwnPanelObj);
+            Fade(gc.minesCntdwnPanelObj);
+            Toggler(gc.minesCntdwnPanelObj).playDirection = 1;
             GameObject minesTime = Go(gc.minesCntdwnPanelObj, "Lbl_MinesTime");
             minesTime.Add<UILabel>();
-            minesTime.Add<TweenAlpha>();
+            Fade(minesTime, 0.25f);
             minesTime.Add<TweenScale>();
             GUI_MinesCountdown mc = minesTime.Add<GUI_MinesCountdown>();
             mc.myPanel = gc.minesCntdwnPanelObj;
@@ -303,8 +309,10 @@ namespace Host
             GUI_RUSR_Yes yes = gc.rusrElements[1].Add<GUI_RUSR_Yes>();
             yes.rusrPanel = rusr;
             Button(gc.rusrElements[1], yes, "ExecuteCommand");
-            // Back from the dialog: it fades out over the panel that stays shown under it.
+            // Back from the dialog: it fades out over the panel that stays shown under it, and the
+            // continue countdown under it runs on.
             BackButton(gc.rusrElements[2]).tweenNext = false;
+            gc.rusrElements[2].GetComponent<UIButton>().onClick.Add(new EventDelegate(gc, "UnpauseCountdown"));
             gc.rusrElements[2].Add<GUI_AndroidBack>();
             GameObject share = panels[23];
             gc.shareElements = new[]
@@ -322,6 +330,9 @@ namespace Host
             gc.shareElements[2].Add<GUI_AndroidBack>();
             gc.shareElements[3].Add<UITexture>();
             GUI_BackBtn shopBack = BackButton(Go(panels[4], "Container_MainShop/Btn_Back"));
+            // Back to the continue countdown, the main menu's background that came up under the
+            // shop goes again.
+            shopBack.backgroundPanel = panels[0];
             shopBack.gameObject.Add<GUI_AndroidBack>();
             // The get-coins button opens the shop over the main menu.
             GameObject getCoins = Go(panels[17], "Btn_GetCoins");

@@ -34,7 +34,7 @@ namespace Host
             wm.boughtButtonColor = Color.white;
             wm.equippedButtonColor = Color.green;
             wm.shieldJammedIcon = Go(panels[12], "ShieldJammedIcon").Off();
-            wm.defaultLimit = 5; wm.casetLimit = 1; wm.splashLimit = 1; wm.mineLimit = 3; wm.homingLimit = 4;
+            wm.defaultLimit = 3; wm.casetLimit = 1; wm.splashLimit = 1; wm.mineLimit = 3; wm.homingLimit = 4;
             wm.laserLimit = 1; wm.mchnGunLimit = 1; wm.flamethrowerLimit = 1; wm.torpedoLimit = 1; wm.shieldLimit = 1;
             wm.shieldRefillTimes = new float[] { 10, 8, 6 };
             wm.laserStrengths = new float[] { 2, 3, 4 };

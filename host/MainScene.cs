@@ -94,12 +94,12 @@ namespace Host
                 int playerNo = coast == "Env_Coast" ? 1 : 2;
                 foreach (string col in new[] { "Env_CoastCollider", "Env_DuelCollider" })
                 {
-                    GameObject cc = Go(c, col);
-                    // At deck height, above the torpedoes that run at the waterline.
+                    // From the depth of a submerged submarine up past the deck, a step behind the
+                    // coast's edge, where the player's torpedoes start.
+                    GameObject cc = Go(c, col).At(0, 0, playerNo == 1 ? -1 : 1);
                     BoxCollider box = cc.Add<BoxCollider>();
                     box.isTrigger = true;
-                    box.size = new Vector3(40, 1, 1);
-                    box.center = new Vector3(0, 2.5f, 0);
+                    box.size = new Vector3(40, 8, 1);
                     Coast k = cc.Add<Coast>();
                     k.mainCam = Go("Main Camera");
                     k.gameplayObj = gameplayObj;

@@ -19,8 +19,8 @@ namespace Game.Tests
 
             string output = HostProcess.Run(save, "click Btn_Play;wait 6;touch " + tap + ";wait 0.3;show;wait 2;show;wait 120");
             string[] shows = HostProcess.Shows(output);
-            Assert.Contains("shells: 4/5", shows[0]);
-            Assert.Contains("shells: 5/5", shows[1]);
+            Assert.Contains("shells: 2/3", shows[0]);
+            Assert.Contains("shells: 3/3", shows[1]);
             Assert.DoesNotContain("ship " + ship[1] + " Boat at " + ship[4], shows[1]);
             Assert.Contains("CoinsPanel/Lbl_Coins: 105", shows[1]);
 

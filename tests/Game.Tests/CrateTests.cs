@@ -25,7 +25,7 @@ namespace Game.Tests
         {
             File.WriteAllText(save, saveText);
             string at = crate[crate.Length - 2] + " " + crate[crate.Length - 1];
-            return HostProcess.Run(save, "click Btn_Play;wait " + second + ";show;touch " + at + ";wait 1;show;wait 100", "--seed " + seed);
+            return HostProcess.Run(save, "click Btn_Play;wait " + second + ";show;touch " + at + ";wait 1;show;wait 6;show;wait 94", "--seed " + seed);
         }
 
         [Fact]
@@ -42,30 +42,48 @@ namespace Game.Tests
             File.Delete(save);
         }
 
-        [Fact]
-        public void ShootingACoinsCratePaysItsCoins()
+        // Kit crates held back (one was given long ago by the saved clock).
+        const string NoKitCrates = RunTests.Veteran + "rpKitsSpawnedLastTime\tfloat\t1000000\n";
+
+        // A seed whose first crate holds the given kind, shot: what was shown before and after.
+        static string[] ShootFirst(string kind)
         {
-            // Kit crates held back (one was given long ago by the saved clock): a seed whose
-            // first crate holds coins.
-            string saveText = RunTests.Veteran + "rpKitsSpawnedLastTime\tfloat\t1000000\n";
             string seed = null;
             int second = 0;
             string[] crate = null;
             for (int s = 1; s <= 12 && seed == null; s++)
             {
-                var found = FirstCrate(saveText, s.ToString());
-                if (found.crate[1] == "coins") { seed = s.ToString(); second = found.second; crate = found.crate; }
+                var found = FirstCrate(NoKitCrates, s.ToString());
+                if (found.crate[1] == kind) { seed = s.ToString(); second = found.second; crate = found.crate; }
             }
             Assert.NotNull(seed);
             string save = HostProcess.NewSave();
-            string[] shows = HostProcess.Shows(Shoot(save, saveText, seed, second, crate));
+            string[] shows = HostProcess.Shows(Shoot(save, NoKitCrates, seed, second, crate));
+            File.Delete(save);
+            return shows;
+        }
+
+        [Fact]
+        public void ShootingACoinsCratePaysItsCoins()
+        {
+            string[] shows = ShootFirst("coins");
             int before = int.Parse(HostProcess.Label(shows[0], "CoinsPanel/Lbl_Coins"));
             int after = int.Parse(HostProcess.Label(shows[1], "CoinsPanel/Lbl_Coins"));
             // The crate holds 10, 20 or 30 coins; the coin effect shows what it gave.
             string given = HostProcess.Label(shows[1], "Lbl_CoinsNo");
             Assert.Contains(after - before, new[] { 10, 20, 30 });
             Assert.Equal("+" + (after - before), given);
-            File.Delete(save);
+        }
+
+        [Fact]
+        public void ABulletsCrateAddsAShellAndAMinesCratesCountdownGoesWhenItEnds()
+        {
+            string[] bullets = ShootFirst("bullets");
+            Assert.Contains("shells: 3/3", bullets[0]);
+            Assert.Contains("shells: 4/4", bullets[1]);
+            string[] mines = ShootFirst("mines");
+            Assert.Contains("Lbl_MinesTime: 5", mines[1]);
+            Assert.DoesNotContain("Lbl_MinesTime", mines[2]);
         }
     }
 }
