@@ -137,7 +137,9 @@ namespace Host
 
         static void Managers()
         {
+            // The weapon manager starts first: the scripts read the values its Start sets.
             weaponManagerObj = Go("WeaponManager");
+            weaponManagerObj.Add<WeaponManager>();
             missionManagerObj = Go("MissionManager");
             Go("TutorialManager").Add<TutorialManager>();
             Go("MissionReader").Add<MissionReader>();

@@ -35,6 +35,25 @@ namespace Game.Tests
         }
     
         [Fact]
+        public void PlayerOnesFirstRoundShotSinksAShipPlayerTwoLaunched()
+        {
+            string save = HostProcess.NewSave();
+            File.WriteAllText(save, RunTests.Veteran + "twoPlayerGameUnlocked\tbool\ttrue\n");
+            // Player 2 launches a parked ship; a look finds where it is 3 s on.
+            string[] p2 = HostProcess.Shows(HostProcess.Run(save, "click Btn_2P_Game;wait 5;show"))[0].Split('\n')
+                .First(l => l.StartsWith("ship ") && l.EndsWith("of player 2 parked")).Split(' ');
+            string launch = "click Btn_2P_Game;wait 5;touch " + p2[4] + " " + p2[5] + ";wait 3;";
+            string[] sailing = HostProcess.Shows(HostProcess.Run(save, launch + "show"))[0].Split('\n')
+                .First(l => l.StartsWith("ship " + p2[1] + " ")).Split(' ');
+
+            // Player 1 fires just ahead of it, on their half.
+            string[] shows = HostProcess.Shows(HostProcess.Run(save, launch + "touch " + sailing[4] + " " + (int.Parse(sailing[5]) - 46) + ";wait 0.3;show;wait 1;show"));
+            Assert.Contains("shells: 2/3", shows[0]);
+            Assert.DoesNotContain("ship " + p2[1] + " ", shows[1]);
+            File.Delete(save);
+        }
+
+        [Fact]
         public void AFifthFingerIsAFoulThatPausesTheDuelAsItsPauseButtonDoes()
         {
             string save = HostProcess.NewSave();

@@ -30,6 +30,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AWeaponUnlockIsAnnouncedOnceNotAtEveryStart()
+        {
+            // The missions handed out at the start reach the laser's unlock (the fourth).
+            string save = HostProcess.NewSave();
+            File.WriteAllText(save, RunTests.Veteran + "lastMission\tfloat\t2\n");
+            Assert.Contains("Lbl_Message: Laser Unlocked!", HostProcess.Run(save, "show"));
+            Assert.Equal("true", RunTests.Saved(save, "laserUnlocked"));
+
+            // Past the catalogue's end every start hands missions out anew; the weapons unlocked
+            // long ago are not announced again, and the play button takes the tap.
+            string unlocked = "missionsFinished\tfloat\t26\nlastMission\tfloat\t28\n";
+            foreach (string w in new[] { "laser", "shield", "homing", "machineGun", "torpedo", "cluster", "flamethrower" })
+                unlocked += w + "Unlocked\tbool\ttrue\n";
+            File.WriteAllText(save, RunTests.Veteran + unlocked);
+            string[] shows = HostProcess.Shows(HostProcess.Run(save, "show;click Btn_Play;show"));
+            Assert.DoesNotContain("Unlocked!", shows[0]);
+            Assert.Contains("menu state: 6", shows[1]);
+            File.Delete(save);
+        }
+
+        [Fact]
         public void SkippingAMissionPaysItsPriceAndReplacesIt()
         {
             string save = HostProcess.NewSave();
