@@ -105,10 +105,26 @@ namespace Host
             Label(panels[18], "Btn_NewBossFight/Label", "BOSS FIGHT");
             Asking(Go(panels[16], "Btn_Home"), "QuitPlay", "Back To The Main Menu?", panels[16], panels[18], panels[2], null, null);
 
-            // The duel: the 2P button, and on the result panel a rematch button for each player
-            // and the way home.
-            Button(Go(panels[18], "Logo/Btn_2P_Game"), gc, "StartTwoPlayerGame");
+            // The duel: the 2P button, which also hides the missions and the background as the
+            // play button does, and on the result panel a rematch button for each player and the
+            // way home.
+            GameObject duel = Go(panels[18], "Logo/Btn_2P_Game");
+            Button(duel, gc, "StartTwoPlayerGame");
+            Toggles(duel, panels[0], panels[1]);
             Label(panels[18], "Logo/Btn_2P_Game/Label", "2 PLAYERS");
+            // While the duel is locked the 2P button shows its info: a buy button for the duel's
+            // package, and a close button (the back key too) back to the main menu.
+            GameObject buyDuel = Go(panels[3], "Btn_BuyDuel");
+            buyDuel.Tappable();
+            GUI_IncreaseCoins buy = buyDuel.Add<GUI_IncreaseCoins>();
+            buy.buyingInApp = true;
+            buy.packageIndex = 6;
+            Label(buyDuel, "Label", "BUY");
+            GameObject closeInfo = Go(panels[3], "Btn_CloseDuelInfo");
+            Button(closeInfo, gc, "HideDuelInfoDisplay");
+            closeInfo.Add<GUI_AndroidBack>();
+            Toggles(closeInfo, panels[0], panels[1]);
+            Label(closeInfo, "Label", "CLOSE");
             foreach (int player in new[] { 1, 2 })
             {
                 GameObject r = Go(panels[19], "Btn_Rematch_P" + player);

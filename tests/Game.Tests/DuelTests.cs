@@ -8,21 +8,26 @@ namespace Game.Tests
     public class DuelTests
     {
         [Fact]
-        public void PlayerOneSailsIntoTheOtherCoastTwiceWinsAndBothCallARematch()
+        public void PlayerOneSailsIntoTheOtherCoastTwiceWinsAndBothCallARematchThenQuit()
         {
             string save = HostProcess.NewSave();
             File.WriteAllText(save, RunTests.Veteran + "twoPlayerGameUnlocked\tbool\ttrue\n");
-            // A look at the first round: where player 1's ships wait to be launched.
+            // A look at the first round, with the main menu gone: where player 1's ships wait to
+            // be launched.
             string look = HostProcess.Shows(HostProcess.Run(save, "click Btn_2P_Game;wait 5;show"))[0];
+            Assert.DoesNotContain("Panel_Missions", look);
+            Assert.DoesNotContain("Btn_Play", look);
             var lanes = look.Split('\n').Where(l => l.StartsWith("ship ") && l.EndsWith("of player 1 parked")).Select(l => l.Split(' ')).ToList();
             Assert.NotEmpty(lanes);
 
-            // Player 1 keeps launching from each lane; player 2 does nothing.
-            StringBuilder cmds = new StringBuilder("click Btn_2P_Game;wait 5;");
+            // Player 1 keeps launching from each lane; player 2 does nothing. A rematch, won
+            // again, then home.
+            StringBuilder launches = new StringBuilder();
             for (int i = 0; i < 100; i++)
-                foreach (string[] l in lanes) cmds.Append("touch " + l[4] + " " + l[5] + ";wait 0.2;");
-            cmds.Append("show;click Btn_Rematch_P1;show;click Btn_Rematch_P2;wait 1;show");
-            string[] shows = HostProcess.Shows(HostProcess.Run(save, cmds.ToString()));
+                foreach (string[] l in lanes) launches.Append("touch " + l[4] + " " + l[5] + ";wait 0.2;");
+            string cmds = "click Btn_2P_Game;wait 5;" + launches + "show;click Btn_Rematch_P1;show;click Btn_Rematch_P2;wait 1;show;wait 4;"
+                + launches + "click Btn_Quit;wait 1;show";
+            string[] shows = HostProcess.Shows(HostProcess.Run(save, cmds));
             Assert.Contains("menu state: 19", shows[0]);
             Assert.Contains("duel result: player 1 winner_texture_HD, player 2 loser_texture_HD", shows[0]);
             Assert.Contains("P1_Score: 1", shows[0]);
@@ -31,6 +36,22 @@ namespace Game.Tests
             Assert.Contains("menu state: 19", shows[1]);
             Assert.Contains("menu state: 6", shows[2]);
             Assert.Contains("Lbl_DuelSwipe_P1: Round 1", shows[2]);
+            Assert.Contains("menu state: 1", shows[3]);
+            Assert.Contains("Mission_1/Label: SURVIVE FOR 30 SECONDS", shows[3]);
+            File.Delete(save);
+        }
+
+        [Fact]
+        public void TheLockedDuelsInfoOffersThePackageAndClosesBackToTheMainMenu()
+        {
+            string save = HostProcess.NewSave();
+            string[] shows = HostProcess.Shows(HostProcess.Run(save, "click Btn_2P_Game;wait 1;click Btn_BuyDuel;wait 1;show;"
+                + "click Panel_ShortMessage;wait 1;back;wait 1;show;click Btn_Play;show"));
+            Assert.Contains("Panel_DuelInfo/Btn_BuyDuel", shows[0]);
+            Assert.Contains("Lbl_Message: Oops, Purchase Failed.", shows[0]);
+            Assert.DoesNotContain("Panel_DuelInfo", shows[1]);
+            Assert.Contains("Mission_1/Label: SURVIVE FOR 30 SECONDS", shows[1]);
+            Assert.Contains("menu state: 6", shows[2]);
             File.Delete(save);
         }
     
