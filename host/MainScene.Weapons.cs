@@ -36,15 +36,16 @@ namespace Host
             wm.shieldJammedIcon = Go(panels[12], "ShieldJammedIcon").Off();
             wm.defaultLimit = 3; wm.casetLimit = 1; wm.splashLimit = 1; wm.mineLimit = 3; wm.homingLimit = 4;
             wm.laserLimit = 1; wm.mchnGunLimit = 1; wm.flamethrowerLimit = 1; wm.torpedoLimit = 1; wm.shieldLimit = 1;
-            wm.shieldRefillTimes = new float[] { 10, 8, 6 };
-            wm.laserStrengths = new float[] { 2, 3, 4 };
-            wm.machineGunStrengths = new float[] { 0.5f, 0.75f, 1 };
-            wm.flamethrowerStrengths = new float[] { 1, 1.5f, 2 };
-            wm.torpedoAmounts = new[] { 1, 2, 3 };
-            wm.homingAmounts = new[] { 2, 3, 4 };
-            wm.casetAmounts = new[] { 6, 8, 10 };
-            wm.splashAmounts = new[] { 1, 2, 3 };
-            wm.mineAmounts = new[] { 3, 4, 5 };
+            // Per level, 1 to 4 (the mine and splash upgrades stop below level 4).
+            wm.shieldRefillTimes = new float[] { 10, 8, 6, 4 };
+            wm.laserStrengths = new float[] { 2, 3, 4, 5 };
+            wm.machineGunStrengths = new float[] { 0.5f, 0.75f, 1, 1.25f };
+            wm.flamethrowerStrengths = new float[] { 1, 1.5f, 2, 2.5f };
+            wm.torpedoAmounts = new[] { 1, 2, 3, 4 };
+            wm.homingAmounts = new[] { 2, 3, 4, 5 };
+            wm.casetAmounts = new[] { 6, 8, 10, 12 };
+            wm.splashAmounts = new[] { 1, 2, 3, 4 };
+            wm.mineAmounts = new[] { 3, 4, 5, 6 };
             wm.homingAmmo = 20; wm.clusterAmmo = 20; wm.torpedoAmmo = 20; wm.machineGunAmmo = 30;
             wm.shieldAmmo = 30; wm.flamethrowerAmmo = 30; wm.laserAmmo = 20;
             wm.minePrice = 500; wm.casetPrice = 1000; wm.homingPrice = 1000; wm.shieldPrice = 1000; wm.laserPrice = 1000;
@@ -77,8 +78,8 @@ namespace Host
                 lb.upgradeBtn = true;
                 GameObject lvl = lb.gameObject;
                 t.GetField(f + "LvlButton").SetValue(wm, lvl);
-                GameObject[] ticks = new GameObject[3];
-                for (int k = 0; k < 3; k++) ticks[k] = Sprite(lvl, "Tick_" + (k + 1)).gameObject;
+                GameObject[] ticks = new GameObject[4];
+                for (int k = 0; k < 4; k++) ticks[k] = Sprite(lvl, "Tick_" + (k + 1)).gameObject;
                 t.GetField(f + "LvlButtonTicks").SetValue(wm, ticks);
 
                 // The in-game picker: a slot in the world (layer 19) paired with its NGUI icon.
@@ -104,11 +105,11 @@ namespace Host
             {
                 GameObject lvl = Go(single, "Levels/Lvl_" + extra[0]);
                 t.GetField(extra[1] + "LvlButton").SetValue(wm, lvl);
-                t.GetField(extra[1] + "LvlButtonTicks").SetValue(wm, new[] { Sprite(lvl, "Tick_1").gameObject, Sprite(lvl, "Tick_2").gameObject, Sprite(lvl, "Tick_3").gameObject });
+                t.GetField(extra[1] + "LvlButtonTicks").SetValue(wm, new[] { Sprite(lvl, "Tick_1").gameObject, Sprite(lvl, "Tick_2").gameObject, Sprite(lvl, "Tick_3").gameObject, Sprite(lvl, "Tick_4").gameObject });
             }
-            GUI_WpnButton all = WeaponButton(shop, "Btn_AllWeapons", "All Weapons");
-            all.fromMenuButton = true;
-            all.gameObject.Add<GUI_MenuChange>().nextMenuState = 14;
+            // "All Weapons" refills every weapon at once, from the shop and from the finish menu.
+            WeaponButton(shop, "Btn_AllWeapons", "All Weapons").refillBtn = true;
+            WeaponButton(finish, "Weapons/Btn_AllWeapons", "All Weapons").refillBtn = true;
 
             Label(single, "SingleWpnMenuBox/Label_SingleWpnMenuHeadline");
             Sprite(single, "Bkgnd_WpnIcon/Background");
