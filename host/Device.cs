@@ -282,6 +282,11 @@ namespace Host
                 Vector3 p = Camera.main.WorldToScreenPoint(b.transform.position);
                 o.WriteLine("boss part " + b.parentBoss.name + "/" + b.name + " at " + Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y));
             }
+            foreach (EnemyWeaponInfo w in Engine.all.OfType<EnemyWeaponInfo>().Where(w => w.gameObject.activeInHierarchy && w.collider.enabled))
+            {
+                Vector3 p = Camera.main.WorldToScreenPoint(w.transform.position);
+                o.WriteLine("shot " + w.type + " at " + Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y));
+            }
             foreach (Crate k in Engine.all.OfType<Crate>().Where(k => k.gameObject.activeInHierarchy && k.transform.position.x < 19))
             {
                 Vector3 p = Camera.main.WorldToScreenPoint(k.transform.position);

@@ -1,8 +1,9 @@
 // Scene 1: the three boss prefabs (destroyer, submarine, aircraft carrier): each sweeps across the
-// screen with guns that fire at the coast. The destroyer's and the submarine's guns are their
-// essential parts, and with them gone the boss dies at the end of its pass. The carrier then brings
-// up its hangars, which launch planes at the coast, opens its doors to its bridge and launches
-// escorts; with the bridge gone it dies at the end of the pass.
+// screen with guns that fire at the coast, once a pass at level 1. With its guns gone the destroyer
+// dies at the end of its next pass. The submarine's missile launchers stand with its guns; with them
+// gone it opens its doors in the middle of the next pass, launches escort submarines and dies at the
+// end of that pass. The carrier then brings up its hangars, which launch planes at the coast, opens
+// its doors to its bridge and launches escorts; with the bridge gone it dies at the end of the pass.
 using UnityEngine;
 using static Host.Build;
 
@@ -10,9 +11,10 @@ namespace Host
 {
     public static partial class MainScene
     {
-        static GameObject BossPrefab(string name, string type, int guns, float speed, float z, GameObject escort, bool withHangars = false)
+        static GameObject BossPrefab(string name, string type, int guns, int launchers, int doors, float speed, float z, GameObject escort, bool withHangars = false)
         {
             GameObject bullet = EnemyShot(name + "Bullet", "BossBullet", 4, 0.1f);
+            GameObject missile = launchers > 0 ? EnemyShot(name + "Missile", "Missile", 3, 0.2f) : null;
             GameObject plane = withHangars ? EnemyShot(name + "Plane", "Airplane", 4, 0.1f) : null;
             if (withHangars) Go(plane, "Mesh").Add<RenderQueue>().queue = 27;
             return Prefab(name, go =>
@@ -22,7 +24,7 @@ namespace Host
                 b.type = type;
                 b.startingPos = new Vector3(-14, 2, z);
                 b.initialSpeed = speed;
-                b.speedToSpawnFactor = 1;
+                b.speedToSpawnFactor = 2;
                 b.levelSpeedStep = 0.1f;
                 b.levelSpeedLimit = 4;
                 b.partsHealthLeveling = 1;
@@ -30,28 +32,38 @@ namespace Host
                 b.spawn = escort;
                 b.boatSpawner = Go(go, "BoatSpawner").transform;
                 b.explosionSize = new Vector2(4, 2);
-                b.deadState = withHangars ? 4 : 2;
-                b.guns = new GameObject[guns];
-                for (int i = 0; i < guns; i++)
+                b.deadState = withHangars ? 4 : doors > 0 ? 3 : 2;
+                b.guns = new GameObject[guns + launchers];
+                for (int i = 0; i < b.guns.Length; i++)
                 {
-                    b.guns[i] = BossPart(go, "Gun_" + (i + 1), (i - (guns - 1) / 2f) * 2.5f, withHangars ? 0 : 1, bullet);
-                    b.guns[i].GetComponent<BossParts>().shooting = true;
+                    bool launcher = i >= guns;
+                    b.guns[i] = BossPart(go, launcher ? "MissileLauncher_" + (i - guns + 1) : "Gun_" + (i + 1), (i - (b.guns.Length - 1) / 2f) * 2.5f, 0, launcher ? missile : bullet);
+                    BossParts gun = b.guns[i].GetComponent<BossParts>();
+                    gun.shooting = true;
+                    if (launcher) gun.myProjectileType = "Missile";
+                    // The first pass goes the boss's way, left to right; from level 2 a gun fires
+                    // twice a pass.
+                    gun.hDirection = 1;
+                    gun.shootOnce = true;
                 }
                 b.hangars = new GameObject[withHangars ? 2 : 0];
-                b.doors = new GameObject[b.hangars.Length];
                 for (int i = 0; i < b.hangars.Length; i++)
                 {
                     b.hangars[i] = BossPart(go, "Hangar_" + (i + 1), i * 4 - 2, 0, plane).Off();
                     b.hangars[i].GetComponent<BossParts>().myProjectileType = "Airplane";
                     // Its cover keeps it from being hit until it launches its first plane.
                     b.hangars[i].GetComponent<BossParts>().myShield = Go(b.hangars[i], "Cover");
+                }
+                b.doors = new GameObject[doors];
+                for (int i = 0; i < doors; i++)
+                {
                     Animation open = Go(go, "Door_" + (i + 1)).Add<Animation>();
                     open.states.Add(new AnimationState { name = "Open" });
                     b.doors[i] = open.gameObject;
                 }
                 // The open doors show its bridge, the part that sinks it.
                 b.additionalObjects = withHangars ? new[] { BossPart(go, "Bridge", 0, 1, null).Off() } : new GameObject[0];
-                b.essentials_1 = withHangars ? b.additionalObjects : b.guns;
+                b.essentials_1 = b.additionalObjects;
                 b.essentials_2 = b.deactivatesAt4 = b.activatesAt4 = b.fireParticles = new GameObject[0];
                 return go;
             });
@@ -81,9 +93,9 @@ namespace Host
         {
             sp.bosses = new[]
             {
-                BossPrefab("Boss_Destroyer", "Destroyer", 2, 1.5f, 6, sp.allEnemyTypes[0]),
-                BossPrefab("Boss_Submarine", "Submarine", 3, 1.2f, 5, sp.allEnemyTypes[0]),
-                BossPrefab("Boss_AircraftCarrier", "AircraftCarrier", 4, 1, 5, sp.allEnemyTypes[1], true),
+                BossPrefab("Boss_Destroyer", "Destroyer", 2, 0, 0, 1.5f, 6, sp.allEnemyTypes[0]),
+                BossPrefab("Boss_Submarine", "Submarine", 3, 2, 2, 1.2f, 5, sp.allEnemyTypes[4]),
+                BossPrefab("Boss_AircraftCarrier", "AircraftCarrier", 4, 0, 2, 1, 5, sp.allEnemyTypes[1], true),
             };
 
             // The boss menu: a button for each boss, and the way back.
@@ -97,6 +109,10 @@ namespace Host
                 Toggles(b, panels[15], panels[1], panels[6], panels[12], gc.coinsPanel);
                 Label(b, "Label", new[] { "CONTINENTAL DESTROYER", "NUCLEAR SUBMARINE", "AIRCRAFT CARRIER" }[i]);
             }
+            // A locked boss's stand-in tells how many missions are left to unlock it.
+            MissionManager mm = missionManagerObj.GetComponent<MissionManager>();
+            Button(gc.bossQuasiButtons[1], mm, "ShowBoss2InfoMessage");
+            Button(gc.bossQuasiButtons[2], mm, "ShowBoss3InfoMessage");
             GameObject back = Go(menu, "Btn_Back");
             BackButton(back).myBackWas = 1;
             back.Add<GUI_AndroidBack>();

@@ -135,7 +135,9 @@ namespace Host
             GameObject[] levels = new GameObject[3];
             for (int i = 0; i < 3; i++)
             {
-                gc.bossButtons[i] = Go(panels[15], "Btn_Boss_" + (i + 1));
+                // A boss's button comes on when its fight is unlocked; its stand-in till then tells
+                // how far off it is.
+                gc.bossButtons[i] = Go(panels[15], "Btn_Boss_" + (i + 1)).Off();
                 gc.bossQuasiButtons[i] = Go(panels[15], "QuasiBtn_Boss_" + (i + 1));
                 levels[i] = Go(panels[15], "LevelInfoBoss_" + (i + 1)).Off();
                 Label(levels[i], "BkgndLevel/Label");

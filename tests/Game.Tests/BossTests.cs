@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text;
 using Xunit;
 
 namespace Game.Tests
@@ -23,12 +24,45 @@ namespace Game.Tests
             // Each shot aims where its gun will be when the shell lands, about 0.6 s on.
             string taps = "touch " + (x8[0] + speed * 6 / 10) + " " + y + ";wait 0.5;touch " + (x8[1] + speed * 11 / 10) + " " + y + ";";
 
-            string[] shows = HostProcess.Shows(HostProcess.Run(save, start + "wait 8;" + taps + "wait 2;show;wait 20;show"));
+            // With its guns gone it dies at the end of its next pass.
+            string[] shows = HostProcess.Shows(HostProcess.Run(save, start + "wait 8;" + taps + "wait 2;show;wait 30;show"));
             Assert.DoesNotContain("boss part ", shows[0]);
             Assert.Contains("menu state: 16", shows[1]);
             Assert.Equal("2", RunTests.Saved(save, "boss1level"));
             Assert.Equal("1", RunTests.Saved(save, "destroyedBoss_1_Local"));
             File.Delete(look);
+            File.Delete(save);
+        }
+
+        [Fact]
+        public void ALevelThreeGunFallsToTheThirdHit()
+        {
+            string save = HostProcess.NewSave();
+            File.WriteAllText(save, RunTests.Veteran + "bossFightUnlocked\tint\t1\nboss1level\tint\t3\n");
+            const string start = "click Btn_NewBossFight;wait 1;click Btn_Boss_1;";
+            string[] seen = HostProcess.Shows(HostProcess.Run(save, start + "wait 6;show;wait 1;show"));
+            int X(string s) => int.Parse(s.Split('\n').First(l => l.StartsWith("boss part Boss_Destroyer(Clone)/Gun_1 ")).Split(' ')[4]);
+            int x6 = X(seen[0]), speed = X(seen[1]) - x6;
+            // Three taps 0.84 s apart, each aimed where the gun will be when its shell lands.
+            StringBuilder cmds = new StringBuilder(start + "wait 8;");
+            for (int i = 0; i < 3; i++)
+                cmds.Append("touch " + (x6 + speed * (2.6 + i * 0.84)).ToString("0") + " 842;wait 0.8;show;");
+            string[] shows = HostProcess.Shows(HostProcess.Run(save, cmds.ToString()));
+            Assert.Contains("/Gun_1 ", shows[1]);
+            Assert.DoesNotContain("/Gun_1 ", shows[2]);
+            File.Delete(save);
+        }
+
+        [Fact]
+        public void OnlyUnlockedBossesTakeATapTheOthersTellWhatUnlocksThem()
+        {
+            string save = HostProcess.NewSave();
+            File.WriteAllText(save, RunTests.Veteran + "bossFightUnlocked\tint\t1\n");
+            string output = HostProcess.Run(save, "click Btn_NewBossFight;wait 1;click Btn_Boss_3;click QuasiBtn_Boss_3;wait 1;show");
+            Assert.Contains("nothing took the tap: Btn_Boss_3", output);
+            Assert.Contains("More Missions To Unlock This Boss Fight", HostProcess.Shows(output)[0]);
+            Assert.Contains("Btn_Boss_1/Label: CONTINENTAL DESTROYER", HostProcess.Shows(output)[0]);
+            Assert.Contains("menu state: 15", HostProcess.Shows(output)[0]);
             File.Delete(save);
         }
     }
