@@ -221,11 +221,14 @@ namespace Host
             if (marks.Count > 0) o.WriteLine("exclamation marks: " + string.Join(", ", marks));
             List<string> hands = Engine.AllSceneObjects().Where(g => g.name.StartsWith("Tut_Hand") && Visible(g)).Select(g => g.name).ToList();
             if (hands.Count > 0) o.WriteLine("hint hands: " + string.Join(", ", hands));
-            // What is heard: the music track and its volume, and whether sound effects are on.
+            // What is heard: the music track and its volume, whether sound effects are on, and the
+            // ambience.
             AudioSource music = gc.musicManager.GetComponent<AudioSource>();
             o.WriteLine("music: " + (music.clip == null ? "none" : music.clip.name) + (music.isPlaying ? " playing" : " stopped")
                 + " at volume " + music.volume.ToString("0.00", CultureInfo.InvariantCulture) + (MusicManager.isOn ? ", music on" : ", music off")
                 + (SoundManager.sfxMuted ? ", sound off" : ", sound on"));
+            AudioSource ambience = gc.ambienceSource.GetComponent<AudioSource>();
+            o.WriteLine("ambience: " + (ambience.isPlaying ? "playing" : "stopped") + " at volume " + ambience.volume.ToString("0.00", CultureInfo.InvariantCulture));
             if (Visible(gc.wavePanel))
             {
                 Gameplay g = GameObject.Find("_GamePlay").GetComponent<Gameplay>();
@@ -237,6 +240,8 @@ namespace Host
             if (Visible(gc.menuPanels[19]))
                 o.WriteLine("duel result: player 1 " + gc.menuPanels[19].transform.Find("P1_WinLose/Background").GetComponent<UITexture>().mainTexture?.name
                     + ", player 2 " + gc.menuPanels[19].transform.Find("P2_WinLose/Background").GetComponent<UITexture>().mainTexture?.name);
+            foreach (UITexture t in gc.menuPanels[13].GetComponentsInChildren<UITexture>(false).Where(t => t.mainTexture != null && Visible(t.gameObject)))
+                o.WriteLine("news picture " + t.width + "x" + t.height);
             if (Visible(gc.healthBarComplete))
                 o.WriteLine("health: " + gc.healthBarComplete.transform.Find("Foreground").GetComponent<UISprite>().fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
             if (Visible(gc.menuPanels[14]))

@@ -166,13 +166,6 @@ namespace Host
             gc.fbCoins = 100;
             gc.twtCoins = 100;
             gc.instaCoins = 100;
-            // Sharing from the finish screen, each network's button showing its prize.
-            gc.fbCoinlabel = Label(panels[9], "Btn_Facebook/Lbl_Coins").gameObject;
-            gc.twtCoinlabel = Label(panels[9], "Btn_Twitter/Lbl_Coins").gameObject;
-            gc.instaCoinlabel = Label(panels[9], "Btn_Instagram/Lbl_Coins").gameObject;
-            Button(Go(panels[9], "Btn_Facebook"), gc, "AskForFBPermission");
-            Button(Go(panels[9], "Btn_Twitter"), gc, "AskForTwtPermission");
-            Button(Go(panels[9], "Btn_Instagram"), gc, "AskForInstaPost");
             // Shown in testing mode only: ends the run at once.
             gc.forceFinishButton = Go(panels[12], "Btn_ForceFinish").Off();
             Button(gc.forceFinishButton, gc, "FinishOnDemand");
@@ -192,8 +185,10 @@ namespace Host
             Toggles(resume, panels[7], panels[1], panels[0], panels[6], gc.coinsPanel);
             resume.Add<GUI_AndroidBack>();
             Label(resume, "Label", "RESUME");
+            // A run quit before its end is not counted as played.
             gc.quitButton = Go(panels[7], "Btn_Quit");
             Asking(gc.quitButton, "QuitPlay", "Quit This Game?", panels[7], panels[18], panels[2], null, null);
+            gc.quitButton.GetComponent<UIButton>().onClick.Add(new EventDelegate(gc, "SetPlaythroughsForQuit"));
             Asking(Go(panels[7], "Btn_Restart"), "Restart", "Restart This Game?", panels[7], panels[6], null, panels[0], panels[1]);
             Asking(Go(panels[9], "Btn_Home"), "QuitPlay", "Back To The Main Menu?", panels[9], panels[18], panels[2], null, null);
             // Play again from the finish screen: straight away, counted as a new playthrough.
@@ -396,6 +391,17 @@ namespace Host
             }
             ads.freeCoinsLabel = Label(Go(list, "Btn_FreeCoins"), "Label");
             ads.freeKitsLabel = Label(Go(list, "Btn_FreeKits"), "Label");
+            // And sharing, each network's button showing its prize; the share's dialogs come back
+            // to the shop.
+            foreach (string[] share in new[] { new[] { "Btn_Facebook", "AskForFBPermission" }, new[] { "Btn_Twitter", "AskForTwtPermission" }, new[] { "Btn_Instagram", "AskForInstaPost" } })
+            {
+                GameObject b = Go(list, share[0]).Off();
+                Button(b, gc, share[1]);
+                byTab["Free"].Add(b);
+            }
+            gc.fbCoinlabel = Label(list, "Btn_Facebook/Lbl_Coins").gameObject;
+            gc.twtCoinlabel = Label(list, "Btn_Twitter/Lbl_Coins").gameObject;
+            gc.instaCoinlabel = Label(list, "Btn_Instagram/Lbl_Coins").gameObject;
             foreach (KeyValuePair<string, List<GameObject>> tab in byTab)
             {
                 GameObject t = Go(shop, "Tabs/Tab_" + tab.Key);
@@ -429,7 +435,8 @@ namespace Host
         }
 
         // A button that asks first: it opens the are-you-sure dialog (menu state 10) set up to run
-        // the command on yes and to show and hide the given panels.
+        // the command on yes and to show and hide the given panels; its own panel takes no taps
+        // under the dialog.
         static GUI_RUSR_Calling Asking(GameObject g, string command, string headline, GameObject thisPanel, GameObject next,
             GameObject additionalNext, GameObject background, GameObject additional)
         {
@@ -446,6 +453,7 @@ namespace Host
             MenuButton(g, 10);
             g.GetComponent<UIButton>().onClick.Add(new EventDelegate(c, "SetRUSure"));
             g.GetComponent<UIButton>().onClick.Add(new EventDelegate(gc.rusrElements[2].GetComponent<GUI_BackBtn>(), "MyBackWas"));
+            g.GetComponent<UIButton>().onClick.Add(new EventDelegate(thisPanel.GetComponent<GUI_PnlColliders>(), "DisableColliders"));
             Toggles(g, panels[10]);
             Label(g, "Label", command.ToUpper());
             return c;
@@ -560,7 +568,10 @@ namespace Host
             mm.missionCoinsIconObj = Sprite(hud, "MissionIconsSmall/Icon_Coins").gameObject;
             mm.missionCoinsLabelObj = Label(hud, "MissionIconsSmall/Icon_Coins/Label").gameObject;
             mm.statsLabel = Label(p, "Lbl_Stats").gameObject;
-            mm.statsLabel.Add<GUI_StatsLabel>().nGuiCam = Go("UI Root (2D)/NGUI_Camera").GetComponent<Camera>();
+            GUI_StatsLabel stats = mm.statsLabel.Add<GUI_StatsLabel>();
+            stats.nGuiCam = Go("UI Root (2D)/NGUI_Camera").GetComponent<Camera>();
+            // The missions menu shows the stats as they are now.
+            open.GetComponent<UIButton>().onClick.Add(new EventDelegate(stats, "SetStatsText"));
         }
 
         static void Effects()
@@ -620,7 +631,7 @@ namespace Host
             n.newsScrollPanel.Add<UIScrollView>();
             n.newsScrollPanel.Add<GUI_NewsSorter>();
             n.newsTextLabelObj = Label(n.newsScrollPanel, "Lbl_NewsText").gameObject;
-            n.newsTextureObj = Go(n.newsScrollPanel, "Texture_News").Off();
+            n.newsTextureObj = Go(n.newsScrollPanel, "Texture_News");
             n.newsTextureObj.Add<UITexture>();
             n.menuExclamation = Go(panels[17], "Btn_News/Sprite_Exclamation").Off();
             openNews.GetComponent<UIButton>().onClick.Add(new EventDelegate(n, "StartAttemptToReadNews"));

@@ -1,11 +1,14 @@
 // Stand-in for the social sharing service's manager object: it signs in at once, keeps what was
-// posted (image and caption) and when, and allows one post a day to each network.
+// posted (image and caption), and allows one post a day to each network; when each network last
+// took a post is kept in the save ("sharedAt" and the network, minutes of the clock), so the day
+// outlasts the program.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 public class SocialManager : MonoBehaviour
 {
-    public class Post { public string network, caption; public Texture image; public float at; }
+    public class Post { public string network, caption; public Texture image; }
 
     public List<Post> posts = new List<Post>();
     public string caption = "Defending the coast!";
@@ -13,13 +16,14 @@ public class SocialManager : MonoBehaviour
 
     GameObject Game { get { return GameObject.Find("GUI_Control"); } }
 
+    static int Now { get { return (int)(DateTime.UtcNow - DateTime.UnixEpoch).TotalMinutes; } }
+
     // Hours left until the network takes another post, 0 when it does.
     int HoursLeft(string network)
     {
-        foreach (Post p in posts)
-            if (p.network == network && Time.realtimeSinceStartup - p.at < 24 * 3600)
-                return Mathf.CeilToInt((24 * 3600 - (Time.realtimeSinceStartup - p.at)) / 3600);
-        return 0;
+        if (!SecuredPlayerPrefs.HasKey("sharedAt" + network)) return 0;
+        int minutes = SecuredPlayerPrefs.GetInt("sharedAt" + network) + 24 * 60 - Now;
+        return minutes > 0 ? Mathf.CeilToInt(minutes / 60f) : 0;
     }
 
     void SignedIn(string network, string askForPost)
@@ -35,7 +39,9 @@ public class SocialManager : MonoBehaviour
     {
         int hours = HoursLeft(network);
         if (hours > 0) { Game.SendMessage("SharingLock" + network, hours); return false; }
-        posts.Add(new Post { network = network, caption = caption, image = image, at = Time.realtimeSinceStartup });
+        posts.Add(new Post { network = network, caption = caption, image = image });
+        SecuredPlayerPrefs.SetInt("sharedAt" + network, Now);
+        SecuredPlayerPrefs.Save();
         return true;
     }
 

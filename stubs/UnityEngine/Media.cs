@@ -67,7 +67,9 @@ namespace UnityEngine
     public class AudioSource : Component
     {
         public AudioClip clip;
-        public float volume = 1f;
+        // Kept within 0..1, as the engine keeps it.
+        public float volume { get { return mVolume; } set { mVolume = Mathf.Clamp01(value); } }
+        float mVolume = 1f;
         public float pitch = 1f;
         public bool loop;
         public bool mute;

@@ -14,7 +14,7 @@ namespace Game.Tests
             File.WriteAllText(save, RunTests.Veteran);
             StringBuilder cmds = new StringBuilder("show;click Btn_Play;");
             for (int i = 0; i < 60; i++) cmds.Append("wait 2;");
-            cmds.Append("show");
+            cmds.Append("show;click Panel_FinishMenu/Btn_Home;wait 1;click Btn_Yes;wait 2;click Panel_ShortMessage;wait 1;click Btn_Missions;wait 1;show");
             string[] shows = HostProcess.Shows(HostProcess.Run(save, cmds.ToString()));
             Assert.Contains("Mission_1/Label: SURVIVE FOR 30 SECONDS", shows[0]);
             Assert.Contains("menu state: 9", shows[1]);
@@ -26,6 +26,8 @@ namespace Game.Tests
             Assert.Equal("1", RunTests.Saved(save, "missionsFinished"));
             Assert.Equal("4", RunTests.Saved(save, "mission_1_No"));
             Assert.Equal("4", RunTests.Saved(save, "lastMission"));
+            // The missions menu then shows the stats with the run just played.
+            Assert.Contains("Total Playthroughs: 1 ", shows[2]);
             File.Delete(save);
         }
 

@@ -30,6 +30,7 @@ namespace Game.Tests
                 Assert.Contains("ScrollPanel/Lbl_NewsText: NEWS", first[1]);
                 Assert.Contains("New ships sail in from the north.", first[1]);
                 Assert.Contains("Three bosses wait for the bravest captains.", first[1]);
+                Assert.Contains("news picture ", first[1]);
                 Assert.Equal("2", RunTests.Saved(save, "latestNewsRead"));
 
                 string second = HostProcess.Shows(HostProcess.Run(save, "show", news))[0];

@@ -22,5 +22,16 @@ namespace Game.Tests
             Assert.Equal("1", RunTests.Saved(save, "musicOn"));
             File.Delete(save);
         }
+
+        [Fact]
+        public void TheMenusAmbienceFadesOutAndStopsInARun()
+        {
+            string save = HostProcess.NewSave();
+            File.WriteAllText(save, RunTests.Veteran);
+            string[] shows = HostProcess.Shows(HostProcess.Run(save, "wait 10;show;click Btn_Play;wait 20;show"));
+            Assert.Contains("ambience: playing at volume 1.00", shows[0]);
+            Assert.Contains("ambience: stopped at volume 0.00", shows[1]);
+            File.Delete(save);
+        }
     }
 }
