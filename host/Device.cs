@@ -40,10 +40,10 @@ namespace Host
 
         int errorsShown;
 
-        // The fingers on the screen: id, position and this frame's phase, as a device reports them.
-        class Finger { public int id; public Vector2 pos, delta; public TouchPhase phase; }
+        // The fingers on the screen: id, position and this frame's phase, as a device reports them,
+        // and the number a finger command names it by (-1 for a touch or drag).
+        class Finger { public int id, name; public Vector2 pos, delta; public TouchPhase phase; }
         readonly List<Finger> fingers = new List<Finger>();
-        int nextFinger;
 
         void FeedTouches()
         {
@@ -57,9 +57,13 @@ namespace Host
                 if (f.phase == TouchPhase.Began || f.phase == TouchPhase.Moved) { f.phase = TouchPhase.Stationary; f.delta = Vector2.zero; }
         }
 
-        Finger Down(int id, Vector2 at)
+        // A finger that comes down gets the lowest id no finger on the screen holds, as a touch
+        // screen gives it.
+        Finger Down(int name, Vector2 at)
         {
-            Finger f = new Finger { id = id, pos = at, phase = TouchPhase.Began };
+            int id = 0;
+            while (fingers.Any(x => x.id == id)) id++;
+            Finger f = new Finger { id = id, name = name, pos = at, phase = TouchPhase.Began };
             fingers.Add(f);
             UICamera.hoveredObject = null;
             return f;
@@ -81,7 +85,7 @@ namespace Host
             float seconds = drag ? F(a[0]) : a.Length > 2 ? F(a[2]) : 0;
             List<Vector2> pts = new List<Vector2>();
             for (int i = drag ? 1 : 0; i + 1 < (drag ? a.Length : 2); i += 2) pts.Add(new Vector2(F(a[i]), F(a[i + 1])));
-            Finger f = Down(nextFinger++, pts[0]);
+            Finger f = Down(-1, pts[0]);
             Engine.Frame();
             int frames = Mathf.RoundToInt(seconds / Time.frameTime);
             for (int k = 1; k <= frames; k++)
@@ -101,9 +105,9 @@ namespace Host
         // finger ID down X Y | finger ID move X Y | finger ID up: fingers that stay and move on their own.
         void FingerCommand(string[] a, TextWriter o)
         {
-            int id = int.Parse(a[0]);
-            Finger f = fingers.FirstOrDefault(x => x.id == id + 1000);
-            if (a[1] == "down" && f == null) Down(id + 1000, new Vector2(F(a[2]), F(a[3])));
+            int name = int.Parse(a[0]);
+            Finger f = fingers.FirstOrDefault(x => x.name == name && name >= 0);
+            if (a[1] == "down" && f == null) Down(name, new Vector2(F(a[2]), F(a[3])));
             else if (a[1] == "move" && f != null) Move(f, new Vector2(F(a[2]), F(a[3])));
             else if (a[1] == "up" && f != null) f.phase = TouchPhase.Ended;
             else { o.WriteLine("no such finger action: finger " + string.Join(" ", a)); return; }

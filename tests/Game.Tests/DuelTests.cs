@@ -79,10 +79,14 @@ namespace Game.Tests
         {
             string save = HostProcess.NewSave();
             File.WriteAllText(save, RunTests.Veteran + "twoPlayerGameUnlocked\tbool\ttrue\n");
+            // Where player 1's first ship waits to be launched.
+            string[] parked = HostProcess.Shows(HostProcess.Run(save, "click Btn_2P_Game;wait 5;show"))[0].Split('\n')
+                .First(l => l.StartsWith("ship ") && l.EndsWith("of player 1 parked")).Split(' ');
             string[] shows = HostProcess.Shows(HostProcess.Run(save, "click Btn_2P_Game;wait 5;finger 1 down 100 500;finger 2 down 200 500;"
                 + "finger 3 down 300 500;finger 4 down 400 500;show;finger 5 down 500 500;wait 0.5;show;"
                 + "finger 1 up;finger 2 up;finger 3 up;finger 4 up;finger 5 up;click Panel_DuelPause/Btn_Resume;wait 1;show;"
-                + "click Btn_DuelPause;wait 1;show;click Panel_DuelPause/Btn_Resume;wait 1;show"));
+                + "click Btn_DuelPause;wait 1;show;click Panel_DuelPause/Btn_Resume;wait 1;show;"
+                + "touch " + parked[4] + " " + parked[5] + ";wait 1;show"));
             Assert.Contains("menu state: 6", shows[0]);
             Assert.Contains("menu state: 20", shows[1]);
             Assert.Contains("Lbl_Paused: WARNING! | NO MORE THAN 4 | SIMULTANEOUS | TOUCHES ALLOWED", shows[1]);
@@ -90,6 +94,9 @@ namespace Game.Tests
             Assert.Contains("Lbl_Paused: PAUSED", shows[3]);
             Assert.Contains("menu state: 20", shows[3]);
             Assert.Contains("menu state: 6", shows[4]);
+            // After the foul the fingers work again: a tap launches the parked ship.
+            Assert.Contains("ship " + parked[1] + " Boat at ", shows[5]);
+            Assert.DoesNotContain("ship " + parked[1] + " Boat at " + parked[4] + " " + parked[5], shows[5]);
             File.Delete(save);
         }
     }
