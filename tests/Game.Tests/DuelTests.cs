@@ -7,6 +7,13 @@ namespace Game.Tests
 {
     public class DuelTests
     {
+        // A look at the first round: the first ship the player has parked, its show line split.
+        static string[] Parked(string save, int player)
+        {
+            return HostProcess.Shows(HostProcess.Run(save, "click Btn_2P_Game;wait 5;show"))[0].Split('\n')
+                .First(l => l.StartsWith("ship ") && l.EndsWith("of player " + player + " parked")).Split(' ');
+        }
+
         [Fact]
         public void PlayerOneSailsIntoTheOtherCoastTwiceWinsAndBothCallARematchThenQuit()
         {
@@ -61,8 +68,7 @@ namespace Game.Tests
             string save = HostProcess.NewSave();
             File.WriteAllText(save, RunTests.Veteran + "twoPlayerGameUnlocked\tbool\ttrue\n");
             // Player 2 launches a parked ship; a look finds where it is 3 s on.
-            string[] p2 = HostProcess.Shows(HostProcess.Run(save, "click Btn_2P_Game;wait 5;show"))[0].Split('\n')
-                .First(l => l.StartsWith("ship ") && l.EndsWith("of player 2 parked")).Split(' ');
+            string[] p2 = Parked(save, 2);
             string launch = "click Btn_2P_Game;wait 5;touch " + p2[4] + " " + p2[5] + ";wait 3;";
             string[] sailing = HostProcess.Shows(HostProcess.Run(save, launch + "show"))[0].Split('\n')
                 .First(l => l.StartsWith("ship " + p2[1] + " ")).Split(' ');
@@ -79,9 +85,7 @@ namespace Game.Tests
         {
             string save = HostProcess.NewSave();
             File.WriteAllText(save, RunTests.Veteran + "twoPlayerGameUnlocked\tbool\ttrue\n");
-            // Where player 1's first ship waits to be launched.
-            string[] parked = HostProcess.Shows(HostProcess.Run(save, "click Btn_2P_Game;wait 5;show"))[0].Split('\n')
-                .First(l => l.StartsWith("ship ") && l.EndsWith("of player 1 parked")).Split(' ');
+            string[] parked = Parked(save, 1);
             string[] shows = HostProcess.Shows(HostProcess.Run(save, "click Btn_2P_Game;wait 5;finger 1 down 100 500;finger 2 down 200 500;"
                 + "finger 3 down 300 500;finger 4 down 400 500;show;finger 5 down 500 500;wait 0.5;show;"
                 + "finger 1 up;finger 2 up;finger 3 up;finger 4 up;finger 5 up;click Panel_DuelPause/Btn_Resume;wait 1;show;"
