@@ -133,19 +133,20 @@ namespace Host
                 c.shellParticlesObj.Add<ParticleSystem>();
                 c.shields = new[] { Go(p, "Shield_1").Off(), Go(p, "Shield_2").Off() };
                 c.coolDownSpeed = 1;
+                // Player two has no picker, flamethrower, laser or HUD objects.
+                if (second) continue;
                 // The picker opens with Play(true) and closes with Play(false).
                 // The 3D picker sits above the turret at y 10, where the finger's ray from the
                 // turret meets its slots; its tween's end tells the turret (FinishWpnSelectorAnim).
-                c.wpnSelector = Go(second ? "WpnSelector_2" : "WpnSelector").At(0, 10, 0).Off();
+                c.wpnSelector = Go("WpnSelector").At(0, 10, 0).Off();
                 Fade(c.wpnSelector);
                 UIPlayTween pt = Toggler(c.wpnSelector);
                 pt.playDirection = 1;
                 pt.disableWhenFinished = UIPlayTween.DisableCondition.DoNotDisable;
                 pt.onFinished.Add(new EventDelegate(c, "FinishWpnSelectorAnim"));
-                c.nGuiWpnSelector = Go(ui, "Container_Gameplay/Pnl_Gameplay/NGUI_WpnSelector" + (second ? "_2" : "")).Off();
+                c.nGuiWpnSelector = Go(ui, "Container_Gameplay/Pnl_Gameplay/NGUI_WpnSelector").Off();
                 Fade(c.nGuiWpnSelector);
                 Toggler(c.nGuiWpnSelector).playDirection = 1;
-                if (second) continue;
                 c.flamethrowerParticlesObj = Go(p, "Cannon/FlamethrowerParticles");
                 c.flamethrowerParticlesObj.Add<ParticleSystem>();
                 c.heatingTextureObj = Go(p, "Cannon/HeatingTexture");

@@ -42,8 +42,7 @@ public static List<Texture2D> rankTextures=new List<Texture2D>();
 public static string newsLink="http://game-news.example/news/droid/DroidNewsSD.txt";
 /// <summary>
 /// Runs in Awake so the shared materials and UI atlases are swapped before any Start reads them.
-/// The static lists are only ever appended to, so each Awake adds another seven tutorial and four
-/// rank textures.
+/// The static lists are filled anew, with seven tutorial and four rank textures.
 /// </summary>
 public void Awake ()
 {
@@ -296,7 +295,9 @@ public void Awake ()
 			docksMat.mainTexture=docksAtlas;
 			minesMat.mainTexture=minesAtlas;
 			// The order here fixes the list index used to look up each weapon tutorial, from
-			// homing at 0 to laser at 6.
+			// homing at 0 to laser at 6. The lists are static, so a second Awake starts them over.
+			wpnTuts.Clear();
+			rankTextures.Clear();
 			wpnTuts.Add(homingTut);
 			wpnTuts.Add(torpedoTut);
 			wpnTuts.Add(clusterTut);

@@ -177,9 +177,12 @@ public class Boss : MonoBehaviour {
 		if (Gameplay.stopWhiles) BossDies(false);
 		else {
 			// Reaching deadState is checked only at the end of a pass, so defeat takes effect when
-			// the boss reaches the screen edge. Execution still continues after BossDies, which
-			// schedules destruction, so a new pass is started below.
-			if (bossState == deadState) BossDies(true);
+			// the boss reaches the screen edge. BossDies schedules destruction, so no new pass is
+			// started.
+			if (bossState == deadState) {
+				BossDies(true);
+				yield break;
+			}
 			startingPos.x = -startingPos.x;
 			hDirection = -hDirection;
 			float newYaw = transform.rotation.eulerAngles.y + 180;

@@ -241,7 +241,7 @@ public class BossParts : MonoBehaviour
 			// The destroyed check keeps a part that was already broken from being broken again by
 			// later hits.
 			if(healthRemaining==0 && !destroyed){
-                if(byWpn!="ClusterBomb")
+                if(byWpn!="Cluster Bomb")
                     SoundManager.PlaySFX(SoundManager.Load("ExplosionWaterSpl EXP026401"), 0.5f, 1); 
 				DestroyBossPart();
 			}

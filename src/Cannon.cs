@@ -740,8 +740,8 @@ public class Cannon : MonoBehaviour
 
         if (wpnType == "Cannon") usedWpnCountLimit = WeaponManager.defaultLimitStatic;
         else if (wpnType == "Torpedo") usedWpnCountLimit = (int) WeaponManager.torpedoLimitStatic;
-        else if (wpnType == "Missile") maxLockEnemies = WeaponManager.homingLimitStatic;
-        else if (wpnType == "Cluster") usedWpnCountLimit = WeaponManager.casetLimitStatic;
+        else if (wpnType == "Homing Missile") maxLockEnemies = WeaponManager.homingLimitStatic;
+        else if (wpnType == "Cluster Bomb") usedWpnCountLimit = WeaponManager.casetLimitStatic;
         
         UpdateBulletIcons ();
         UpdateTorpedoIcons ();
@@ -1119,8 +1119,8 @@ public class Cannon : MonoBehaviour
             {
                 wpnInUse = wpnTorpedo;
                 // These weapons turn the turret to face straight ahead at the default look point
-                // (0, 2, 6). That is the same point ResetCannon uses.
-                StartCoroutine (RotateCannon (new Vector3(0, 2, 6)));
+                // (0, 2, 6), given as its x and z. That is the same point ResetCannon uses.
+                StartCoroutine (RotateCannon (new Vector2(0, 6)));
 
                 launchedWeapons = 0;
                 usedWpnCountLimit = (int) WeaponManager.torpedoLimitStatic;
@@ -1192,7 +1192,7 @@ public class Cannon : MonoBehaviour
             else if (toWpnType == "Homing Missile")
             {
                 wpnInUse = wpnHoming;
-                StartCoroutine (RotateCannon (new Vector3(0, 2, 6)));
+                StartCoroutine (RotateCannon (new Vector2(0, 6)));
                 
                 launchedWeapons = 0;
                 maxLockEnemies = WeaponManager.homingLimitStatic;
@@ -1217,14 +1217,14 @@ public class Cannon : MonoBehaviour
             else if (toWpnType == "Mine")
             {
                 wpnInUse = wpnMine;
-                StartCoroutine (RotateCannon (new Vector3(0, 2, 6)));
+                StartCoroutine (RotateCannon (new Vector2(0, 6)));
                 
                 launchedWeapons = 0;
                 usedWpnCountLimit = WeaponManager.mineLimitStatic;
             }
             else if (toWpnType == "Shield")
             {
-                StartCoroutine (RotateCannon (new Vector3(0, 2, 6)));
+                StartCoroutine (RotateCannon (new Vector2(0, 6)));
                 
                 usedWpnTimeLimit = WeaponManager.shieldLimitStatic;
                 // ActivateShield calls ChangeWeapon("Cannon") again before this branch goes on.
@@ -1266,6 +1266,8 @@ public class Cannon : MonoBehaviour
     {
         if (WeaponManager.shieldAmmoLeft > 0)
         {
+            // A shield picked again while it runs keeps its one countdown.
+            bool counting = shieldOn;
             shieldOn = true;
             shields[0].SetActive(true);
             shields[1].SetActive(true);
@@ -1273,7 +1275,7 @@ public class Cannon : MonoBehaviour
             ChangeWeapon ("Cannon");
 
             // The coroutine is started by name, so it can also be stopped by name.
-            StartCoroutine ("CountdownShield");
+            if (!counting) StartCoroutine ("CountdownShield");
         }
     }
 
@@ -1383,8 +1385,8 @@ public class Cannon : MonoBehaviour
         cannonLookAt.transform.position = new Vector3(0, 2, 6);
         ResetLinearWpns();
         // resetting is true, so the selector closes without a sound. The "Cannon" path also closes
-        // the door and switches back to the cannon.
-        CloseWpnSelector("Cannon", false, true);
+        // the door and switches back to the cannon. Player two has no selector to close.
+        if (!player_2) CloseWpnSelector("Cannon", false, true);
         CloseDoor();
         ChangeWeapon("Cannon");
         // This runs after ChangeWeapon. With wpnType set to "Cannon", the ammo bar is hidden

@@ -196,7 +196,7 @@ public class Crate : MonoBehaviour {
 			float mySoundVol = Random.Range (0.8f, 1.2f);
 			
 			// Cluster bomb kills skip the explosion sound.
-			if ( byWpn != "ClusterBomb")
+			if ( byWpn != "Cluster Bomb")
 				SoundManager.PlaySFX ( SoundManager.Load("ExplosionWaterSpl EXP026401"), 0.5f, mySoundVol);
 				
 			int coinsEarnedIn;	

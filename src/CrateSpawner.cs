@@ -90,10 +90,9 @@ public class CrateSpawner : MonoBehaviour {
 			 
 				int randomQuad = freeQuads[ Random.Range (0, freeQuads.Count) ];	
 				
-				// This turns the quad number into a 1-based column. The -0.1 keeps the last quad
-				// of a row in that row. With 5 per row, quad 10 gives column 5 and row 2, and quad
-				// 7 gives column 2 and row 2.
-				int randomQuadW = (int)(randomQuad-(quadsInRow)*Mathf.Floor (randomQuad*1f/(quadsInRow*1f)-0.1f));
+				// This turns the quad number into a 1-based column, whatever the row width. With 5
+				// per row, quad 10 gives column 5 and row 2, and quad 7 gives column 2 and row 2.
+				int randomQuadW = (randomQuad - 1) % quadsInRow + 1;
 				
 				int randomQuadH = Mathf.CeilToInt (randomQuad*1f/(quadsInRow*1f));
 				

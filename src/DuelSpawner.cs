@@ -278,8 +278,9 @@ public class DuelSpawner : MonoBehaviour
 				sp.myGuiPair.SetActive(true);
 				
 				float randomSecs = Random.Range(timeoutMin, timeoutMax);
-				// The coroutines run on this component, not on sp.
-				StartCoroutine(sp.StartCountDown(randomSecs, sp.level-1));
+				// Each countdown runs on its own lane, so it goes on when this lane is merged away
+				// or destroyed.
+				sp.StartCoroutine(sp.StartCountDown(randomSecs, sp.level-1));
 
 			}
 	}

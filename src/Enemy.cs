@@ -423,7 +423,7 @@ public class Enemy : MonoBehaviour
                particleManager.PlayParticle("EnemyXplosion", new Vector3(myColliderObj.transform.position.x, 3,
                                                             myColliderObj.transform.position.z));
                // Sound
-               if(byWpn != "ClusterBomb")
+               if(byWpn != "Cluster Bomb")
                    SoundManager.PlaySFX(SoundManager.Load("ExplosionWaterSpl EXP026401"), .5f, pitch);
                
                effects.DisplayFlashEffect(transform.position, .2f, .6f);

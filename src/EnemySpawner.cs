@@ -619,12 +619,14 @@ public class EnemySpawner : MonoBehaviour {
 		if(reservedLanes.Count > 0) {
 			if(!enemyScriptToCheck.zigZag){
 				foreach(Vector3 reservedLane in reservedLanes){
-					// Three overlap tests: the centre, the left edge and the right edge against
-					// each reserved span. The bounds are strict, so touching edges count as free.
-					// A span lying fully inside the ship's width is not caught.
+					// Overlap tests: the centre, the left edge and the right edge against each
+					// reserved span, and the span's left edge inside the ship's width, which catches
+					// a span lying fully inside it. The bounds are strict, so touching edges count as
+					// free.
 					if(((randomPos > reservedLane.x  &&  randomPos < reservedLane.y)  ||
 						(randomPos - enemyScriptToCheck.width/2 > reservedLane.x  &&  randomPos - enemyScriptToCheck.width/2 < reservedLane.y)  ||
-						(randomPos + enemyScriptToCheck.width/2 > reservedLane.x  &&  randomPos + enemyScriptToCheck.width/2 < reservedLane.y)))	laneAvailable= false;
+						(randomPos + enemyScriptToCheck.width/2 > reservedLane.x  &&  randomPos + enemyScriptToCheck.width/2 < reservedLane.y)  ||
+						(reservedLane.x > randomPos - enemyScriptToCheck.width/2  &&  reservedLane.x < randomPos + enemyScriptToCheck.width/2)))	laneAvailable= false;
 				}
 			}
 			else {
@@ -633,7 +635,8 @@ public class EnemySpawner : MonoBehaviour {
 						(randomPos - enemyScriptToCheck.width/2 + 2 > reservedLane.x  &&  randomPos - enemyScriptToCheck.width/2 + 2 < reservedLane.y)  ||
 						(randomPos + enemyScriptToCheck.width/2 - 2 > reservedLane.x  &&  randomPos + enemyScriptToCheck.width/2 - 2 < reservedLane.y)  ||
 						(randomPos - enemyScriptToCheck.width/2 > reservedLane.x  &&  randomPos - enemyScriptToCheck.width/2 < reservedLane.y)  ||
-						(randomPos + enemyScriptToCheck.width/2 > reservedLane.x  &&  randomPos + enemyScriptToCheck.width/2 < reservedLane.y)))	laneAvailable= false;
+						(randomPos + enemyScriptToCheck.width/2 > reservedLane.x  &&  randomPos + enemyScriptToCheck.width/2 < reservedLane.y)  ||
+						(reservedLane.x > randomPos - enemyScriptToCheck.width/2  &&  reservedLane.x < randomPos + enemyScriptToCheck.width/2)))	laneAvailable= false;
 				}
 			}
 		}

@@ -47,6 +47,8 @@ public class EnemyWeaponInfo : MonoBehaviour
 			usedSpeed = speed *1.5f;
 			usedTorque = 0;
 		}
+		// A shot reused from the pool is not being destroyed.
+		destroying = false;
 	}
 	
 	public void Update()
@@ -251,12 +253,13 @@ public class EnemyWeaponInfo : MonoBehaviour
 	public void HitBullet(float hitStrength)
 	{
 		healthRemaining -= hitStrength;
-		// Health never goes below zero, so the explosion below fires on the hit that empties it.
+		// Health never goes below zero, so the explosion below fires on the hit that empties it,
+		// and only once for a shot already being destroyed.
 		healthRemaining = Mathf.Clamp(healthRemaining, 0, health);
 		
 		float pitch = Random.Range(0.8f, 1.2f);
 		
-		if(healthRemaining == 0)
+		if(healthRemaining == 0 && !destroying)
 		{
 			if(type == "Airplane")
 			{
@@ -286,6 +289,9 @@ public class EnemyWeaponInfo : MonoBehaviour
 	/// </summary>
 	public IEnumerator DestroyWpn()
 	{
+		// A second hit in the same step finds the shot already going, so it is pooled once.
+		if(destroying)
+			yield break;
 		destroying = true;
 		
 		bulletStop = true;

@@ -22,7 +22,7 @@ public class GUI_AutoScroll : UnityEngine.MonoBehaviour
     {
         // Waits until the end of the frame so the list contents are laid out before the position
         // is reset.
-        yield return typeof(UnityEngine.WaitForEndOfFrame);
+        yield return new UnityEngine.WaitForEndOfFrame();
         this.scrollView.ResetPosition();
         var b0 = true;
         var b1 = false;

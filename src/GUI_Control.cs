@@ -182,8 +182,8 @@ public partial class GUI_Control : MonoBehaviour
 	{
 		ammoBarSprite.fillAmount = ammo/maxAmmo;
 		// "#.#" leaves out the leading zero, so it is added by hand: 0.5 becomes "0" + ".5" =
-		// "0.5", and 0 becomes "0".
-		if(ammo < 1)
+		// "0.5", and 0 becomes "0". From 0.95 up "#.#" rounds to "1", so those take "#.0".
+		if(ammo < 0.95f)
 			ammoBarLabel.text = "0"+ammo.ToString("#.#");
 		else if(ammo <= 9.9f)
 			ammoBarLabel.text = ammo.ToString("#.0");
@@ -260,7 +260,9 @@ public partial class GUI_Control : MonoBehaviour
 		
 		whiles--;
 		
-		if(healthWhileStart == health && !finishingOnDemand) {
+		// Only the newest call finishes the bar: a call whose health has since changed leaves the
+		// colour and the game over check to the call that changed it.
+		if(healthWhileStart == (player == 1 ? gameplay.health : gameplay.p2health) && !finishingOnDemand) {
 			
 			//When the health runs out, the bar gets red
 			TweenColor healthColorTweener = ((TweenColor)playerHealthBar.GetComponent(typeof(TweenColor)));

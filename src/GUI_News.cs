@@ -98,6 +98,10 @@ public class GUI_News : MonoBehaviour
 
         yield return www;
 
+        // The news screen may have been left while the file loaded.
+        if (!atNews)
+            yield break;
+
         if (www.error != null)
         {
             newsSorter.newsWidgets.Clear();
@@ -149,6 +153,9 @@ public class GUI_News : MonoBehaviour
                         WWW wwwImage = new WWW(imageUrl);
 
                         yield return wwwImage;
+
+                        if (!atNews)
+                            yield break;
 
                         if (wwwImage.error != null)
                         {
@@ -300,6 +307,10 @@ public class GUI_News : MonoBehaviour
         {
             var obj = newsSorter.newsWidgets[i];
             newsSorter.newsWidgets[i] = null;
+            // A news picture's loaded texture goes with its widget.
+            UITexture newsTexture = (UITexture)obj.GetComponent(typeof(UITexture));
+            if (newsTexture != null)
+                UnityEngine.Object.Destroy(newsTexture.mainTexture);
             UnityEngine.Object.Destroy(obj);
         }
 

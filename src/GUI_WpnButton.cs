@@ -18,6 +18,7 @@ public class GUI_WpnButton : MonoBehaviour
 	bool isBought;
 	int wpnPrice;
 	int upgradePrice;
+	int level;
 	int refillPrice;
 	int ammoMax;
 	int ammoLeft;
@@ -76,24 +77,22 @@ public class GUI_WpnButton : MonoBehaviour
 				refillPrice = laserPrice + homingPrice + torpedoPrice + clusterPrice + flamethrowerPrice + machinegunPrice + shieldPrice;
 				break;
 			case "Mine":
-				// Unlike the other weapons, Mine does not set any fields here; it starts a
-				// purchase or upgrade straight away whenever UpdateVars runs, including from Start
-				// and every refresh.
-				if (WeaponManager.mineBought) {
-					// Upgrades are offered only below level 4.
-					if (upgradeBtn && (WeaponManager.mineLevelStatic < 4)) {
-                        guiControl.BuyingWpnUpgrade(wpn, WeaponManager.mineUpgradePriceStatic);
-					}
-				}
-				else if (!upgradeBtn) {
-                    guiControl.BuyingWeapon(wpn, WeaponManager.minePriceStatic);
-				}
+				// Mines have no unlock and no ammo store: they are always on offer, and their limit
+				// stands for the ammo. A click buys or upgrades them as it does the other weapons.
+				isBought = WeaponManager.mineBought;
+				unlocked = true;
+				wpnPrice = WeaponManager.minePriceStatic;
+				upgradePrice = WeaponManager.mineUpgradePriceStatic;
+				level = WeaponManager.mineLevelStatic;
+				ammoMax = WeaponManager.mineLimitStatic;
+				ammoLeft = WeaponManager.mineLimitStatic;
 				break;
 			case "Homing Missile":
 				isBought = WeaponManager.homingBought;
 				unlocked = WeaponManager.homingUnlocked;
 				wpnPrice = WeaponManager.homingPriceStatic;
 				upgradePrice = WeaponManager.homingUpgradePriceStatic;
+				level = WeaponManager.homingLevelStatic;
 				ammoMax = (int)WeaponManager.homingAmmoStatic;
 				ammoLeft = (int)WeaponManager.homingAmmoLeft;
 				refillPrice = (int)Mathf.Round((WeaponManager.homingAmmoStatic - WeaponManager.homingAmmoLeft) * WeaponManager.homingAmmoPriceStatic);
@@ -106,6 +105,7 @@ public class GUI_WpnButton : MonoBehaviour
 				unlocked = WeaponManager.torpedoUnlocked;
 				wpnPrice = WeaponManager.torpedoPriceStatic;
 				upgradePrice = WeaponManager.torpedoUpgradePriceStatic;
+				level = WeaponManager.torpedoLevelStatic;
 				ammoMax = (int)WeaponManager.torpedoAmmoStatic;
 				ammoLeft = (int)WeaponManager.torpedoAmmoLeft;
 				refillPrice = (int)Mathf.Round((WeaponManager.torpedoAmmoStatic - WeaponManager.torpedoAmmoLeft) * WeaponManager.torpedoAmmoPriceStatic);
@@ -117,6 +117,7 @@ public class GUI_WpnButton : MonoBehaviour
 				unlocked = WeaponManager.clusterUnlocked;
 				wpnPrice = WeaponManager.casetPriceStatic;
 				upgradePrice = WeaponManager.casetUpgradePriceStatic;
+				level = WeaponManager.casetLevelStatic;
 				ammoMax = (int)WeaponManager.clusterAmmoStatic;
 				ammoLeft = (int)WeaponManager.clusterAmmoLeft;
 				refillPrice = (int)Mathf.Round((WeaponManager.clusterAmmoStatic - WeaponManager.clusterAmmoLeft) * WeaponManager.casetAmmoPriceStatic);
@@ -124,21 +125,21 @@ public class GUI_WpnButton : MonoBehaviour
 				wpnCaps = "CLUSTER BOMB";
 				break;
 			case "Splash":
-				// Same immediate purchase behaviour as Mine, gated at level 4.
-				if (WeaponManager.splashBought) {
-					if (upgradeBtn && (WeaponManager.splashLevelStatic < 4)) {
-                        guiControl.BuyingWpnUpgrade(wpn, WeaponManager.splashUpgradePriceStatic);
-					}
-				}
-				else if (!upgradeBtn) {
-                    guiControl.BuyingWeapon(wpn, WeaponManager.splashPriceStatic);
-				}
+				// Same as Mine.
+				isBought = WeaponManager.splashBought;
+				unlocked = true;
+				wpnPrice = WeaponManager.splashPriceStatic;
+				upgradePrice = WeaponManager.splashUpgradePriceStatic;
+				level = WeaponManager.splashLevelStatic;
+				ammoMax = WeaponManager.splashLimitStatic;
+				ammoLeft = WeaponManager.splashLimitStatic;
 				break;
 			case "Shield":
 				isBought = WeaponManager.shieldBought;
 				unlocked = WeaponManager.shieldUnlocked;
 				wpnPrice = WeaponManager.shieldPriceStatic;
 				upgradePrice = WeaponManager.shieldUpgradePriceStatic;
+				level = WeaponManager.shieldLevelStatic;
 				ammoMax = (int)WeaponManager.shieldAmmoStatic;
 				ammoLeft = (int)WeaponManager.shieldAmmoLeft;
 				refillPrice = (int)Mathf.Round((WeaponManager.shieldAmmoStatic - WeaponManager.shieldAmmoLeft) * WeaponManager.shieldAmmoPriceStatic);
@@ -150,6 +151,7 @@ public class GUI_WpnButton : MonoBehaviour
 				unlocked = WeaponManager.machineGunUnlocked;
 				wpnPrice = WeaponManager.machineGunPriceStatic;
 				upgradePrice = WeaponManager.machineGunUpgradePriceStatic;
+				level = WeaponManager.machineGunLevelStatic;
 				ammoMax = (int)WeaponManager.machineGunAmmoStatic;
 				ammoLeft = (int)WeaponManager.machineGunAmmoLeft;
 				refillPrice = (int)Mathf.Round((WeaponManager.machineGunAmmoStatic - WeaponManager.machineGunAmmoLeft) * WeaponManager.machineGunAmmoPriceStatic);
@@ -161,6 +163,7 @@ public class GUI_WpnButton : MonoBehaviour
 				unlocked = WeaponManager.flamethrowerUnlocked;
 				wpnPrice = WeaponManager.flamethrowerPriceStatic;
 				upgradePrice = WeaponManager.flamethrowerUpgradePriceStatic;
+				level = WeaponManager.flamethrowerLevelStatic;
 				ammoMax = (int)WeaponManager.flamethrowerAmmoStatic;
 				ammoLeft = (int)WeaponManager.flamethrowerAmmoLeft;
 				refillPrice = (int)Mathf.Round((WeaponManager.flamethrowerAmmoStatic - WeaponManager.flamethrowerAmmoLeft) * WeaponManager.flamethrowerAmmoPriceStatic);
@@ -172,6 +175,7 @@ public class GUI_WpnButton : MonoBehaviour
 				unlocked = WeaponManager.laserUnlocked;
 				wpnPrice = WeaponManager.laserPriceStatic;
 				upgradePrice = WeaponManager.laserUpgradePriceStatic;
+				level = WeaponManager.laserLevelStatic;
 				ammoMax = (int)WeaponManager.laserAmmoStatic;
 				ammoLeft = (int)WeaponManager.laserAmmoLeft;
 				refillPrice = (int)Mathf.Round((WeaponManager.laserAmmoStatic - WeaponManager.laserAmmoLeft) * WeaponManager.laserAmmoPriceStatic);
@@ -272,7 +276,8 @@ public class GUI_WpnButton : MonoBehaviour
 			guiControl.BuyingWeapon(wpn, wpnPrice);
 		}
 		else if (upgradeBtn && unlocked) {
-			if (isBought) {
+			// Upgrades are offered only below level 4, the last level of the per-level tables.
+			if (isBought && level < 4) {
 				guiControl.BuyingWpnUpgrade(wpn, upgradePrice);
 			}
 		}

@@ -20,7 +20,9 @@ public class MissionReader : MonoBehaviour {
 
 	public void Awake () {
 		// Index 0 holds a blank entry so that each row's mission number matches its list index.
-		// This relies on the table rows being in order with no gaps.
+		// This relies on the table rows being in order with no gaps. The list is static, so a
+		// second Awake starts it over.
+		allMissionsList.Clear();
 		allMissionsList.Add(new MissionReaderData(0, 0, 0));
 		ReadMissions();
 	}
@@ -33,9 +35,8 @@ public class MissionReader : MonoBehaviour {
 		} else {
 			missionTextAsset = (TextAsset)Resources.Load("missions");
 		}
-		// Splits on "\n" only, so a table saved with CRLF endings keeps a trailing "\r" on the
-		// last field of each row, which is the Total/Local column.
-		var missionLines = missionTextAsset.text.Split(new[] { "\n" }, StringSplitOptions.None).ToList();
+		// Splits on "\r\n" or "\n", so a table saved with CRLF endings reads as one with LF.
+		var missionLines = missionTextAsset.text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None).ToList();
 		
 		
 		// TRANSFORM TO RAREMIS

@@ -19,18 +19,18 @@ public void Update () {
 		currentDebugQueue=renderer.material.renderQueue;
 }
 public void ChangeRenderQueue (int toQueue) { //call at rt from other scripts
-	// The Inspector value is multiplied by 10, so the default 3000 becomes 30000. The shared path
-	// changes every object using the material. The individual path gives this renderer its own
-	// material instance.
+	// The queue is used as given, so the default 3000 stays 3000. The shared path changes every
+	// object using the material. The individual path gives this renderer its own material
+	// instance.
 	if(!individual)
-		renderer.sharedMaterial.renderQueue=toQueue*10;
+		renderer.sharedMaterial.renderQueue=toQueue;
 	else
-		renderer.material.renderQueue=toQueue*10;
+		renderer.material.renderQueue=toQueue;
 }
 public void SetRenderQueue () {
 	if(!individual)
-		renderer.sharedMaterial.renderQueue=queue*10;
+		renderer.sharedMaterial.renderQueue=queue;
 	else
-		renderer.material.renderQueue=queue*10;
+		renderer.material.renderQueue=queue;
 }
 }

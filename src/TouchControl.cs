@@ -81,7 +81,7 @@ public class TouchControl:MonoBehaviour{
 			Touch touch3=new Touch();
 			Touch touch4=new Touch();
 			// Slots above the current touch count are cleared so a lifted finger's id cannot be
-			// matched again. The first slot is freed only on its Ended phase.
+			// matched again. The first slot is freed on its Ended phase, or once its finger is gone.
 			if(noOfTouches<4){
 				fourthTouchId=-1;
 				fourthIdAssigned=false;
@@ -133,9 +133,11 @@ public class TouchControl:MonoBehaviour{
 			}
 			// Collects this frame's Touch for each slot. A slot with no matching finger keeps a
 			// default Touch, whose phase is Began, so only slots that matched are used below.
+			bool firstFound=false;
 			for(int i=0;i<noOfTouches;i++){
 				if(Input.GetTouch(i).fingerId==firstTouchId){
 					touch1=Input.GetTouch(i);
+					firstFound=true;
 				}if(Gameplay.twoPlayerGame==true){
 					if(Input.GetTouch(i).fingerId==secondTouchId){
 						touch2=Input.GetTouch(i);
@@ -147,7 +149,10 @@ public class TouchControl:MonoBehaviour{
 				}
 			}
 			if(Gameplay.twoPlayerGame==false){
-				switch(touch1.phase){
+				// A first finger that went without an Ended phase here (cancelled, or lifted while
+				// more than four touches were down) frees its slot, so its default Touch is not used.
+				if(!firstFound){firstIdAssigned=false;
+				}else switch(touch1.phase){
 					case TouchPhase.Began:
 						touch_1_info="begin";
 						InitializeClickDown();
@@ -159,6 +164,7 @@ public class TouchControl:MonoBehaviour{
 						if(!ignoreInputHoldAndRelease && Gameplay.canControl){OnClickHeld(touch1.position);}break;
 					case TouchPhase.Moved:
 						if(!ignoreInputHoldAndRelease && Gameplay.canControl){OnClickHeld(touch1.position);}break;
+					case TouchPhase.Canceled:
 					case TouchPhase.Ended:
 						touch_1_info="end";
 						// Frees the slot so the next finger down becomes the first touch again.
@@ -194,6 +200,7 @@ public class TouchControl:MonoBehaviour{
 				}else if(thisTouch.fingerId==thirdTouchId){touch_3_info="thirdPos: "+thisTouch.position.x;
 				}else if(thisTouch.fingerId==fourthTouchId){touch_4_info="fourthPos: "+thisTouch.position.x;}
 				break;
+			case TouchPhase.Canceled:
 			case TouchPhase.Ended:
 				// Resetting the id to -1 as well as the flag stops the Update matching loop from
 				// reusing the old finger id.

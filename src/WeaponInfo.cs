@@ -20,6 +20,7 @@ public class WeaponInfo : MonoBehaviour {
 	float usedTorque;
 	EnemySpawner spawner;
 	bool destroying = false;
+	float mineRadius;
 	public Cannon myCannon;
 	public int layerMask;
 	
@@ -48,6 +49,7 @@ public class WeaponInfo : MonoBehaviour {
 		} else if (projectileType == "Mine") {
 			myMesh = transform.Find ("scaler/mesh").gameObject;
 			usedTorque = 0;
+			mineRadius = ((SphereCollider)gameObject.GetComponent (typeof(SphereCollider))).radius;
 		}
 		
 		spawner = (EnemySpawner)GameObject.Find ("Spawner").GetComponent (typeof(EnemySpawner));
@@ -55,9 +57,9 @@ public class WeaponInfo : MonoBehaviour {
 	}
 	
 	public void OnEnable() {
-		// Each enable doubles the mine trigger radius again, so the radius keeps growing across
-		// reuses from the pool. For example, 0.5 becomes 1 and then 2.
-		if (projectileType == "Mine") ((SphereCollider)gameObject.GetComponent (typeof(SphereCollider))).radius *= 2;
+		// Each enable sets the mine trigger to twice the prefab's radius, so a mine reused from the
+		// pool keeps the same reach. For example, 0.5 becomes 1, and stays 1.
+		if (projectileType == "Mine") ((SphereCollider)gameObject.GetComponent (typeof(SphereCollider))).radius = mineRadius * 2;
 		usedSpeed = speed;
 		usedTorque = 0;
 		destroying = false;
@@ -277,12 +279,12 @@ public class WeaponInfo : MonoBehaviour {
 			
 			
 			
-			else if (projectileType == "Cluster Bomb" || projectileType == "Cannon") {
+			else if (projectileType == "Cluster Bomb" || projectileType == "Cannon" || projectileType == "Splash") {
 				RaycastHit hit = new RaycastHit();
 				
-				// Cannon and cluster shots resolve their hit by casting down from 10 units above
-				// the target, only against layers 16, 9, 17 and 18 from layerMask. A miss on all
-				// of them counts as a water hit.
+				// Cannon, cluster and splash shots resolve their hit by casting down from 10 units
+				// above the target, only against layers 16, 9, 17 and 18 from layerMask. A miss on
+				// all of them counts as a water hit.
 				if (Physics.Raycast (myTarget.transform.position + Vector3.up * 10, -Vector3.up, out hit, 100f, layerMask)) { //hitting enemy targcolls
 					if (hit.collider.gameObject.layer == 9) { //enemy
 						if (((EnemyCollider)hit.collider.gameObject.GetComponent (typeof(EnemyCollider))).vulnerable) {

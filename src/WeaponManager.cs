@@ -893,8 +893,8 @@ public void UnlockWeapon(string boughtWeapon)
     GameObject wpnSelector = null;
     switch(boughtWeapon)
     {
-    // Mine and Splash leave wpnSelector null. The code after the switch calls GetComponent and
-    // collider on wpnSelector, so only weapons with a selector collider reach it intact.
+    // Mine and Splash leave wpnSelector null: they have no selector collider to unschedule or
+    // enable after the switch.
     case "Mine":
         mineBought = true;
         SecuredPlayerPrefs.SetInt("BtMine", 1);
@@ -985,13 +985,15 @@ public void UnlockWeapon(string boughtWeapon)
     whiteSprite.GetComponent<UIWidget>().color = boughtButtonColor;
     tutorialText.GetComponent<UIWidget>().color = Color.white;
 
-    wpnSelector.GetComponent<GUI_WeaponSelector>().UnscheduleMyIcon();
+    if(wpnSelector != null)
+        wpnSelector.GetComponent<GUI_WeaponSelector>().UnscheduleMyIcon();
     // After purchase, the buy button is replaced by the ammo bar and the refill button.
     buyButton.SetActive(false);
     ammoBar.SetActive(true);
     refillButton.SetActive(true);
 
-    wpnSelector.collider.enabled = true;
+    if(wpnSelector != null)
+        wpnSelector.collider.enabled = true;
     UpdateWpnIcons("All");
 }
 

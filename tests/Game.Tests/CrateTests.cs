@@ -42,6 +42,21 @@ namespace Game.Tests
             File.Delete(save);
         }
 
+        [Fact]
+        public void OnAWideScreenEveryCrateFloatsUpInsideItsRow()
+        {
+            // A tutorial run (the coast takes no damage) on a screen with 21 crate places a row;
+            // with seed 6 its crates take the first place of rows 1 and 3, and one in row 4.
+            string save = HostProcess.NewSave();
+            File.WriteAllText(save, RunTests.Veteran.Replace("playthroughNo\tint\t5", "playthroughNo\tint\t0"));
+            StringBuilder cmds = new StringBuilder("click Btn_Play;");
+            for (int i = 0; i < 200; i++) cmds.Append("wait 1;show;");
+            string output = HostProcess.Run(save, cmds.ToString(), "--width 2400 --height 1136 --seed 6");
+            string[] crates = output.Split('\n').Where(l => l.StartsWith("crate ")).Distinct().ToArray();
+            Assert.Equal(new[] { "crate rpkits at 2066 699", "crate rpkits at 118 375", "crate rpkits at 118 591" }, crates);
+            File.Delete(save);
+        }
+
         // Kit crates held back (one was given long ago by the saved clock).
         const string NoKitCrates = RunTests.Veteran + "rpKitsSpawnedLastTime\tfloat\t1000000\n";
 

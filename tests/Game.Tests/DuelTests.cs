@@ -34,7 +34,10 @@ namespace Game.Tests
                 foreach (string[] l in lanes) launches.Append("touch " + l[4] + " " + l[5] + ";wait 0.2;");
             string cmds = "click Btn_2P_Game;wait 5;" + launches + "show;click Btn_Rematch_P1;show;click Btn_Rematch_P2;wait 1;show;wait 4;"
                 + launches + "click Btn_Quit;wait 1;show";
-            string[] shows = HostProcess.Shows(HostProcess.Run(save, cmds));
+            string output = HostProcess.Run(save, cmds);
+            string[] shows = HostProcess.Shows(output);
+            // The rematch resets both cannons; player two's has no weapon picker to close.
+            Assert.DoesNotContain("error:", output);
             Assert.Contains("menu state: 19", shows[0]);
             Assert.Contains("duel result: player 1 winner_texture_HD, player 2 loser_texture_HD", shows[0]);
             Assert.Contains("P1_Score: 1", shows[0]);

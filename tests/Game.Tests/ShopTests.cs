@@ -39,6 +39,12 @@ namespace Game.Tests
             string output = HostProcess.Run(save, "click Btn_Weapons;wait 1;click Btn_Laser;wait 1;show");
             Assert.DoesNotContain("error:", output);
             Assert.Contains("Laser 4,", output);
+
+            // The fourth level is the last: its level button offers no upgrade.
+            output = HostProcess.Run(save, "click Btn_Weapons;wait 1;click Btn_Laser;wait 1;click Lvl_Laser;wait 1;show;click Btn_Yes;wait 1");
+            Assert.DoesNotContain("Upgrade Laser", output);
+            Assert.DoesNotContain("error:", output);
+            Assert.Equal("4", RunTests.Saved(save, "LvLaser"));
             File.Delete(save);
         }
 
