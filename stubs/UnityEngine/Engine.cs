@@ -224,6 +224,8 @@ namespace UnityEngine
         {
             if (o.destroyed) return;
             GameObject g = o as GameObject;
+            // An asset (a texture, a material) has no place in the scene: it is only gone.
+            if (g == null && !(o is Component)) { o.destroyed = true; return; }
             if (g == null)
             {
                 Component c = (Component)o;

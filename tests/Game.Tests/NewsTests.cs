@@ -25,12 +25,16 @@ namespace Game.Tests
             string news = "--news-host http://127.0.0.1:" + port;
             using (new NewsServer.Server(port, Path.Combine(HostProcess.Root(), "stubs", "NewsServer", "files")))
             {
-                string[] first = HostProcess.Shows(HostProcess.Run(save, "show;click Btn_News;wait 2;show", news));
+                string[] first = HostProcess.Shows(HostProcess.Run(save, "show;click Btn_News;wait 2;show;"
+                    + "click Panel_News/Btn_Back;wait 1;click Btn_News;wait 2;show", news));
                 Assert.Contains("exclamation marks: Btn_News/Sprite_Exclamation", first[0]);
                 Assert.Contains("ScrollPanel/Lbl_NewsText: NEWS", first[1]);
                 Assert.Contains("New ships sail in from the north.", first[1]);
                 Assert.Contains("Three bosses wait for the bravest captains.", first[1]);
                 Assert.Contains("news picture ", first[1]);
+                // Left and opened again, the news and its picture load anew.
+                Assert.Contains("New ships sail in from the north.", first[2]);
+                Assert.Contains("news picture ", first[2]);
                 Assert.Equal("2", RunTests.Saved(save, "latestNewsRead"));
 
                 string second = HostProcess.Shows(HostProcess.Run(save, "show", news))[0];
