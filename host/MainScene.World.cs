@@ -54,7 +54,7 @@ namespace Host
             {
                 plane.Add<MeshRenderer>().sharedMaterial = new Material { name = "laser" };
                 plane.Add<MaterialMotion>();
-                plane.Add<RenderQueue>().queue = 310;
+                plane.Add<RenderQueue>().queue = 3100;
             }
             l.laserHitParticleObj = Go(go, "HitParticles");
             l.laserHitParticleObj.Add<ParticleSystem>();
