@@ -392,9 +392,8 @@ public partial class GUI_Control : MonoBehaviour {
 						SecuredPlayerPrefs.SetBool("generalTutorialComplete", true);
 					}
 				}
-			// With no enemy to point at, control comes back for the rest of the run.
-			}else if(!Gameplay.stopWhiles) Gameplay.canControl = true;
-		}else if(!Gameplay.stopWhiles) Gameplay.canControl = true;
+			}else if(!Gameplay.stopWhiles) Gameplay.canControl = true;//	no enemy to point at: control comes back
+		}else if(!Gameplay.stopWhiles) Gameplay.canControl = true;//	no enemy to point at: control comes back
 	}
 
 	/// <summary>
