@@ -1,20 +1,20 @@
 public partial class GUI_Control : UnityEngine.MonoBehaviour
 {
-    internal sealed partial class p : Boo.Lang.GenericGenerator<object>
+    internal sealed class SetBossLevelIconsGenerator : Boo.Lang.GenericGenerator<object>
     {
-        internal GUI_Control hh;
-        public p(GUI_Control self_) => hh = self_;
-        public override System.Collections.Generic.IEnumerator<object> GetEnumerator() => new GUI_Control.p.q(hh);
+        internal GUI_Control gui;
+        public SetBossLevelIconsGenerator(GUI_Control self_) => gui = self_;
+        public override System.Collections.Generic.IEnumerator<object> GetEnumerator() => new GUI_Control.SetBossLevelIconsGenerator.Enumerator(gui);
 
-        internal sealed partial class q : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
+        internal sealed class Enumerator : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
         {
-            internal int hi;
-            internal int hj;
-            internal int hk;
-            internal int hl;
-            internal int hm;
-            internal GUI_Control hn;
-            public q(GUI_Control self_) => hn = self_;
+            internal int levelTemp;
+            internal int reward;
+            internal int labelWidth1;
+            internal int labelWidth2;
+            internal int labelWidth3;
+            internal GUI_Control gui;
+            public Enumerator(GUI_Control self_) => gui = self_;
             public override bool MoveNext()
             {
                 switch (_state)
@@ -24,55 +24,55 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
                     case 2:
                         break;
                     default:
-                        hi = SecuredPlayerPrefs.GetInt("boss1level", 1);
-                        hj = 0;
+                        levelTemp = SecuredPlayerPrefs.GetInt("boss1level", 1);
+                        reward = 0;
                         // A stored level of 1 (also the default when the key is absent) takes the
                         // else branch, where the reward comes from BossMissionReward instead of
                         // the level formula.
-                        if (hi > 1)
+                        if (levelTemp > 1)
                         {
-                            hn.levelInfoBoss_1.SetActive(true);
-                            ((UILabel)((UnityEngine.Component)hn.levelInfoBoss_1.transform.Find("BkgndLevel/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("Level ", hi);
+                            gui.levelInfoBoss_1.SetActive(true);
+                            ((UILabel)((UnityEngine.Component)gui.levelInfoBoss_1.transform.Find("BkgndLevel/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("Level ", levelTemp);
                             // Reward for a boss already beaten at least once is the base reward
                             // plus one increment per level above 2. The extra part is clamped to
                             // 0..2,000,000. For example, with base 500 and increment 100, level 2
                             // gives 500 and level 5 gives 500 + 300 = 800.
-                            hj = (hn.missionManager.boss_1_levelReward + UnityEngine.Mathf.Clamp((hn.missionManager.boss_1_levelIncrement * (hi - 2)), 0, 2000000));
-                            ((UILabel)((UnityEngine.Component)hn.levelInfoBoss_1.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", hn.PretifyNumber(hj));
+                            reward = (gui.missionManager.boss_1_levelReward + UnityEngine.Mathf.Clamp((gui.missionManager.boss_1_levelIncrement * (levelTemp - 2)), 0, 2000000));
+                            ((UILabel)((UnityEngine.Component)gui.levelInfoBoss_1.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", gui.PretifyNumber(reward));
                         }
                         else
                         {
-                            hn.levelInfoBoss_1.SetActive(true);
-                            ((UILabel)((UnityEngine.Component)hn.levelInfoBoss_1.transform.Find("BkgndLevel/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("Level ", hi);
-                            ((UILabel)((UnityEngine.Component)hn.levelInfoBoss_1.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", hn.missionManager.BossMissionReward(1));
+                            gui.levelInfoBoss_1.SetActive(true);
+                            ((UILabel)((UnityEngine.Component)gui.levelInfoBoss_1.transform.Find("BkgndLevel/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("Level ", levelTemp);
+                            ((UILabel)((UnityEngine.Component)gui.levelInfoBoss_1.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", gui.missionManager.BossMissionReward(1));
                         }
-                        hi = SecuredPlayerPrefs.GetInt("boss2level", 1);
-                        if (hi > 1)
+                        levelTemp = SecuredPlayerPrefs.GetInt("boss2level", 1);
+                        if (levelTemp > 1)
                         {
-                            hn.levelInfoBoss_2.SetActive(true);
-                            ((UILabel)((UnityEngine.Component)hn.levelInfoBoss_2.transform.Find("BkgndLevel/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("Level ", hi);
-                            hj = (hn.missionManager.boss_2_levelReward + UnityEngine.Mathf.Clamp((hn.missionManager.boss_2_levelIncrement * (hi - 2)), 0, 2000000));
-                            ((UILabel)((UnityEngine.Component)hn.levelInfoBoss_2.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", hn.PretifyNumber(hj));
-                        }
-                        else
-                        {
-                            hn.levelInfoBoss_2.SetActive(true);
-                            ((UILabel)((UnityEngine.Component)hn.levelInfoBoss_2.transform.Find("BkgndLevel/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("Level ", hi);
-                            ((UILabel)((UnityEngine.Component)hn.levelInfoBoss_2.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", hn.missionManager.BossMissionReward(2));
-                        }
-                        hi = SecuredPlayerPrefs.GetInt("boss3level", 1);
-                        if (hi > 1)
-                        {
-                            hn.levelInfoBoss_3.SetActive(true);
-                            ((UILabel)((UnityEngine.Component)hn.levelInfoBoss_3.transform.Find("BkgndLevel/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("Level ", hi);
-                            hj = (hn.missionManager.boss_3_levelReward + UnityEngine.Mathf.Clamp((hn.missionManager.boss_3_levelIncrement * (hi - 2)), 0, 2000000));
-                            ((UILabel)((UnityEngine.Component)hn.levelInfoBoss_3.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", hn.PretifyNumber(hj));
+                            gui.levelInfoBoss_2.SetActive(true);
+                            ((UILabel)((UnityEngine.Component)gui.levelInfoBoss_2.transform.Find("BkgndLevel/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("Level ", levelTemp);
+                            reward = (gui.missionManager.boss_2_levelReward + UnityEngine.Mathf.Clamp((gui.missionManager.boss_2_levelIncrement * (levelTemp - 2)), 0, 2000000));
+                            ((UILabel)((UnityEngine.Component)gui.levelInfoBoss_2.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", gui.PretifyNumber(reward));
                         }
                         else
                         {
-                            hn.levelInfoBoss_3.SetActive(true);
-                            ((UILabel)((UnityEngine.Component)hn.levelInfoBoss_3.transform.Find("BkgndLevel/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("Level ", hi);
-                            ((UILabel)((UnityEngine.Component)hn.levelInfoBoss_3.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", hn.missionManager.BossMissionReward(3));
+                            gui.levelInfoBoss_2.SetActive(true);
+                            ((UILabel)((UnityEngine.Component)gui.levelInfoBoss_2.transform.Find("BkgndLevel/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("Level ", levelTemp);
+                            ((UILabel)((UnityEngine.Component)gui.levelInfoBoss_2.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", gui.missionManager.BossMissionReward(2));
+                        }
+                        levelTemp = SecuredPlayerPrefs.GetInt("boss3level", 1);
+                        if (levelTemp > 1)
+                        {
+                            gui.levelInfoBoss_3.SetActive(true);
+                            ((UILabel)((UnityEngine.Component)gui.levelInfoBoss_3.transform.Find("BkgndLevel/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("Level ", levelTemp);
+                            reward = (gui.missionManager.boss_3_levelReward + UnityEngine.Mathf.Clamp((gui.missionManager.boss_3_levelIncrement * (levelTemp - 2)), 0, 2000000));
+                            ((UILabel)((UnityEngine.Component)gui.levelInfoBoss_3.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", gui.PretifyNumber(reward));
+                        }
+                        else
+                        {
+                            gui.levelInfoBoss_3.SetActive(true);
+                            ((UILabel)((UnityEngine.Component)gui.levelInfoBoss_3.transform.Find("BkgndLevel/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("Level ", levelTemp);
+                            ((UILabel)((UnityEngine.Component)gui.levelInfoBoss_3.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", gui.missionManager.BossMissionReward(3));
                         }
                         // The background resize below reads the label widths, so it waits one
                         // frame for NGUI to lay out the new reward text first.
@@ -80,12 +80,12 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
                 }
                 // Each reward background is set to the label width plus 53 (30 + 23) of padding. A
                 // 120-wide label gives a 173-wide background.
-                hk = ((UIWidget)((UnityEngine.Component)hn.levelInfoBoss_1.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UIWidget))).width;
-                ((UIWidget)((UnityEngine.Component)hn.levelInfoBoss_1.transform.Find("BkgndReward")).gameObject.GetComponent(typeof(UIWidget))).width = (((hk + 30) + 23));
-                hl = ((UIWidget)((UnityEngine.Component)hn.levelInfoBoss_2.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UIWidget))).width;
-                ((UIWidget)((UnityEngine.Component)hn.levelInfoBoss_2.transform.Find("BkgndReward")).gameObject.GetComponent(typeof(UIWidget))).width = (((hl + 30) + 23));
-                hm = ((UIWidget)((UnityEngine.Component)hn.levelInfoBoss_3.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UIWidget))).width;
-                ((UIWidget)((UnityEngine.Component)hn.levelInfoBoss_3.transform.Find("BkgndReward")).gameObject.GetComponent(typeof(UIWidget))).width = (((hm + 30) + 23));
+                labelWidth1 = ((UIWidget)((UnityEngine.Component)gui.levelInfoBoss_1.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UIWidget))).width;
+                ((UIWidget)((UnityEngine.Component)gui.levelInfoBoss_1.transform.Find("BkgndReward")).gameObject.GetComponent(typeof(UIWidget))).width = (((labelWidth1 + 30) + 23));
+                labelWidth2 = ((UIWidget)((UnityEngine.Component)gui.levelInfoBoss_2.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UIWidget))).width;
+                ((UIWidget)((UnityEngine.Component)gui.levelInfoBoss_2.transform.Find("BkgndReward")).gameObject.GetComponent(typeof(UIWidget))).width = (((labelWidth2 + 30) + 23));
+                labelWidth3 = ((UIWidget)((UnityEngine.Component)gui.levelInfoBoss_3.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UIWidget))).width;
+                ((UIWidget)((UnityEngine.Component)gui.levelInfoBoss_3.transform.Find("BkgndReward")).gameObject.GetComponent(typeof(UIWidget))).width = (((labelWidth3 + 30) + 23));
                 // The work is done, so the generator is moved to its finished state 1 and returns
                 // false. Any later MoveNext also returns false.
                 YieldDefault(1);
@@ -95,17 +95,17 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
     }
 
     [System.Serializable]
-    internal sealed class r : Boo.Lang.GenericGenerator<object>
+    internal sealed class Quit2PGameCoroutineGenerator : Boo.Lang.GenericGenerator<object>
     {
         internal GUI_Control gui;
-        public r(GUI_Control self_) => gui = self_;
-        public override System.Collections.Generic.IEnumerator<object> GetEnumerator() => new GUI_Control.r.s(gui);
+        public Quit2PGameCoroutineGenerator(GUI_Control self_) => gui = self_;
+        public override System.Collections.Generic.IEnumerator<object> GetEnumerator() => new GUI_Control.Quit2PGameCoroutineGenerator.Enumerator(gui);
 
         [System.Serializable]
-        internal sealed class s : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
+        internal sealed class Enumerator : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
         {
             internal GUI_Control gui;
-            public s(GUI_Control self_) => gui = self_;
+            public Enumerator(GUI_Control self_) => gui = self_;
             public override bool MoveNext()
             {
                 switch (_state)
@@ -125,27 +125,27 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
         }
     }
     [System.Serializable]
-    internal sealed class t : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+    internal sealed class ShowDelayedMessageGenerator : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
     {
         internal string message;
         internal float waitFor;
         internal GUI_Control gui;
-        public t(string message, float waitFor, GUI_Control self_)
+        public ShowDelayedMessageGenerator(string message, float waitFor, GUI_Control self_)
         {
             this.message = message;
             this.waitFor = waitFor;
             gui = self_;
         }
 
-        public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator() => new GUI_Control.t.u(message, waitFor, gui);
+        public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator() => new GUI_Control.ShowDelayedMessageGenerator.Enumerator(message, waitFor, gui);
 
         [System.Serializable]
-        internal sealed class u : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+        internal sealed class Enumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
         {
             internal string message;
             internal float waitFor;
             internal GUI_Control gui;
-            public u(string message, float waitFor, GUI_Control self_)
+            public Enumerator(string message, float waitFor, GUI_Control self_)
             {
                 this.message = message;
                 this.waitFor = waitFor;
@@ -172,19 +172,19 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
     }
 
     [System.Serializable]
-    internal sealed class v : Boo.Lang.GenericGenerator<object>
+    internal sealed class CountDownOfContinueGenerator : Boo.Lang.GenericGenerator<object>
     {
         internal GUI_Control gui;
-        public v(GUI_Control self_) => gui = self_;
-        public override System.Collections.Generic.IEnumerator<object> GetEnumerator() => new GUI_Control.v.w(gui);
+        public CountDownOfContinueGenerator(GUI_Control self_) => gui = self_;
+        public override System.Collections.Generic.IEnumerator<object> GetEnumerator() => new GUI_Control.CountDownOfContinueGenerator.Enumerator(gui);
         [System.Serializable]
-        internal sealed class w : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
+        internal sealed class Enumerator : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
         {
             internal UISprite progressSprite;
             internal float timeLeft;
             internal int missingKits;
             internal GUI_Control gui;
-            public w(GUI_Control self_) => gui = self_;
+            public Enumerator(GUI_Control self_) => gui = self_;
             public override bool MoveNext()
             {
                 switch (_state)
@@ -241,16 +241,16 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
         }
     }
     [System.Serializable]
-    internal sealed class aa : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+    internal sealed class StartTutorialHandGenerator : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
     {
         internal GUI_Control gui;
-        public aa(GUI_Control self_) => gui = self_;
-        public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator() => new GUI_Control.aa.ab(gui);
+        public StartTutorialHandGenerator(GUI_Control self_) => gui = self_;
+        public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator() => new GUI_Control.StartTutorialHandGenerator.Enumerator(gui);
         [System.Serializable]
-        internal sealed class ab : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+        internal sealed class Enumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
         {
             internal GUI_Control gui;
-            public ab(GUI_Control self_) => gui = self_;
+            public Enumerator(GUI_Control self_) => gui = self_;
             public override bool MoveNext()
             {
                 switch (_state)
@@ -295,16 +295,16 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
         }
     }
     [System.Serializable]
-    internal sealed class ac : Boo.Lang.GenericGenerator<object>
+    internal sealed class PrepareShopInfoGenerator : Boo.Lang.GenericGenerator<object>
     {
         internal GUI_Control gui;
-        public ac(GUI_Control self_) => gui = self_;
-        public override System.Collections.Generic.IEnumerator<object> GetEnumerator() => new GUI_Control.ac.ad(gui);
+        public PrepareShopInfoGenerator(GUI_Control self_) => gui = self_;
+        public override System.Collections.Generic.IEnumerator<object> GetEnumerator() => new GUI_Control.PrepareShopInfoGenerator.Enumerator(gui);
         [System.Serializable]
-        internal sealed class ad : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
+        internal sealed class Enumerator : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
         {
             internal GUI_Control gui;
-            public ad(GUI_Control self_) => gui = self_;
+            public Enumerator(GUI_Control self_) => gui = self_;
             public override bool MoveNext()
             {
                 switch (_state)
@@ -334,16 +334,16 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
         }
     }
     [System.Serializable]
-    internal sealed class ae : Boo.Lang.GenericGenerator<object>
+    internal sealed class ShowShopInfoGenerator : Boo.Lang.GenericGenerator<object>
     {
         internal GUI_Control gui;
-        public ae(GUI_Control self_) => gui = self_;
-        public override System.Collections.Generic.IEnumerator<object> GetEnumerator() => new GUI_Control.ae.af(gui);
+        public ShowShopInfoGenerator(GUI_Control self_) => gui = self_;
+        public override System.Collections.Generic.IEnumerator<object> GetEnumerator() => new GUI_Control.ShowShopInfoGenerator.Enumerator(gui);
         [System.Serializable]
-        internal sealed class af : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
+        internal sealed class Enumerator : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
         {
             internal GUI_Control gui;
-            public af(GUI_Control self_) => gui = self_;
+            public Enumerator(GUI_Control self_) => gui = self_;
             public override bool MoveNext()
             {
                 switch (_state)
@@ -394,19 +394,19 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
         }
     }
     [System.Serializable]
-    internal sealed class ag : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+    internal sealed class StartGeneralTutorialGenerator : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
     {
         internal GUI_Control gui;
-        public ag(GUI_Control self_) => gui = self_;
-        public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator() => new GUI_Control.ag.ah(gui);
+        public StartGeneralTutorialGenerator(GUI_Control self_) => gui = self_;
+        public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator() => new GUI_Control.StartGeneralTutorialGenerator.Enumerator(gui);
 
         [System.Serializable]
-        internal sealed class ah : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+        internal sealed class Enumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
         {
             internal UnityEngine.GameObject enemy;
             internal float elapsed;
             internal GUI_Control gui;
-            public ah(GUI_Control self_) => gui = self_;
+            public Enumerator(GUI_Control self_) => gui = self_;
             public override bool MoveNext()
             {
                 switch (_state)
@@ -524,24 +524,24 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
         }
     }
     [System.Serializable]
-    internal sealed class ai : Boo.Lang.GenericGenerator<object>
+    internal sealed class SetTutorialStatusGenerator : Boo.Lang.GenericGenerator<object>
     {
         internal string status;
         internal GUI_Control gui;
-        public ai(string status, GUI_Control self_)
+        public SetTutorialStatusGenerator(string status, GUI_Control self_)
         {
             this.status = status;
             gui = self_;
         }
 
-        public override System.Collections.Generic.IEnumerator<object> GetEnumerator() => new GUI_Control.ai.aj(status, gui);
+        public override System.Collections.Generic.IEnumerator<object> GetEnumerator() => new GUI_Control.SetTutorialStatusGenerator.Enumerator(status, gui);
         [System.Serializable]
-        internal sealed class aj : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
+        internal sealed class Enumerator : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
         {
             internal float elapsed;
             internal string status;
             internal GUI_Control gui;
-            public aj(string status, GUI_Control self_)
+            public Enumerator(string status, GUI_Control self_)
             {
                 this.status = status;
                 gui = self_;
@@ -596,19 +596,19 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
         }
     }
     [System.Serializable]
-    internal sealed class ak : Boo.Lang.GenericGenerator<object>
+    internal sealed class WaitForCoinsGenerator : Boo.Lang.GenericGenerator<object>
     {
         internal GUI_Control gui;
-        public ak(GUI_Control self_) => gui = self_;
-        public override System.Collections.Generic.IEnumerator<object> GetEnumerator() => new GUI_Control.ak.al(gui);
+        public WaitForCoinsGenerator(GUI_Control self_) => gui = self_;
+        public override System.Collections.Generic.IEnumerator<object> GetEnumerator() => new GUI_Control.WaitForCoinsGenerator.Enumerator(gui);
         [System.Serializable]
-        internal sealed class al : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
+        internal sealed class Enumerator : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
         {
             internal int awaitedMenuState;
             internal int balance;
             internal float elapsed;
             internal GUI_Control gui;
-            public al(GUI_Control self_) => gui = self_;
+            public Enumerator(GUI_Control self_) => gui = self_;
             public override bool MoveNext()
             {
                 switch (_state)
@@ -672,27 +672,27 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
         }
     }
     [System.Serializable]
-    internal sealed partial class am : Boo.Lang.GenericGenerator<object>
+    internal sealed class RankSwitchGenerator : Boo.Lang.GenericGenerator<object>
     {
-        internal GUI_Control iy;
-        public am(GUI_Control self_) => iy = self_;
-        public override System.Collections.Generic.IEnumerator<object> GetEnumerator() => new GUI_Control.am.an(iy);
+        internal GUI_Control gui;
+        public RankSwitchGenerator(GUI_Control self_) => gui = self_;
+        public override System.Collections.Generic.IEnumerator<object> GetEnumerator() => new GUI_Control.RankSwitchGenerator.Enumerator(gui);
 
         [System.Serializable]
-        internal sealed partial class an : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
+        internal sealed class Enumerator : Boo.Lang.GenericGeneratorEnumerator<object>, System.Collections.IEnumerator
         {
-            internal UnityEngine.GameObject iz;
-            internal UITexture ja;
-            internal UIWidget jb;
-            internal UILabel jc;
-            internal UIPlayTween jd;
-            internal float je;
-            internal float jf;
-            internal UnityEngine.Color jg;
-            internal float jh;
-            internal UnityEngine.Color ji;
-            internal GUI_Control jj;
-            public an(GUI_Control self_) => jj = self_;
+            internal UnityEngine.GameObject rankSwitchPanel;
+            internal UITexture rankImage;
+            internal UIWidget rankGlowImage;
+            internal UILabel rankLabel;
+            internal UIPlayTween rankParentTweener;
+            internal float dimAlpha;
+            internal float timer;
+            internal UnityEngine.Color dimColor;
+            internal float fullAlpha;
+            internal UnityEngine.Color fullColor;
+            internal GUI_Control gui;
+            public Enumerator(GUI_Control self_) => gui = self_;
             public override bool MoveNext()
             {
                 switch (_state)
@@ -704,20 +704,20 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
                     case 4:
                         break;
                     default:
-                        iz = jj.menuPanels[21];
-                        ((MusicManager)jj.musicManager.GetComponent(typeof(MusicManager))).SetMusicVolume(0.5f);
-                        ((UIPlayTween)iz.GetComponent(typeof(UIPlayTween))).Play(true);
-                        ja = ((UITexture)((UnityEngine.Component)iz.transform.Find("Bkgnd_RankHeadline/Bkgnd_Rank")).gameObject.GetComponent(typeof(UITexture)));
-                        jb = ((UIWidget)((UnityEngine.Component)iz.transform.Find("Bkgnd_RankHeadline/Bkgnd_Rank/Bkgnd_RankGlow")).gameObject.GetComponent(typeof(UIWidget)));
-                        jc = ((UILabel)((UnityEngine.Component)iz.transform.Find("Bkgnd_RankHeadline/Label_Rank")).gameObject.GetComponent(typeof(UILabel)));
-                        jd = ((UIPlayTween)((UnityEngine.Component)iz.transform.Find("Bkgnd_RankHeadline")).gameObject.GetComponent(typeof(UIPlayTween)));
+                        rankSwitchPanel = gui.menuPanels[21];
+                        ((MusicManager)gui.musicManager.GetComponent(typeof(MusicManager))).SetMusicVolume(0.5f);
+                        ((UIPlayTween)rankSwitchPanel.GetComponent(typeof(UIPlayTween))).Play(true);
+                        rankImage = ((UITexture)((UnityEngine.Component)rankSwitchPanel.transform.Find("Bkgnd_RankHeadline/Bkgnd_Rank")).gameObject.GetComponent(typeof(UITexture)));
+                        rankGlowImage = ((UIWidget)((UnityEngine.Component)rankSwitchPanel.transform.Find("Bkgnd_RankHeadline/Bkgnd_Rank/Bkgnd_RankGlow")).gameObject.GetComponent(typeof(UIWidget)));
+                        rankLabel = ((UILabel)((UnityEngine.Component)rankSwitchPanel.transform.Find("Bkgnd_RankHeadline/Label_Rank")).gameObject.GetComponent(typeof(UILabel)));
+                        rankParentTweener = ((UIPlayTween)((UnityEngine.Component)rankSwitchPanel.transform.Find("Bkgnd_RankHeadline")).gameObject.GetComponent(typeof(UIPlayTween)));
                         // The glow starts dim at alpha 0.2 and is raised to full alpha once the new
                         // rank is shown.
-                        je = 0.2f;
-                        jg = jb.color;
-                        jg.a = je;
-                        jb.color = jg;
-                        jf = 0;
+                        dimAlpha = 0.2f;
+                        dimColor = rankGlowImage.color;
+                        dimColor.a = dimAlpha;
+                        rankGlowImage.color = dimColor;
+                        timer = 0;
                         GUI_Control.whiles++;
                         break;
                 }
@@ -726,75 +726,75 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
                 // the new rank glows for 3 s.
                 if (_state <= 2)
                 {
-                    if (jf < 1.0f)
+                    if (timer < 1.0f)
                     {
-                        jf += RealTime.deltaTime;
+                        timer += RealTime.deltaTime;
                         return YieldDefault(2);
                     }
                     GUI_Control.whiles--;
                     // Tween group 1 hides the old rank, and group 2 reveals the new one.
-                    jd.tweenGroup = 1;
-                    jd.Play(true);
+                    rankParentTweener.tweenGroup = 1;
+                    rankParentTweener.Play(true);
                     SoundManager.PlaySFX(SoundManager.Load("mss_popup_close_31"), (float)1, (float)1);
-                    jf = 0;
+                    timer = 0;
                     GUI_Control.whiles++;
                 }
 
                 if (_state <= 3)
                 {
-                    if (jf < 1.0f)
+                    if (timer < 1.0f)
                     {
-                        jf += RealTime.deltaTime;
+                        timer += RealTime.deltaTime;
                         return YieldDefault(3);
                     }
                     GUI_Control.whiles--;
-                    if (jj.gameplay.progressDifficulty > 3)
+                    if (gui.gameplay.progressDifficulty > 3)
                     {
-                        ja.mainTexture = (UnityEngine.Texture)AtlasManager.rankTextures[3];
-                        jc.text = "ELITE";
-                        jj.gameplayObj.SendMessage("ReachedRank", "Elite", UnityEngine.SendMessageOptions.DontRequireReceiver);
-                        jj.gameplayObj.SendMessage("MaxVeteranWave", MissionManager.stats[55], UnityEngine.SendMessageOptions.DontRequireReceiver);
+                        rankImage.mainTexture = (UnityEngine.Texture)AtlasManager.rankTextures[3];
+                        rankLabel.text = "ELITE";
+                        gui.gameplayObj.SendMessage("ReachedRank", "Elite", UnityEngine.SendMessageOptions.DontRequireReceiver);
+                        gui.gameplayObj.SendMessage("MaxVeteranWave", MissionManager.stats[55], UnityEngine.SendMessageOptions.DontRequireReceiver);
                     }
-                    else if (jj.gameplay.progressDifficulty > 2)
+                    else if (gui.gameplay.progressDifficulty > 2)
                     {
-                        ja.mainTexture = (UnityEngine.Texture)AtlasManager.rankTextures[2];
-                        jc.text = "VETERAN";
-                        jj.gameplayObj.SendMessage("ReachedRank", "Veteran", UnityEngine.SendMessageOptions.DontRequireReceiver);
-                        jj.gameplayObj.SendMessage("MaxFighterWave", MissionManager.stats[54], UnityEngine.SendMessageOptions.DontRequireReceiver);
+                        rankImage.mainTexture = (UnityEngine.Texture)AtlasManager.rankTextures[2];
+                        rankLabel.text = "VETERAN";
+                        gui.gameplayObj.SendMessage("ReachedRank", "Veteran", UnityEngine.SendMessageOptions.DontRequireReceiver);
+                        gui.gameplayObj.SendMessage("MaxFighterWave", MissionManager.stats[54], UnityEngine.SendMessageOptions.DontRequireReceiver);
                     }
-                    else if (jj.gameplay.progressDifficulty > 1)
+                    else if (gui.gameplay.progressDifficulty > 1)
                     {
-                        ja.mainTexture = (UnityEngine.Texture)AtlasManager.rankTextures[1];
-                        jc.text = "FIGHTER";
-                        jj.gameplayObj.SendMessage("ReachedRank", "Fighter", UnityEngine.SendMessageOptions.DontRequireReceiver);
-                        jj.gameplayObj.SendMessage("MaxRookieWave", MissionManager.stats[53], UnityEngine.SendMessageOptions.DontRequireReceiver);
+                        rankImage.mainTexture = (UnityEngine.Texture)AtlasManager.rankTextures[1];
+                        rankLabel.text = "FIGHTER";
+                        gui.gameplayObj.SendMessage("ReachedRank", "Fighter", UnityEngine.SendMessageOptions.DontRequireReceiver);
+                        gui.gameplayObj.SendMessage("MaxRookieWave", MissionManager.stats[53], UnityEngine.SendMessageOptions.DontRequireReceiver);
                     }
                     else
                     {
-                        ja.mainTexture = (UnityEngine.Texture)AtlasManager.rankTextures[0];
-                        jc.text = "ROOKIE";
+                        rankImage.mainTexture = (UnityEngine.Texture)AtlasManager.rankTextures[0];
+                        rankLabel.text = "ROOKIE";
                     }
-                    jh = 1;
-                    ji = jb.color;
-                    ji.a = jh;
-                    jb.color = ji;
-                    jd.tweenGroup = 2;
-                    jd.Play(true);
+                    fullAlpha = 1;
+                    fullColor = rankGlowImage.color;
+                    fullColor.a = fullAlpha;
+                    rankGlowImage.color = fullColor;
+                    rankParentTweener.tweenGroup = 2;
+                    rankParentTweener.Play(true);
                     SoundManager.PlaySFX(SoundManager.Load("Fanfare 10"), (float)1, (float)1);
-                    jf = 0;
+                    timer = 0;
                     GUI_Control.whiles++;
                 }
 
-                if (jf < 3.0f)
+                if (timer < 3.0f)
                 {
-                    jf += RealTime.deltaTime;
+                    timer += RealTime.deltaTime;
                     return YieldDefault(4);
                 }
                 GUI_Control.whiles--;
                 // Playing the panel tween a second time closes it, and the music returns to full
                 // volume.
-                ((UIPlayTween)iz.GetComponent(typeof(UIPlayTween))).Play(true);
-                ((MusicManager)jj.musicManager.GetComponent(typeof(MusicManager))).SetMusicVolume((float)1);
+                ((UIPlayTween)rankSwitchPanel.GetComponent(typeof(UIPlayTween))).Play(true);
+                ((MusicManager)gui.musicManager.GetComponent(typeof(MusicManager))).SetMusicVolume((float)1);
                 YieldDefault(1);
                 return false;
             }
