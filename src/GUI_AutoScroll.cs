@@ -10,10 +10,7 @@ public class GUI_AutoScroll : UnityEngine.MonoBehaviour
 
     public virtual void OnEnable()
     {
-        var go0 = UnityEngine.GameObject.Find("AdColonyManager");
-        var str0 = "WaitAndSetLabels";
-        var i0 = 0;
-        go0.SendMessage(str0, i0);
+        UnityEngine.GameObject.Find("AdColonyManager").SendMessage("WaitAndSetLabels", 0);
         this.scrollView = (UIScrollView)this.objToAutoScroll.GetComponent(typeof(UIScrollView));
         this.StartCoroutine(this.AtEnableCoroutine());
     }
@@ -24,10 +21,7 @@ public class GUI_AutoScroll : UnityEngine.MonoBehaviour
         // is reset.
         yield return new UnityEngine.WaitForEndOfFrame();
         this.scrollView.ResetPosition();
-        var b0 = true;
-        var b1 = false;
-        var b2 = true;
-        this.scrollView.RestrictWithinBounds(b0, b1, b2);
+        this.scrollView.RestrictWithinBounds(true, false, true);
         this.countTimeout = true;
         this.scrollView.UpdatePosition();
         // Two frames later the position is reset again, after the restrict and update above have
@@ -42,8 +36,7 @@ public class GUI_AutoScroll : UnityEngine.MonoBehaviour
     {
         if (this.objToAutoScroll.activeSelf)
         {
-            var f0 = RealTime.deltaTime;
-            this.scrollView.Scroll(f0);
+            this.scrollView.Scroll(RealTime.deltaTime);
         }
     }
 
@@ -54,25 +47,18 @@ public class GUI_AutoScroll : UnityEngine.MonoBehaviour
         {
             if (this.countTimeout)
             {
-                var f0 = RealTime.deltaTime;
-                this.timeCounter += f0;
+                this.timeCounter += RealTime.deltaTime;
             }
             // Scrolling starts once the counter reaches the timeout; for example, a timeout of 2
             // means about two seconds after enabling or release.
             if (!(this.timeCounter < this.timeout))
             {
-                var f1 = RealTime.deltaTime;
-                var f2 = f1 * this.speed;
-                this.scrollView.Scroll(f2);
-                var b0 = true;
-                var b1 = false;
-                var b2 = true;
+                this.scrollView.Scroll(RealTime.deltaTime * this.speed);
                 // Reaching the bounds restarts the counter and stops counting, so scrolling halts
                 // until the next release.
-                if (this.scrollView.RestrictWithinBounds(b0, b1, b2))
+                if (this.scrollView.RestrictWithinBounds(true, false, true))
                 {
-                    var i0 = 0;
-                    this.timeCounter = i0;
+                    this.timeCounter = 0;
                     this.countTimeout = false;
                 }
             }
@@ -84,8 +70,7 @@ public class GUI_AutoScroll : UnityEngine.MonoBehaviour
         // A touch stops scrolling and clears the counter; release starts the wait again from zero.
         if (pressed)
         {
-            var i0 = 0;
-            this.timeCounter = i0;
+            this.timeCounter = 0;
             this.countTimeout = false;
         }
         if (!pressed)

@@ -5,8 +5,7 @@ public class GUI_BossButton : UnityEngine.MonoBehaviour
 {
     public virtual void Start()
     {
-        var go0 = UnityEngine.GameObject.Find("GUI_Control");
-        this.guiControl = go0;
+        this.guiControl = UnityEngine.GameObject.Find("GUI_Control");
     }
 
     /// <summary>
@@ -15,11 +14,7 @@ public class GUI_BossButton : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void OnClick()
     {
-        var go0 = this.guiControl;
-        var com0 = go0.GetComponent(typeof(GUI_Control));
-        var scr0 = (GUI_Control)com0;
-        var i0 = this.myBossNo;
-        scr0.StartBossFight(i0);
+        ((GUI_Control)this.guiControl.GetComponent(typeof(GUI_Control))).StartBossFight(this.myBossNo);
     }
 
     public virtual void Main()

@@ -253,54 +253,53 @@ public partial class GUI_Control : MonoBehaviour
 		// GUI_Control.coins is written to prefs below.
 		var allCoins = GUI_Control.coins + MissionManager.temporaryCoins;
 		
-		// Splits the displayed total into three-digit groups: num is the units group, num2 the
-		// thousands, num3 the millions. For 1,234,567 they are 567, 234 and 1. Anything of a
-		// billion or more is dropped from num3.
-		int num = (int)(allCoins - Mathf.Floor(allCoins*1f /1000) * 1000);
-		int num2 = (int)Mathf.Floor((allCoins - Mathf.Floor(allCoins*1f / 1000000) * 1000000 - num) / 1000);
-		int num3 = (int)Mathf.Floor((allCoins - Mathf.Floor(allCoins*1f / 1000000000) * 1000000000 - num - num2) / 1000000);
+		// Splits the displayed total into three-digit groups. For 1,234,567 they are 567, 234 and 1.
+		// Anything of a billion or more is dropped from millions.
+		int units = (int)(allCoins - Mathf.Floor(allCoins*1f /1000) * 1000);
+		int thousands = (int)Mathf.Floor((allCoins - Mathf.Floor(allCoins*1f / 1000000) * 1000000 - units) / 1000);
+		int millions = (int)Mathf.Floor((allCoins - Mathf.Floor(allCoins*1f / 1000000000) * 1000000000 - units - thousands) / 1000000);
 		
 		
-		string str;
-		if ( num2 == 0 )
-		str = string.Empty; else
-		str = num2.ToString();
-		string str2;
-		if ( num3 == 0 )
-		str2 = string.Empty; else
-		str2 = num3.ToString();
-		string str3;
+		string thousandsText;
+		if ( thousands == 0 )
+		thousandsText = string.Empty; else
+		thousandsText = thousands.ToString();
+		string millionsText;
+		if ( millions == 0 )
+		millionsText = string.Empty; else
+		millionsText = millions.ToString();
+		string unitsPadding;
 		// Pads each lower group to three digits only when a higher group is shown. 1,000,005
 		// becomes "1 000 005", and 5 stays "5".
-		if ( num2 > 0 || num3 > 0 )
+		if ( thousands > 0 || millions > 0 )
 		{
-			if ( num < 10 )
-			str3 = " 00"; else
-			if ( num < 100 )
-			str3 = " 0"; else
-			str3 = " ";
+			if ( units < 10 )
+			unitsPadding = " 00"; else
+			if ( units < 100 )
+			unitsPadding = " 0"; else
+			unitsPadding = " ";
 		}
 		else
 		{
-			str3 = string.Empty;
+			unitsPadding = string.Empty;
 		}
-		string str4;
-		if ( num3 > 0 )
+		string thousandsPadding;
+		if ( millions > 0 )
 		{
-			if ( num2 == 0 )
-			str4 = " 000"; else
-			if ( num2 < 10 )
-			str4 = " 00"; else
-			if ( num2 < 100 )
-			str4 = " 0"; else
-			str4 = " ";
+			if ( thousands == 0 )
+			thousandsPadding = " 000"; else
+			if ( thousands < 10 )
+			thousandsPadding = " 00"; else
+			if ( thousands < 100 )
+			thousandsPadding = " 0"; else
+			thousandsPadding = " ";
 		}
 		else
 		{
-			str4 = string.Empty;
+			thousandsPadding = string.Empty;
 		}
 		
-		this.coinsLabel.text = str2 + str4 + str + str3 + num.ToString();
+		this.coinsLabel.text = millionsText + thousandsPadding + thousandsText + unitsPadding + units.ToString();
 
 		if ( coinsLabelObj.activeInHierarchy )
 		((UIPlayTween)this.coinsLabelObj.GetComponent(typeof(UIPlayTween))).Play(true);
@@ -356,18 +355,18 @@ public partial class GUI_Control : MonoBehaviour
 	}
 
 	/// <summary>
-	/// firstTime marks the unlock that happens on first setup. flag is true only when this call
-	/// unlocks the mode for the first time in saved prefs outside that path. Either case draws
-	/// attention to the 2P button.
+	/// firstTime marks the unlock that happens on first setup. newlyUnlocked is true only when
+	/// this call unlocks the mode for the first time in saved prefs outside that path. Either case
+	/// draws attention to the 2P button.
 	/// </summary>
 	public virtual void Unlock2PGame(bool showMessage, bool firstTime)
 	{
-		bool flag = false;
+		bool newlyUnlocked = false;
 		// Reads the saved state before it is set to true below. Swapping these two lines would
-		// make flag always false.
+		// make newlyUnlocked always false.
 		if ( !firstTime && !SecuredPlayerPrefs.GetBool("twoPlayerGameUnlocked", false) )
 		{
-			flag = true;
+			newlyUnlocked = true;
 		}
 		
 		SecuredPlayerPrefs.SetBool("twoPlayerGameUnlocked", true);
@@ -378,20 +377,15 @@ public partial class GUI_Control : MonoBehaviour
 			this.ScheduleShortMessage("Two Player Game Unlocked!");
 		}
 		
-		UITweener[] components;
-		if ( firstTime || flag )
+		if ( firstTime || newlyUnlocked )
 		{
 			// The scaler is found lazily, as the TweenScale in tween group 2 on the 2P button. If
 			// several match, the last one wins. If none match, it stays null.
 			if ( this.twoPlayerBtnScaler == null )
 			{
-				components = this.menuPanels[18].transform.Find("Logo/Btn_2P_Game").gameObject.GetComponents<TweenScale>();
-				
-				int num = 0;
-				UITweener[] array = components;
-				for ( int length = array.Length; num < length; num++ )
-				if ( ((UITweener)array[num]).tweenGroup == 2 )
-				this.twoPlayerBtnScaler = ((TweenScale)array[num]);
+				foreach ( TweenScale scaler in this.menuPanels[18].transform.Find("Logo/Btn_2P_Game").gameObject.GetComponents<TweenScale>() )
+				if ( scaler.tweenGroup == 2 )
+				this.twoPlayerBtnScaler = scaler;
 			}
 			
 			this.twoPlayerBtnScaler.enabled = true;
@@ -405,7 +399,7 @@ public partial class GUI_Control : MonoBehaviour
 			SecuredPlayerPrefs.Save();
 		}
 		
-		if ( flag )
+		if ( newlyUnlocked )
 		{
 			// The one-second delay makes the unlock notice appear after the current screen
 			// changes.

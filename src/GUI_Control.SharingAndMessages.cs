@@ -439,8 +439,7 @@ public partial class GUI_Control : MonoBehaviour
 		{
 			((AmbienceSource)(object)ambienceSource.GetComponent(typeof(AmbienceSource))).isOn = false;
 		}
-		GameObject[] array = sfxButtons;
-		foreach (GameObject button in array)
+		foreach (GameObject button in sfxButtons)
 		{
 			if (isOn)
 			{
@@ -463,8 +462,7 @@ public partial class GUI_Control : MonoBehaviour
 		{
 			((MusicManager)(object)musicManager.GetComponent(typeof(MusicManager))).UpdateMusicVolume(false);
 		}
-		GameObject[] array = musicButtons;
-		foreach (GameObject button in array)
+		foreach (GameObject button in musicButtons)
 		{
 			if (isOn)
 			{

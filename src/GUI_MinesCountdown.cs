@@ -28,13 +28,11 @@ public class GUI_MinesCountdown : MonoBehaviour
 		{
 			// Doubles the radius of every active mine's collider so mines are easier to hit while
 			// placing; the loop after the countdown halves it again.
-			IEnumerator enumerator = SpajzSystem.existingMines.GetEnumerator();
-			while (enumerator.MoveNext())
+			foreach (GameObject mine in SpajzSystem.existingMines)
 			{
-				var mine1 = (GameObject) enumerator.Current;
-				if (mine1.activeSelf)
+				if (mine.activeSelf)
 				{
-					((SphereCollider) mine1.GetComponent(typeof(SphereCollider))).radius = ((SphereCollider) mine1.GetComponent(typeof(SphereCollider))).radius * 2;
+					((SphereCollider) mine.GetComponent(typeof(SphereCollider))).radius = ((SphereCollider) mine.GetComponent(typeof(SphereCollider))).radius * 2;
 				}
 			}
 		}
@@ -83,10 +81,8 @@ public class GUI_MinesCountdown : MonoBehaviour
 		GUI_Control.whiles--;
 		((UIPlayTween) myPanel.GetComponent(typeof(UIPlayTween))).Play(false);
 		{
-			IEnumerator enumerator1 = SpajzSystem.existingMines.GetEnumerator();
-			while (enumerator1.MoveNext())
+			foreach (GameObject mine in SpajzSystem.existingMines)
 			{
-				var mine = (GameObject) enumerator1.Current;
 				if (mine.activeSelf)
 				{
 					((SphereCollider) mine.GetComponent(typeof(SphereCollider))).radius = ((SphereCollider) mine.GetComponent(typeof(SphereCollider))).radius / 2;

@@ -159,9 +159,7 @@ public class WeaponInfo : MonoBehaviour {
 					// candidate found along the way is also marked homed, not only the final
 					// choice.
 					float _distance = Mathf.Infinity;
-					IEnumerator enemyColliderIterator = spawner.allEnemyColliders.GetEnumerator();
-					while (enemyColliderIterator.MoveNext()){
-						EnemyCollider enemyCollider = (EnemyCollider)enemyColliderIterator.Current;
+					foreach (EnemyCollider enemyCollider in spawner.allEnemyColliders){
 						if (enemyCollider != null && 
 							enemyCollider.gameObject.activeInHierarchy && enemyCollider.collider.enabled && 
 							enemyCollider.vulnerable
