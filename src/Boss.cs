@@ -287,30 +287,30 @@ public class Boss : MonoBehaviour {
 		if (type != "Submarine") EnemySpawner.activeShips--;
 		else EnemySpawner.activeSubmarines--;
 		BossParts part  = null;
-		for (int i = 0; i < guns.Length; i++) if ((UnityEngine.Object)guns[i] != (UnityEngine.Object)null && guns[i].activeSelf) {
+		for (int i = 0; i < guns.Length; i++) if (guns[i] != null && guns[i].activeSelf) {
 			part = null;
 			part = (BossParts)guns[i].GetComponent(typeof(BossParts));
-			if ((UnityEngine.Object)part != (UnityEngine.Object)null) part.DestroyBossPartArbitrary();
+			if (part != null) part.DestroyBossPartArbitrary();
 		}
-		for (int i = 0; i < hangars.Length; i++) if ((UnityEngine.Object)hangars[i] != (UnityEngine.Object)null && hangars[i].activeSelf) {
+		for (int i = 0; i < hangars.Length; i++) if (hangars[i] != null && hangars[i].activeSelf) {
 			part = null;
 			part = (BossParts)hangars[i].GetComponent(typeof(BossParts));
-			if ((UnityEngine.Object)part != (UnityEngine.Object)null) part.DestroyBossPartArbitrary();
+			if (part != null) part.DestroyBossPartArbitrary();
 		}
-		for (int i = 0; i < additionalObjects.Length; i++) if ((UnityEngine.Object)additionalObjects[i] != (UnityEngine.Object)null && additionalObjects[i].activeSelf) {
+		for (int i = 0; i < additionalObjects.Length; i++) if (additionalObjects[i] != null && additionalObjects[i].activeSelf) {
 			part = null;
 			part = (BossParts)additionalObjects[i].GetComponent(typeof(BossParts));
-			if ((UnityEngine.Object)part != (UnityEngine.Object)null) part.DestroyBossPartArbitrary();
+			if (part != null) part.DestroyBossPartArbitrary();
 		}
-		for (int i = 0; i < essentials_1.Length; i++) if ((UnityEngine.Object)essentials_1[i] != (UnityEngine.Object)null && essentials_1[i].activeSelf) {
+		for (int i = 0; i < essentials_1.Length; i++) if (essentials_1[i] != null && essentials_1[i].activeSelf) {
 			part = null;
 			part = (BossParts)essentials_1[i].GetComponent(typeof(BossParts));
-			if ((UnityEngine.Object)part != (UnityEngine.Object)null) part.DestroyBossPartArbitrary();
+			if (part != null) part.DestroyBossPartArbitrary();
 		}
-		for (int i = 0; i < essentials_2.Length; i++) if ((UnityEngine.Object)essentials_2[i] != (UnityEngine.Object)null && essentials_2[i].activeSelf) {
+		for (int i = 0; i < essentials_2.Length; i++) if (essentials_2[i] != null && essentials_2[i].activeSelf) {
 			part = null;
 			part = (BossParts)essentials_2[i].GetComponent(typeof(BossParts));
-			if ((UnityEngine.Object)part != (UnityEngine.Object)null) part.DestroyBossPartArbitrary();
+			if (part != null) part.DestroyBossPartArbitrary();
 		}
 		UnityEngine.Object.Destroy(this.gameObject);
 	}

@@ -324,8 +324,8 @@ public class BossParts : MonoBehaviour
 		((EnemyCollider)(gameObject.GetComponent(typeof(EnemyCollider)))).locked = false;
 		// The target marker must be a child named "Target(Clone)" and must have a child at
 		// "targgeting_system/target_ripple".
-		GameObject myTarget = ((Transform)(transform.Find("Target(Clone)"))).gameObject;
-		ParticleSystem myPSys = ((ParticleSystem)(((Transform)(myTarget.transform.Find("targgeting_system/target_ripple"))).GetComponent(typeof(ParticleSystem))));
+		GameObject myTarget = transform.Find("Target(Clone)").gameObject;
+		ParticleSystem myPSys = ((ParticleSystem)(myTarget.transform.Find("targgeting_system/target_ripple").GetComponent(typeof(ParticleSystem))));
 		myTarget.transform.parent = null;
 		Vector3 targetPosition = myTarget.transform.position;
 		// Moves the unparented target aside at x = 20 before putting it back in the shared pools

@@ -18,14 +18,14 @@ public class EnemyCollider : UnityEngine.MonoBehaviour
 	{
 		// Returns null when the other collider has no EnemyCollider; the implicit bool check below
 		// then skips the hit.
-		EnemyCollider vHitBox = ((EnemyCollider)(object)((UnityEngine.Component)other).gameObject.GetComponent(typeof(EnemyCollider)));
+		EnemyCollider vHitBox = (EnemyCollider)other.gameObject.GetComponent(typeof(EnemyCollider));
 		if ((vHitBox && vHitBox.vulnerable && vulnerable) && vHitBox.affiliation != affiliation)
 		{
 			// A tie counts as a win, so equal-health units both deal damage when each side's
 			// trigger fires.
-			if(((Enemy)(object)uberparent.GetComponent(typeof(Enemy))).health >= ((Enemy)(object)vHitBox.uberparent.GetComponent(typeof(Enemy))).health)
+			if(((Enemy)uberparent.GetComponent(typeof(Enemy))).health >= ((Enemy)vHitBox.uberparent.GetComponent(typeof(Enemy))).health)
 			{
-				((Enemy)(object)vHitBox.uberparent.GetComponent(typeof(Enemy))).HitEnemy(((Enemy)(object)uberparent.GetComponent(typeof(Enemy))).health, affiliation.ToString());
+				((Enemy)vHitBox.uberparent.GetComponent(typeof(Enemy))).HitEnemy(((Enemy)uberparent.GetComponent(typeof(Enemy))).health, affiliation.ToString());
 			}
 		}
 	}

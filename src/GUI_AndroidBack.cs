@@ -10,7 +10,7 @@ public class GUI_AndroidBack : UnityEngine.MonoBehaviour
 
     public virtual void Start()
     {
-        UnityEngine.GameObject.Find("ChartBoostManager").SendMessage("AddMeToBacks", (UnityEngine.Object)this.gameObject);
+        UnityEngine.GameObject.Find("ChartBoostManager").SendMessage("AddMeToBacks", this.gameObject);
     }
 
     /// <summary>

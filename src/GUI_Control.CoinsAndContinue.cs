@@ -18,18 +18,18 @@ public partial class GUI_Control : MonoBehaviour
 		if ( levelTemp > 1 )
 		{
 			levelInfoBoss_1.SetActive(true);
-			((UILabel)this.levelInfoBoss_1.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = (string)(object)(RuntimeServices.op_Addition("Level ", levelTemp));
+			((UILabel)this.levelInfoBoss_1.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = RuntimeServices.op_Addition("Level ", levelTemp);
 			// The reward grows by one increment per level above 2, capped at 2,000,000 extra. At
 			// level 2 the extra is 0; at level 5 it is 3 increments. A negative increment clamps
 			// to 0.
 			reward = this.missionManager.boss_1_levelReward + Mathf.Clamp(this.missionManager.boss_1_levelIncrement * (levelTemp-2), 0, 2000000);
-			((UILabel)this.levelInfoBoss_1.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = (string)(object)(RuntimeServices.op_Addition("+", this.PretifyNumber(reward)));
+			((UILabel)this.levelInfoBoss_1.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = RuntimeServices.op_Addition("+", this.PretifyNumber(reward));
 		}
 		else
 		{
 			levelInfoBoss_1.SetActive(true);
-			((UILabel)this.levelInfoBoss_1.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = (string)(object)(RuntimeServices.op_Addition("Level ", levelTemp));
-			((UILabel)this.levelInfoBoss_1.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = (string)(object)(RuntimeServices.op_Addition("+", this.missionManager.BossMissionReward(1)));
+			((UILabel)this.levelInfoBoss_1.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = RuntimeServices.op_Addition("Level ", levelTemp);
+			((UILabel)this.levelInfoBoss_1.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = RuntimeServices.op_Addition("+", this.missionManager.BossMissionReward(1));
 		}
 		
 		levelTemp = SecuredPlayerPrefs.GetInt("boss2level", 1);
@@ -37,15 +37,15 @@ public partial class GUI_Control : MonoBehaviour
 		if ( levelTemp > 1 )
 		{
 			levelInfoBoss_2.SetActive(true);
-			((UILabel)this.levelInfoBoss_2.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = (string)(object)(RuntimeServices.op_Addition("Level ", levelTemp));
+			((UILabel)this.levelInfoBoss_2.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = RuntimeServices.op_Addition("Level ", levelTemp);
 			reward = this.missionManager.boss_2_levelReward + Mathf.Clamp(this.missionManager.boss_2_levelIncrement * (levelTemp-2), 0, 2000000);
-			((UILabel)this.levelInfoBoss_2.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = (string)(object)(RuntimeServices.op_Addition("+", this.PretifyNumber(reward)));
+			((UILabel)this.levelInfoBoss_2.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = RuntimeServices.op_Addition("+", this.PretifyNumber(reward));
 		}
 		else
 		{
 			levelInfoBoss_2.SetActive(true);
-			((UILabel)this.levelInfoBoss_2.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = (string)(object)(RuntimeServices.op_Addition("Level ", levelTemp));
-			((UILabel)this.levelInfoBoss_2.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = (string)(object)(RuntimeServices.op_Addition("+", this.missionManager.BossMissionReward(2)));
+			((UILabel)this.levelInfoBoss_2.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = RuntimeServices.op_Addition("Level ", levelTemp);
+			((UILabel)this.levelInfoBoss_2.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = RuntimeServices.op_Addition("+", this.missionManager.BossMissionReward(2));
 		}
 		
 		levelTemp = SecuredPlayerPrefs.GetInt("boss3level", 1);
@@ -53,15 +53,15 @@ public partial class GUI_Control : MonoBehaviour
 		if ( levelTemp > 1 )
 		{
 			levelInfoBoss_3.SetActive(true);
-			((UILabel)this.levelInfoBoss_3.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = (string)(object)(RuntimeServices.op_Addition("Level ", levelTemp));
+			((UILabel)this.levelInfoBoss_3.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = RuntimeServices.op_Addition("Level ", levelTemp);
 			reward = this.missionManager.boss_3_levelReward + Mathf.Clamp(this.missionManager.boss_3_levelIncrement * (levelTemp-2), 0, 2000000);
-			((UILabel)this.levelInfoBoss_3.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = (string)(object)(RuntimeServices.op_Addition("+", this.PretifyNumber(reward)));
+			((UILabel)this.levelInfoBoss_3.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = RuntimeServices.op_Addition("+", this.PretifyNumber(reward));
 		}
 		else
 		{
 			levelInfoBoss_3.SetActive(true);
-			((UILabel)this.levelInfoBoss_3.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = (string)(object)(RuntimeServices.op_Addition("Level ", levelTemp));
-			((UILabel)this.levelInfoBoss_3.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = (string)(object)(RuntimeServices.op_Addition("+", this.missionManager.BossMissionReward(3)));
+			((UILabel)this.levelInfoBoss_3.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = RuntimeServices.op_Addition("Level ", levelTemp);
+			((UILabel)this.levelInfoBoss_3.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = RuntimeServices.op_Addition("+", this.missionManager.BossMissionReward(3));
 		}
 		
 		// Waits one frame so the labels have taken their new text before their widths are read.
@@ -306,8 +306,8 @@ public partial class GUI_Control : MonoBehaviour
 		
 		// Every coin change goes through here, so the counts are stored on each update. Only the
 		// callers that call Save() flush them to disk right away.
-		SecuredPlayerPrefs.SetInt("Coins", (int)GUI_Control.coins);
-		SecuredPlayerPrefs.SetInt("repairKits", (int)GUI_Control.repairKits);
+		SecuredPlayerPrefs.SetInt("Coins", GUI_Control.coins);
+		SecuredPlayerPrefs.SetInt("repairKits", GUI_Control.repairKits);
 	}
 
 	public virtual void SetKitsNo()
@@ -317,7 +317,7 @@ public partial class GUI_Control : MonoBehaviour
 		if ( repairLabelObj.activeInHierarchy )
 		((UIPlayTween)this.repairLabelObj.GetComponent(typeof(UIPlayTween))).Play(true);
 		
-		SecuredPlayerPrefs.SetInt("repairKits", (int)GUI_Control.repairKits);
+		SecuredPlayerPrefs.SetInt("repairKits", GUI_Control.repairKits);
 	}
 
 	public virtual void RestoreFailed()

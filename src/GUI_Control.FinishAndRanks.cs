@@ -126,10 +126,10 @@ public partial class GUI_Control : MonoBehaviour
 	/// </summary>
 	public virtual void BuyingCoins()
 	{
-		((GUI_BackBtn)((Transform)(menuPanels[4].transform.Find("Container_MainShop/Btn_Back"))).gameObject.GetComponent(typeof(GUI_BackBtn))).MyBackWas();
+		((GUI_BackBtn)menuPanels[4].transform.Find("Container_MainShop/Btn_Back").gameObject.GetComponent(typeof(GUI_BackBtn))).MyBackWas();
 		if (previousMenuState == 8)
 		{
-			((GUI_BackBtn)((Transform)(menuPanels[4].transform.Find("Container_MainShop/Btn_Back"))).gameObject.GetComponent(typeof(GUI_BackBtn))).TweenBackground();
+			((GUI_BackBtn)menuPanels[4].transform.Find("Container_MainShop/Btn_Back").gameObject.GetComponent(typeof(GUI_BackBtn))).TweenBackground();
 		}
 		// WaitForCoins is started by name here, so it can be stopped with
 		// StopCoroutine("WaitForCoins").
@@ -181,7 +181,7 @@ public partial class GUI_Control : MonoBehaviour
 			yield return null;
 		}
 		whiles--;
-		((GUI_BackBtn)((Transform)(menuPanels[4].transform.Find("Container_MainShop/Btn_Back"))).gameObject.GetComponent(typeof(GUI_BackBtn))).DontTweenBackground();
+		((GUI_BackBtn)menuPanels[4].transform.Find("Container_MainShop/Btn_Back").gameObject.GetComponent(typeof(GUI_BackBtn))).DontTweenBackground();
 		var relevantCurrency = 0;
 		if (buying == "Continue")
 		{
@@ -556,33 +556,33 @@ public partial class GUI_Control : MonoBehaviour
 	public virtual void SetRankSwitchIcons()
 	{
 		var rankSwitchPanel = menuPanels[21];
-		var rankImage = (UITexture)((Transform)(rankSwitchPanel.transform.Find("Bkgnd_RankHeadline/Bkgnd_Rank"))).gameObject.GetComponent(typeof(UITexture));
-		var rankLabel = (UILabel)((Transform)(rankSwitchPanel.transform.Find("Bkgnd_RankHeadline/Label_Rank"))).gameObject.GetComponent(typeof(UILabel));
+		var rankImage = (UITexture)rankSwitchPanel.transform.Find("Bkgnd_RankHeadline/Bkgnd_Rank").gameObject.GetComponent(typeof(UITexture));
+		var rankLabel = (UILabel)rankSwitchPanel.transform.Find("Bkgnd_RankHeadline/Label_Rank").gameObject.GetComponent(typeof(UILabel));
 		// Rank thresholds on progressDifficulty are: above 3 is Elite, above 2 is Veteran, above 1
 		// is Fighter, and anything else is Rookie. RankSwitch and SetRankIcons use the same
 		// thresholds.
 		if (gameplay.progressDifficulty > 3)
 		{
-			rankImage.mainTexture = (Texture)AtlasManager.rankTextures[3];
+			rankImage.mainTexture = AtlasManager.rankTextures[3];
 			rankLabel.text = "ELITE";
 		}
 		else
 		{
 			if (gameplay.progressDifficulty > 2)
 			{
-				rankImage.mainTexture = (Texture)AtlasManager.rankTextures[2];
+				rankImage.mainTexture = AtlasManager.rankTextures[2];
 				rankLabel.text = "VETERAN";
 			}
 			else
 			{
 				if (gameplay.progressDifficulty > 1)
 				{
-					rankImage.mainTexture = (Texture)AtlasManager.rankTextures[1];
+					rankImage.mainTexture = AtlasManager.rankTextures[1];
 					rankLabel.text = "FIGHTER";
 				}
 				else
 				{
-					rankImage.mainTexture = (Texture)AtlasManager.rankTextures[0];
+					rankImage.mainTexture = AtlasManager.rankTextures[0];
 					rankLabel.text = "ROOKIE";
 				}
 			}
@@ -599,10 +599,10 @@ public partial class GUI_Control : MonoBehaviour
 		var rankSwitchPanel = menuPanels[21];
 		((MusicManager)musicManager.GetComponent(typeof(MusicManager))).SetMusicVolume(0.5f);
 		((UIPlayTween)rankSwitchPanel.GetComponent(typeof(UIPlayTween))).Play(true);
-		var rankImage = (UITexture)((Transform)(rankSwitchPanel.transform.Find("Bkgnd_RankHeadline/Bkgnd_Rank"))).gameObject.GetComponent(typeof(UITexture));
-		var rankGlowImage = (UIWidget)((Transform)(rankSwitchPanel.transform.Find("Bkgnd_RankHeadline/Bkgnd_Rank/Bkgnd_RankGlow"))).gameObject.GetComponent(typeof(UIWidget));
-		var rankLabel = (UILabel)((Transform)(rankSwitchPanel.transform.Find("Bkgnd_RankHeadline/Label_Rank"))).gameObject.GetComponent(typeof(UILabel));
-		var rankParentTweener = (UIPlayTween)((Transform)(rankSwitchPanel.transform.Find("Bkgnd_RankHeadline"))).gameObject.GetComponent(typeof(UIPlayTween));
+		var rankImage = (UITexture)rankSwitchPanel.transform.Find("Bkgnd_RankHeadline/Bkgnd_Rank").gameObject.GetComponent(typeof(UITexture));
+		var rankGlowImage = (UIWidget)rankSwitchPanel.transform.Find("Bkgnd_RankHeadline/Bkgnd_Rank/Bkgnd_RankGlow").gameObject.GetComponent(typeof(UIWidget));
+		var rankLabel = (UILabel)rankSwitchPanel.transform.Find("Bkgnd_RankHeadline/Label_Rank").gameObject.GetComponent(typeof(UILabel));
+		var rankParentTweener = (UIPlayTween)rankSwitchPanel.transform.Find("Bkgnd_RankHeadline").gameObject.GetComponent(typeof(UIPlayTween));
 		// The glow starts dim at alpha 0.2 and is raised to full alpha once the new rank is shown.
 		float newAlpha = 0.2f;
 		var newColor = rankGlowImage.color;
@@ -619,7 +619,7 @@ public partial class GUI_Control : MonoBehaviour
 		// Tween group 1 hides the old rank, and group 2 reveals the new one.
 		rankParentTweener.tweenGroup = 1;
 		rankParentTweener.Play(true);
-		SoundManager.PlaySFX(SoundManager.Load("mss_popup_close_31"), (float)1, (float)1);
+		SoundManager.PlaySFX(SoundManager.Load("mss_popup_close_31"), 1, 1);
 		timer = 0;
 		whiles++;
 		while (timer < 1.0f)
@@ -630,7 +630,7 @@ public partial class GUI_Control : MonoBehaviour
 		whiles--;
 		if (gameplay.progressDifficulty > 3)
 		{
-			rankImage.mainTexture = (Texture)AtlasManager.rankTextures[3];
+			rankImage.mainTexture = AtlasManager.rankTextures[3];
 			rankLabel.text = "ELITE";
 			// Each rank reached also reports the highest wave recorded for the previous rank.
 			// Rookie reports nothing.
@@ -641,7 +641,7 @@ public partial class GUI_Control : MonoBehaviour
 		{
 			if (gameplay.progressDifficulty > 2)
 			{
-				rankImage.mainTexture = (Texture)AtlasManager.rankTextures[2];
+				rankImage.mainTexture = AtlasManager.rankTextures[2];
 				rankLabel.text = "VETERAN";
 				gameplayObj.SendMessage("ReachedRank", "Veteran", SendMessageOptions.DontRequireReceiver);
 				gameplayObj.SendMessage("MaxFighterWave", MissionManager.stats[54], SendMessageOptions.DontRequireReceiver);
@@ -650,14 +650,14 @@ public partial class GUI_Control : MonoBehaviour
 			{
 				if (gameplay.progressDifficulty > 1)
 				{
-					rankImage.mainTexture = (Texture)AtlasManager.rankTextures[1];
+					rankImage.mainTexture = AtlasManager.rankTextures[1];
 					rankLabel.text = "FIGHTER";
 					gameplayObj.SendMessage("ReachedRank", "Fighter", SendMessageOptions.DontRequireReceiver);
 					gameplayObj.SendMessage("MaxRookieWave", MissionManager.stats[53], SendMessageOptions.DontRequireReceiver);
 				}
 				else
 				{
-					rankImage.mainTexture = (Texture)AtlasManager.rankTextures[0];
+					rankImage.mainTexture = AtlasManager.rankTextures[0];
 					rankLabel.text = "ROOKIE";
 				}
 			}
@@ -668,7 +668,7 @@ public partial class GUI_Control : MonoBehaviour
 		rankGlowImage.color = newColor;
 		rankParentTweener.tweenGroup = 2;
 		rankParentTweener.Play(true);
-		SoundManager.PlaySFX(SoundManager.Load("Fanfare 10"), (float)1, (float)1);
+		SoundManager.PlaySFX(SoundManager.Load("Fanfare 10"), 1, 1);
 		timer = 0;
 		whiles++;
 		while (timer < 3.0f)
@@ -678,7 +678,7 @@ public partial class GUI_Control : MonoBehaviour
 		}
 		whiles--;
 		((UIPlayTween)rankSwitchPanel.GetComponent(typeof(UIPlayTween))).Play(true);
-		((MusicManager)musicManager.GetComponent(typeof(MusicManager))).SetMusicVolume((float)1);
+		((MusicManager)musicManager.GetComponent(typeof(MusicManager))).SetMusicVolume(1);
 	}
 
 	/// <summary>
@@ -689,11 +689,11 @@ public partial class GUI_Control : MonoBehaviour
 	{
 		var glows = GameObject.Find("UI Root (2D)").transform.Find("NGUI_Camera/Anchor_Central/Container_FinishMenu/Panel_FinishMenu/Anchor_TopRight/Bkgnd_RankHeadline");
 		var wheels = glows.Find("Ranks_Container");
-		var rookieGlow = (UIWidget)((Transform)(((Transform)wheels).transform.Find("Bkgnd_Rank_01"))).gameObject.GetComponent(typeof(UIWidget));
-		var fighterGlow = (UIWidget)((Transform)(((Transform)wheels).transform.Find("Bkgnd_Rank_02"))).gameObject.GetComponent(typeof(UIWidget));
-		var veteranGlow = (UIWidget)((Transform)(((Transform)wheels).transform.Find("Bkgnd_Rank_03"))).gameObject.GetComponent(typeof(UIWidget));
-		var eliteGlow = (UIWidget)((Transform)(((Transform)wheels).transform.Find("Bkgnd_Rank_04"))).gameObject.GetComponent(typeof(UIWidget));
-		var rankLabel = (UILabel)((Transform)(((Transform)glows).transform.Find("Label_Rank"))).gameObject.GetComponent(typeof(UILabel));
+		var rookieGlow = (UIWidget)wheels.Find("Bkgnd_Rank_01").gameObject.GetComponent(typeof(UIWidget));
+		var fighterGlow = (UIWidget)wheels.Find("Bkgnd_Rank_02").gameObject.GetComponent(typeof(UIWidget));
+		var veteranGlow = (UIWidget)wheels.Find("Bkgnd_Rank_03").gameObject.GetComponent(typeof(UIWidget));
+		var eliteGlow = (UIWidget)wheels.Find("Bkgnd_Rank_04").gameObject.GetComponent(typeof(UIWidget));
+		var rankLabel = (UILabel)glows.Find("Label_Rank").gameObject.GetComponent(typeof(UILabel));
 		rookieGlow.color = Color.white;
 		if (gameplay.progressDifficulty > 3)
 		{
@@ -708,7 +708,7 @@ public partial class GUI_Control : MonoBehaviour
 			{
 				fighterGlow.color = Color.white;
 				veteranGlow.color = Color.white;
-				eliteGlow.color = new Color((float)1, (float)1, (float)1, 0.25f);
+				eliteGlow.color = new Color(1, 1, 1, 0.25f);
 				rankLabel.text = "VETERAN";
 			}
 			else
@@ -716,15 +716,15 @@ public partial class GUI_Control : MonoBehaviour
 				if (gameplay.progressDifficulty > 1)
 				{
 					fighterGlow.color = Color.white;
-					veteranGlow.color = new Color((float)1, (float)1, (float)1, 0.25f);
-					eliteGlow.color = new Color((float)1, (float)1, (float)1, 0.25f);
+					veteranGlow.color = new Color(1, 1, 1, 0.25f);
+					eliteGlow.color = new Color(1, 1, 1, 0.25f);
 					rankLabel.text = "FIGHTER";
 				}
 				else
 				{
-					fighterGlow.color = new Color((float)1, (float)1, (float)1, 0.25f);
-					veteranGlow.color = new Color((float)1, (float)1, (float)1, 0.25f);
-					eliteGlow.color = new Color((float)1, (float)1, (float)1, 0.25f);
+					fighterGlow.color = new Color(1, 1, 1, 0.25f);
+					veteranGlow.color = new Color(1, 1, 1, 0.25f);
+					eliteGlow.color = new Color(1, 1, 1, 0.25f);
 					rankLabel.text = "ROOKIE";
 				}
 			}

@@ -32,47 +32,47 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
                         if (levelTemp > 1)
                         {
                             gui.levelInfoBoss_1.SetActive(true);
-                            ((UILabel)((UnityEngine.Component)gui.levelInfoBoss_1.transform.Find("BkgndLevel/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("Level ", levelTemp);
+                            ((UILabel)gui.levelInfoBoss_1.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("Level ", levelTemp);
                             // Reward for a boss already beaten at least once is the base reward
                             // plus one increment per level above 2. The extra part is clamped to
                             // 0..2,000,000. For example, with base 500 and increment 100, level 2
                             // gives 500 and level 5 gives 500 + 300 = 800.
                             reward = (gui.missionManager.boss_1_levelReward + UnityEngine.Mathf.Clamp((gui.missionManager.boss_1_levelIncrement * (levelTemp - 2)), 0, 2000000));
-                            ((UILabel)((UnityEngine.Component)gui.levelInfoBoss_1.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", gui.PretifyNumber(reward));
+                            ((UILabel)gui.levelInfoBoss_1.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", gui.PretifyNumber(reward));
                         }
                         else
                         {
                             gui.levelInfoBoss_1.SetActive(true);
-                            ((UILabel)((UnityEngine.Component)gui.levelInfoBoss_1.transform.Find("BkgndLevel/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("Level ", levelTemp);
-                            ((UILabel)((UnityEngine.Component)gui.levelInfoBoss_1.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", gui.missionManager.BossMissionReward(1));
+                            ((UILabel)gui.levelInfoBoss_1.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("Level ", levelTemp);
+                            ((UILabel)gui.levelInfoBoss_1.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", gui.missionManager.BossMissionReward(1));
                         }
                         levelTemp = SecuredPlayerPrefs.GetInt("boss2level", 1);
                         if (levelTemp > 1)
                         {
                             gui.levelInfoBoss_2.SetActive(true);
-                            ((UILabel)((UnityEngine.Component)gui.levelInfoBoss_2.transform.Find("BkgndLevel/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("Level ", levelTemp);
+                            ((UILabel)gui.levelInfoBoss_2.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("Level ", levelTemp);
                             reward = (gui.missionManager.boss_2_levelReward + UnityEngine.Mathf.Clamp((gui.missionManager.boss_2_levelIncrement * (levelTemp - 2)), 0, 2000000));
-                            ((UILabel)((UnityEngine.Component)gui.levelInfoBoss_2.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", gui.PretifyNumber(reward));
+                            ((UILabel)gui.levelInfoBoss_2.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", gui.PretifyNumber(reward));
                         }
                         else
                         {
                             gui.levelInfoBoss_2.SetActive(true);
-                            ((UILabel)((UnityEngine.Component)gui.levelInfoBoss_2.transform.Find("BkgndLevel/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("Level ", levelTemp);
-                            ((UILabel)((UnityEngine.Component)gui.levelInfoBoss_2.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", gui.missionManager.BossMissionReward(2));
+                            ((UILabel)gui.levelInfoBoss_2.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("Level ", levelTemp);
+                            ((UILabel)gui.levelInfoBoss_2.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", gui.missionManager.BossMissionReward(2));
                         }
                         levelTemp = SecuredPlayerPrefs.GetInt("boss3level", 1);
                         if (levelTemp > 1)
                         {
                             gui.levelInfoBoss_3.SetActive(true);
-                            ((UILabel)((UnityEngine.Component)gui.levelInfoBoss_3.transform.Find("BkgndLevel/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("Level ", levelTemp);
+                            ((UILabel)gui.levelInfoBoss_3.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("Level ", levelTemp);
                             reward = (gui.missionManager.boss_3_levelReward + UnityEngine.Mathf.Clamp((gui.missionManager.boss_3_levelIncrement * (levelTemp - 2)), 0, 2000000));
-                            ((UILabel)((UnityEngine.Component)gui.levelInfoBoss_3.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", gui.PretifyNumber(reward));
+                            ((UILabel)gui.levelInfoBoss_3.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", gui.PretifyNumber(reward));
                         }
                         else
                         {
                             gui.levelInfoBoss_3.SetActive(true);
-                            ((UILabel)((UnityEngine.Component)gui.levelInfoBoss_3.transform.Find("BkgndLevel/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("Level ", levelTemp);
-                            ((UILabel)((UnityEngine.Component)gui.levelInfoBoss_3.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", gui.missionManager.BossMissionReward(3));
+                            ((UILabel)gui.levelInfoBoss_3.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("Level ", levelTemp);
+                            ((UILabel)gui.levelInfoBoss_3.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition("+", gui.missionManager.BossMissionReward(3));
                         }
                         // The background resize below reads the label widths, so it waits one
                         // frame for NGUI to lay out the new reward text first.
@@ -80,12 +80,12 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
                 }
                 // Each reward background is set to the label width plus 53 (30 + 23) of padding. A
                 // 120-wide label gives a 173-wide background.
-                labelWidth1 = ((UIWidget)((UnityEngine.Component)gui.levelInfoBoss_1.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UIWidget))).width;
-                ((UIWidget)((UnityEngine.Component)gui.levelInfoBoss_1.transform.Find("BkgndReward")).gameObject.GetComponent(typeof(UIWidget))).width = (((labelWidth1 + 30) + 23));
-                labelWidth2 = ((UIWidget)((UnityEngine.Component)gui.levelInfoBoss_2.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UIWidget))).width;
-                ((UIWidget)((UnityEngine.Component)gui.levelInfoBoss_2.transform.Find("BkgndReward")).gameObject.GetComponent(typeof(UIWidget))).width = (((labelWidth2 + 30) + 23));
-                labelWidth3 = ((UIWidget)((UnityEngine.Component)gui.levelInfoBoss_3.transform.Find("BkgndReward/Label")).gameObject.GetComponent(typeof(UIWidget))).width;
-                ((UIWidget)((UnityEngine.Component)gui.levelInfoBoss_3.transform.Find("BkgndReward")).gameObject.GetComponent(typeof(UIWidget))).width = (((labelWidth3 + 30) + 23));
+                labelWidth1 = ((UIWidget)gui.levelInfoBoss_1.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UIWidget))).width;
+                ((UIWidget)gui.levelInfoBoss_1.transform.Find("BkgndReward").gameObject.GetComponent(typeof(UIWidget))).width = (((labelWidth1 + 30) + 23));
+                labelWidth2 = ((UIWidget)gui.levelInfoBoss_2.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UIWidget))).width;
+                ((UIWidget)gui.levelInfoBoss_2.transform.Find("BkgndReward").gameObject.GetComponent(typeof(UIWidget))).width = (((labelWidth2 + 30) + 23));
+                labelWidth3 = ((UIWidget)gui.levelInfoBoss_3.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UIWidget))).width;
+                ((UIWidget)gui.levelInfoBoss_3.transform.Find("BkgndReward").gameObject.GetComponent(typeof(UIWidget))).width = (((labelWidth3 + 30) + 23));
                 // The work is done, so the generator is moved to its finished state 1 and returns
                 // false. Any later MoveNext also returns false.
                 YieldDefault(1);
@@ -201,7 +201,7 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
                         progressSprite = ((UISprite)gui.continueProgress.GetComponent(typeof(UISprite)));
                         timeLeft = gui.gameplay.continueTimeout;
                         gui.continueBreak = false;
-                        progressSprite.fillAmount = ((float)1);
+                        progressSprite.fillAmount = 1;
                         // This is zero or negative when the player already holds enough repair
                         // kits for the continue.
                         missingKits = (gui.continuePrice - GUI_Control.repairKits);
@@ -218,7 +218,7 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
                     // RealTime is used so the countdown runs while game time is paused. A
                     // continueCntDwnPauser of 0 freezes it.
                     timeLeft -= (RealTime.deltaTime * gui.continueCntDwnPauser);
-                    timeLeft = UnityEngine.Mathf.Clamp(timeLeft, ((float)0), gui.gameplay.continueTimeout);
+                    timeLeft = UnityEngine.Mathf.Clamp(timeLeft, 0, gui.gameplay.continueTimeout);
                     // The fill and the music volume both track the remaining fraction. With a 5
                     // second timeout and 2 seconds left, both are 0.4.
                     progressSprite.fillAmount = (timeLeft / gui.gameplay.continueTimeout);
@@ -265,7 +265,7 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
                     case 3:
                         break;
                     default:
-                        return Yield(2, new UnityEngine.WaitForSeconds((float)1));
+                        return Yield(2, new UnityEngine.WaitForSeconds(1));
                 }
                 // Polls every frame until at least 3 enemies have spawned, or until
                 // Gameplay.stopWhiles aborts all such loops.
@@ -278,10 +278,10 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
                     // shown.
                     Gameplay.globalShipPauser = 0.01f;
                     gui.cannon.tutorialActive = true;
-                    ((UILabel)((UnityEngine.Component)gui.tutorialHand.transform.Find("Sprite_Hand/Label_Hand")).gameObject.GetComponent(typeof(UILabel))).text = "SWIPE";
+                    ((UILabel)gui.tutorialHand.transform.Find("Sprite_Hand/Label_Hand").gameObject.GetComponent(typeof(UILabel))).text = "SWIPE";
                     gui.tutorialHand.SetActive(true);
                     gui.tutorialHand.transform.position = gui.NGuiFromWorldPosition(gui.playerCannonObj.transform.position);
-                    ((UILabel)((UnityEngine.Component)gui.tutorialInfo.transform.Find("Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition((Boo.Lang.Runtime.RuntimeServices.op_Addition("SWITCH WEAPON", "\n")), "TO LASER");
+                    ((UILabel)gui.tutorialInfo.transform.Find("Label").gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition((Boo.Lang.Runtime.RuntimeServices.op_Addition("SWITCH WEAPON", "\n")), "TO LASER");
                     gui.tutorialInfo.transform.position = gui.NGuiFromWorldPosition(UnityEngine.Vector3.zero);
                     gui.tutorialInfo.SetActive(true);
                     // This resets the two-step weapon hint so the next status callback starts from
@@ -425,7 +425,7 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
                     case 6:
                         break;
                     default:
-                        return Yield(2, new UnityEngine.WaitForSeconds((float)1));
+                        return Yield(2, new UnityEngine.WaitForSeconds(1));
                 }
 
                 // The stages fall through in order. Guarding each with _state <= n lets a resume
@@ -463,10 +463,10 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
                         return false;
                     }
                     Gameplay.globalShipPauser = 0.01f;
-                    ((UILabel)((UnityEngine.Component)gui.tutorialHand.transform.Find("Sprite_Hand/Label_Hand")).gameObject.GetComponent(typeof(UILabel))).text = "TAP";
+                    ((UILabel)gui.tutorialHand.transform.Find("Sprite_Hand/Label_Hand").gameObject.GetComponent(typeof(UILabel))).text = "TAP";
                     gui.tutorialHand.SetActive(true);
                     gui.tutorialHand.transform.position = gui.NGuiFromWorldPosition(enemy.transform.position);
-                    ((UILabel)((UnityEngine.Component)gui.tutorialInfo.transform.Find("Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition((Boo.Lang.Runtime.RuntimeServices.op_Addition("TAP TO SHOOT", "\n")), "THE ENEMY");
+                    ((UILabel)gui.tutorialInfo.transform.Find("Label").gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition((Boo.Lang.Runtime.RuntimeServices.op_Addition("TAP TO SHOOT", "\n")), "THE ENEMY");
                     // The info text is placed 4 world units along z from the cannon, then turned
                     // into NGUI coordinates.
                     gui.tutorialInfo.transform.position = gui.NGuiFromWorldPosition((gui.playerCannonObj.transform.position + new UnityEngine.Vector3(0, 0, 4)));
@@ -585,8 +585,8 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
                 // short. It then sets tutHalfDone so a later "toCannon" can finish the hint.
                 if (!Gameplay.stopWhiles && !gui.tutorialHandComplete && gui.tutHandWaiting)
                 {
-                    ((UILabel)((UnityEngine.Component)gui.tutorialHand.transform.Find("Sprite_Hand/Label_Hand")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition((Boo.Lang.Runtime.RuntimeServices.op_Addition("TAP &", "\n")), "HOLD");
-                    ((UILabel)((UnityEngine.Component)gui.tutorialInfo.transform.Find("Label")).gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition((Boo.Lang.Runtime.RuntimeServices.op_Addition("SWITCH BACK", "\n")), "TO CANNON");
+                    ((UILabel)gui.tutorialHand.transform.Find("Sprite_Hand/Label_Hand").gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition((Boo.Lang.Runtime.RuntimeServices.op_Addition("TAP &", "\n")), "HOLD");
+                    ((UILabel)gui.tutorialInfo.transform.Find("Label").gameObject.GetComponent(typeof(UILabel))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition((Boo.Lang.Runtime.RuntimeServices.op_Addition("SWITCH BACK", "\n")), "TO CANNON");
                     gui.ShowTutorialHand();
                     gui.tutHalfDone = true;
                 }
@@ -632,7 +632,7 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
                     if (GUI_Control.menuState != awaitedMenuState)
                         return YieldDefault(2);
                     GUI_Control.whiles--;
-                    ((GUI_BackBtn)((UnityEngine.Component)gui.menuPanels[4].transform.Find("Container_MainShop/Btn_Back")).gameObject.GetComponent(typeof(GUI_BackBtn))).DontTweenBackground();
+                    ((GUI_BackBtn)gui.menuPanels[4].transform.Find("Container_MainShop/Btn_Back").gameObject.GetComponent(typeof(GUI_BackBtn))).DontTweenBackground();
                     // A continue is paid in repair kits. Every other purchase is paid in coins.
                     balance = ((!(gui.buying == "Continue")) ? GUI_Control.coins : GUI_Control.repairKits);
                     // If the player is still short after the shop visit, no purchase is made, and
@@ -707,10 +707,10 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
                         rankSwitchPanel = gui.menuPanels[21];
                         ((MusicManager)gui.musicManager.GetComponent(typeof(MusicManager))).SetMusicVolume(0.5f);
                         ((UIPlayTween)rankSwitchPanel.GetComponent(typeof(UIPlayTween))).Play(true);
-                        rankImage = ((UITexture)((UnityEngine.Component)rankSwitchPanel.transform.Find("Bkgnd_RankHeadline/Bkgnd_Rank")).gameObject.GetComponent(typeof(UITexture)));
-                        rankGlowImage = ((UIWidget)((UnityEngine.Component)rankSwitchPanel.transform.Find("Bkgnd_RankHeadline/Bkgnd_Rank/Bkgnd_RankGlow")).gameObject.GetComponent(typeof(UIWidget)));
-                        rankLabel = ((UILabel)((UnityEngine.Component)rankSwitchPanel.transform.Find("Bkgnd_RankHeadline/Label_Rank")).gameObject.GetComponent(typeof(UILabel)));
-                        rankParentTweener = ((UIPlayTween)((UnityEngine.Component)rankSwitchPanel.transform.Find("Bkgnd_RankHeadline")).gameObject.GetComponent(typeof(UIPlayTween)));
+                        rankImage = ((UITexture)rankSwitchPanel.transform.Find("Bkgnd_RankHeadline/Bkgnd_Rank").gameObject.GetComponent(typeof(UITexture)));
+                        rankGlowImage = ((UIWidget)rankSwitchPanel.transform.Find("Bkgnd_RankHeadline/Bkgnd_Rank/Bkgnd_RankGlow").gameObject.GetComponent(typeof(UIWidget)));
+                        rankLabel = ((UILabel)rankSwitchPanel.transform.Find("Bkgnd_RankHeadline/Label_Rank").gameObject.GetComponent(typeof(UILabel)));
+                        rankParentTweener = ((UIPlayTween)rankSwitchPanel.transform.Find("Bkgnd_RankHeadline").gameObject.GetComponent(typeof(UIPlayTween)));
                         // The glow starts dim at alpha 0.2 and is raised to full alpha once the new
                         // rank is shown.
                         dimAlpha = 0.2f;
@@ -735,7 +735,7 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
                     // Tween group 1 hides the old rank, and group 2 reveals the new one.
                     rankParentTweener.tweenGroup = 1;
                     rankParentTweener.Play(true);
-                    SoundManager.PlaySFX(SoundManager.Load("mss_popup_close_31"), (float)1, (float)1);
+                    SoundManager.PlaySFX(SoundManager.Load("mss_popup_close_31"), 1, 1);
                     timer = 0;
                     GUI_Control.whiles++;
                 }
@@ -750,28 +750,28 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
                     GUI_Control.whiles--;
                     if (gui.gameplay.progressDifficulty > 3)
                     {
-                        rankImage.mainTexture = (UnityEngine.Texture)AtlasManager.rankTextures[3];
+                        rankImage.mainTexture = AtlasManager.rankTextures[3];
                         rankLabel.text = "ELITE";
                         gui.gameplayObj.SendMessage("ReachedRank", "Elite", UnityEngine.SendMessageOptions.DontRequireReceiver);
                         gui.gameplayObj.SendMessage("MaxVeteranWave", MissionManager.stats[55], UnityEngine.SendMessageOptions.DontRequireReceiver);
                     }
                     else if (gui.gameplay.progressDifficulty > 2)
                     {
-                        rankImage.mainTexture = (UnityEngine.Texture)AtlasManager.rankTextures[2];
+                        rankImage.mainTexture = AtlasManager.rankTextures[2];
                         rankLabel.text = "VETERAN";
                         gui.gameplayObj.SendMessage("ReachedRank", "Veteran", UnityEngine.SendMessageOptions.DontRequireReceiver);
                         gui.gameplayObj.SendMessage("MaxFighterWave", MissionManager.stats[54], UnityEngine.SendMessageOptions.DontRequireReceiver);
                     }
                     else if (gui.gameplay.progressDifficulty > 1)
                     {
-                        rankImage.mainTexture = (UnityEngine.Texture)AtlasManager.rankTextures[1];
+                        rankImage.mainTexture = AtlasManager.rankTextures[1];
                         rankLabel.text = "FIGHTER";
                         gui.gameplayObj.SendMessage("ReachedRank", "Fighter", UnityEngine.SendMessageOptions.DontRequireReceiver);
                         gui.gameplayObj.SendMessage("MaxRookieWave", MissionManager.stats[53], UnityEngine.SendMessageOptions.DontRequireReceiver);
                     }
                     else
                     {
-                        rankImage.mainTexture = (UnityEngine.Texture)AtlasManager.rankTextures[0];
+                        rankImage.mainTexture = AtlasManager.rankTextures[0];
                         rankLabel.text = "ROOKIE";
                     }
                     fullAlpha = 1;
@@ -780,7 +780,7 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
                     rankGlowImage.color = fullColor;
                     rankParentTweener.tweenGroup = 2;
                     rankParentTweener.Play(true);
-                    SoundManager.PlaySFX(SoundManager.Load("Fanfare 10"), (float)1, (float)1);
+                    SoundManager.PlaySFX(SoundManager.Load("Fanfare 10"), 1, 1);
                     timer = 0;
                     GUI_Control.whiles++;
                 }
@@ -794,7 +794,7 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
                 // Playing the panel tween a second time closes it, and the music returns to full
                 // volume.
                 ((UIPlayTween)rankSwitchPanel.GetComponent(typeof(UIPlayTween))).Play(true);
-                ((MusicManager)gui.musicManager.GetComponent(typeof(MusicManager))).SetMusicVolume((float)1);
+                ((MusicManager)gui.musicManager.GetComponent(typeof(MusicManager))).SetMusicVolume(1);
                 YieldDefault(1);
                 return false;
             }

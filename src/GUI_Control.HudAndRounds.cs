@@ -14,7 +14,7 @@ public partial class GUI_Control : MonoBehaviour
 			wavePanel.SetActive(true);
 
 		
-		UILabel waveLabel = (UILabel)((GameObject)wavePanel.transform.Find("Label").gameObject).GetComponent(typeof(UILabel));
+		UILabel waveLabel = (UILabel)wavePanel.transform.Find("Label").gameObject.GetComponent(typeof(UILabel));
 		if(waveNo > 0 && !usingMissions_2) 
 		{
 			waveLabel.enabled = true;
@@ -22,8 +22,8 @@ public partial class GUI_Control : MonoBehaviour
 	
 			SoundManager.PlaySFX(SoundManager.Load("mss_popup_close_31"),1.0f,1.0f);
 			((UIPlayTween)wavePanel.GetComponent(typeof(UIPlayTween))).Play(true);
-			((UIPlayTween)((GameObject)wavePanel.transform.Find("Label").gameObject).GetComponent(typeof(UIPlayTween))).Play(true);
-			((UIPlayTween)((GameObject)wavePanel.transform.Find("Background").gameObject).GetComponent(typeof(UIPlayTween))).Play(true);
+			((UIPlayTween)wavePanel.transform.Find("Label").gameObject.GetComponent(typeof(UIPlayTween))).Play(true);
+			((UIPlayTween)wavePanel.transform.Find("Background").gameObject.GetComponent(typeof(UIPlayTween))).Play(true);
 	
 			// This is true when (waveNo-1) is a multiple of 5, so for waves 1, 6, 11 and so on.
 			// For waveNo 6 it gives 5 - 5*(1-1) = 5, and for waveNo 7 it gives 6 - 0 = 6. Wave 1
@@ -38,7 +38,7 @@ public partial class GUI_Control : MonoBehaviour
 					
 					waveCoin.SetActive(true);
 					
-					((UILabel)((GameObject)waveCoin.transform.Find("Label_Multiplier").gameObject).GetComponent(typeof(UILabel))).text = waveCoinsMultiplier + "X";
+					((UILabel)waveCoin.transform.Find("Label_Multiplier").gameObject.GetComponent(typeof(UILabel))).text = waveCoinsMultiplier + "X";
 					
 					((UITweener)waveCoin.GetComponent(typeof(UITweener))).ResetToBeginning();
 					((UITweener)waveCoin.GetComponent(typeof(UITweener))).PlayForward();
@@ -56,7 +56,7 @@ public partial class GUI_Control : MonoBehaviour
 			
 			
 			//Show the enemy icons of this wave
-			((GameObject)wavePanel.transform.Find("Label/EnemyIcons").gameObject).SetActive(true);
+			wavePanel.transform.Find("Label/EnemyIcons").gameObject.SetActive(true);
 			int i = 0;
 			for(i=0; i<enemyTypeNos.Count; i++) {
 				// enemyWaveIcons must have at least enemyTypeNos.Count entries. Enemy type numbers
@@ -73,9 +73,9 @@ public partial class GUI_Control : MonoBehaviour
 			
 			SoundManager.PlaySFX(SoundManager.Load("mss_popup_close_31"),1.0f,1.0f);
 			((UIPlayTween)wavePanel.GetComponent(typeof(UIPlayTween))).Play(true);
-			((UIPlayTween)((GameObject)wavePanel.transform.Find("Label").gameObject).GetComponent(typeof(UIPlayTween))).Play(true);
-			((UIPlayTween)((GameObject)wavePanel.transform.Find("Label/EnemyIcons/Bkgnd_SwooshGlow").gameObject).GetComponent(typeof(UIPlayTween))).Play(true);	//Swoosh the icons background
-			((UIPlayTween)((GameObject)wavePanel.transform.Find("Background").gameObject).GetComponent(typeof(UIPlayTween))).Play(true);
+			((UIPlayTween)wavePanel.transform.Find("Label").gameObject.GetComponent(typeof(UIPlayTween))).Play(true);
+			((UIPlayTween)wavePanel.transform.Find("Label/EnemyIcons/Bkgnd_SwooshGlow").gameObject.GetComponent(typeof(UIPlayTween))).Play(true);	//Swoosh the icons background
+			((UIPlayTween)wavePanel.transform.Find("Background").gameObject.GetComponent(typeof(UIPlayTween))).Play(true);
 	
 			// Same every-fifth-wave test as the text banner, so the coin multiplier works the same
 			// way in both modes.
@@ -87,7 +87,7 @@ public partial class GUI_Control : MonoBehaviour
 					
 					waveCoin.SetActive(true);
 					
-					((UILabel)((GameObject)waveCoin.transform.Find("Label_Multiplier").gameObject).GetComponent(typeof(UILabel))).text = waveCoinsMultiplier + "X";
+					((UILabel)waveCoin.transform.Find("Label_Multiplier").gameObject.GetComponent(typeof(UILabel))).text = waveCoinsMultiplier + "X";
 					
 					((UITweener)waveCoin.GetComponent(typeof(UITweener))).ResetToBeginning();
 					((UITweener)waveCoin.GetComponent(typeof(UITweener))).PlayForward();
@@ -115,16 +115,16 @@ public partial class GUI_Control : MonoBehaviour
 		
 		if(roundNo > 0) {
 			//Change the roundNo texts
-			((UILabel)((GameObject)roundsPanel.transform.Find("Lbl_DuelSwipe_P1").gameObject).GetComponent(typeof(UILabel))).text = "Round "+ roundNo;
-			((UILabel)((GameObject)roundsPanel.transform.Find("Lbl_DuelSwipe_P2").gameObject).GetComponent(typeof(UILabel))).text = "Round "+ roundNo;
+			((UILabel)roundsPanel.transform.Find("Lbl_DuelSwipe_P1").gameObject.GetComponent(typeof(UILabel))).text = "Round "+ roundNo;
+			((UILabel)roundsPanel.transform.Find("Lbl_DuelSwipe_P2").gameObject.GetComponent(typeof(UILabel))).text = "Round "+ roundNo;
 
 			
 			SoundManager.PlaySFX(SoundManager.Load("mss_popup_close_31"),1.0f,1.0f);
 			((UIPlayTween)roundsPanel.GetComponent(typeof(UIPlayTween))).Play(true);
-			((UIPlayTween)((GameObject)roundsPanel.transform.Find("Lbl_DuelSwipe_P1").gameObject).GetComponent(typeof(UIPlayTween))).Play(true);
-			((UIPlayTween)((GameObject)roundsPanel.transform.Find("Lbl_DuelSwipe_P2").gameObject).GetComponent(typeof(UIPlayTween))).Play(true);
-			((UIPlayTween)((GameObject)roundsPanel.transform.Find("Bkgnd_DuelSwipe_P1").gameObject).GetComponent(typeof(UIPlayTween))).Play(true);
-			((UIPlayTween)((GameObject)roundsPanel.transform.Find("Bkgnd_DuelSwipe_P2").gameObject).GetComponent(typeof(UIPlayTween))).Play(true);
+			((UIPlayTween)roundsPanel.transform.Find("Lbl_DuelSwipe_P1").gameObject.GetComponent(typeof(UIPlayTween))).Play(true);
+			((UIPlayTween)roundsPanel.transform.Find("Lbl_DuelSwipe_P2").gameObject.GetComponent(typeof(UIPlayTween))).Play(true);
+			((UIPlayTween)roundsPanel.transform.Find("Bkgnd_DuelSwipe_P1").gameObject.GetComponent(typeof(UIPlayTween))).Play(true);
+			((UIPlayTween)roundsPanel.transform.Find("Bkgnd_DuelSwipe_P2").gameObject.GetComponent(typeof(UIPlayTween))).Play(true);
 		}
 	}
 	
@@ -143,7 +143,7 @@ public partial class GUI_Control : MonoBehaviour
 		minesCntdwnPanelObj.SetActive(true);
 		((UIPlayTween)minesCntdwnPanelObj.GetComponent(typeof(UIPlayTween))).Play(true);
 		
-		yield return StartCoroutine(((GUI_MinesCountdown)((GameObject)minesCntdwnPanelObj.transform.Find("Lbl_MinesTime").gameObject).GetComponent(typeof(GUI_MinesCountdown))).CountDown());
+		yield return StartCoroutine(((GUI_MinesCountdown)minesCntdwnPanelObj.transform.Find("Lbl_MinesTime").gameObject.GetComponent(typeof(GUI_MinesCountdown))).CountDown());
 		
 		// If the game is stopping, the placing flags are left set here and are not cleared.
 		if(!Gameplay.stopWhiles) {
@@ -199,9 +199,9 @@ public partial class GUI_Control : MonoBehaviour
 	virtual public void  DisplayOutOfAmmo( String forWpn ) 
 	{
 		if(forWpn == "Shield" && WeaponManager.shieldJammed)
-			((UILabel)((GameObject)outOfAmmoPanel.transform.Find("Lbl_OutOfAmmo").gameObject).GetComponent(typeof(UILabel))).text = "Shield Jammed";
+			((UILabel)outOfAmmoPanel.transform.Find("Lbl_OutOfAmmo").gameObject.GetComponent(typeof(UILabel))).text = "Shield Jammed";
 		else
-			((UILabel)((GameObject)outOfAmmoPanel.transform.Find("Lbl_OutOfAmmo").gameObject).GetComponent(typeof(UILabel))).text = "Out Of Ammo";
+			((UILabel)outOfAmmoPanel.transform.Find("Lbl_OutOfAmmo").gameObject.GetComponent(typeof(UILabel))).text = "Out Of Ammo";
 
 		((UIPlayTween)outOfAmmoPanel.GetComponent(typeof(UIPlayTween))).Play(true);
 		
@@ -342,7 +342,7 @@ public partial class GUI_Control : MonoBehaviour
 		gameplay.round += 1;
 		
 		//Display which player won the round in the form of a texture optionally with an animation
-		GameObject roundWonTexture = ((GameObject)roundsPanel.transform.Find("Bkgnd_RoundWon").gameObject);
+		GameObject roundWonTexture = roundsPanel.transform.Find("Bkgnd_RoundWon").gameObject;
 		roundWonTexture.SetActive(true);
 		
 		//Display Stars for the last round
@@ -359,13 +359,13 @@ public partial class GUI_Control : MonoBehaviour
 			roundWonPosZ = Gameplay.realBottomLimit + (Gameplay.upperLimit - Gameplay.realBottomLimit)/4;
 			roundWonTexture.transform.eulerAngles = new Vector3(0,0,0);
 			
-			firstMedal = ((GameObject)duelMedalsParent.transform.Find("Anchor_BottomLeft/MedalIconR1").gameObject);
+			firstMedal = duelMedalsParent.transform.Find("Anchor_BottomLeft/MedalIconR1").gameObject;
 		}
 		else {
 			roundWonPosZ = Gameplay.upperLimit - (Gameplay.upperLimit - Gameplay.realBottomLimit)/4;
 			roundWonTexture.transform.eulerAngles = new Vector3(0,0,180);
 			
-			firstMedal = ((GameObject)duelMedalsParent.transform.Find("Anchor_TopRight/MedalIconR1").gameObject);
+			firstMedal = duelMedalsParent.transform.Find("Anchor_TopRight/MedalIconR1").gameObject;
 		}
 			
 		((UISprite)firstMedal.GetComponent(typeof(UISprite))).spriteName = "DuelMedal_Full";	//Add the star to the total of each player
@@ -439,18 +439,18 @@ public partial class GUI_Control : MonoBehaviour
 		if(playerWon == 1) {
 			p1Wins += 1;
 			
-			((UITexture)((GameObject)menuPanels[19].transform.Find("P1_WinLose/Background").gameObject).GetComponent(typeof(UITexture))).mainTexture = AtlasManager.winTexture;
-			((UITexture)((GameObject)menuPanels[19].transform.Find("P2_WinLose/Background").gameObject).GetComponent(typeof(UITexture))).mainTexture = AtlasManager.loseTexture;
+			((UITexture)menuPanels[19].transform.Find("P1_WinLose/Background").gameObject.GetComponent(typeof(UITexture))).mainTexture = AtlasManager.winTexture;
+			((UITexture)menuPanels[19].transform.Find("P2_WinLose/Background").gameObject.GetComponent(typeof(UITexture))).mainTexture = AtlasManager.loseTexture;
 		}
 		else {
 			p2Wins += 1;
 			
-			((UITexture)((GameObject)menuPanels[19].transform.Find("P1_WinLose/Background").gameObject).GetComponent(typeof(UITexture))).mainTexture = AtlasManager.loseTexture;
-			((UITexture)((GameObject)menuPanels[19].transform.Find("P2_WinLose/Background").gameObject).GetComponent(typeof(UITexture))).mainTexture = AtlasManager.winTexture;
+			((UITexture)menuPanels[19].transform.Find("P1_WinLose/Background").gameObject.GetComponent(typeof(UITexture))).mainTexture = AtlasManager.loseTexture;
+			((UITexture)menuPanels[19].transform.Find("P2_WinLose/Background").gameObject.GetComponent(typeof(UITexture))).mainTexture = AtlasManager.winTexture;
 		}
 		
-		((UILabel)((GameObject)menuPanels[19].transform.Find("P1_Score").gameObject).GetComponent(typeof(UILabel))).text = p1Wins+"";
-		((UILabel)((GameObject)menuPanels[19].transform.Find("P2_Score").gameObject).GetComponent(typeof(UILabel))).text = p2Wins+"";
+		((UILabel)menuPanels[19].transform.Find("P1_Score").gameObject.GetComponent(typeof(UILabel))).text = p1Wins+"";
+		((UILabel)menuPanels[19].transform.Find("P2_Score").gameObject.GetComponent(typeof(UILabel))).text = p2Wins+"";
 		
 		((GUI_PnlColliders)menuPanels[12].GetComponent(typeof(GUI_PnlColliders))).DisableColliders();
 		menuPanels[19].SetActive(true);
@@ -591,7 +591,7 @@ public partial class GUI_Control : MonoBehaviour
 		Time.timeScale = 0;
 		
 		if(Gameplay.twoPlayerGame)
-			((UILabel)((GameObject)menuPanels[20].transform.Find("Lbl_Paused").gameObject).GetComponent(typeof(UILabel))).text = "PAUSED";
+			((UILabel)menuPanels[20].transform.Find("Lbl_Paused").gameObject.GetComponent(typeof(UILabel))).text = "PAUSED";
 		
 		StopLoopedSounds();
 	}
@@ -655,10 +655,10 @@ public partial class GUI_Control : MonoBehaviour
 		// Clicking the boss button is saved, so its tutorial hand and scaling effect stay off from
 		// now on.
 		SecuredPlayerPrefs.SetBool("clickedBossBtn", true);
-		((GameObject)menuPanels[18].transform.Find("Tut_Hand_Boss").gameObject).SetActive(false);
+		menuPanels[18].transform.Find("Tut_Hand_Boss").gameObject.SetActive(false);
 		
 		if(SecuredPlayerPrefs.GetBool("clicked2Pgame", false) == false) 
-			((GameObject)menuPanels[18].transform.Find("Tut_Hand_2P").gameObject).SetActive(true);
+			menuPanels[18].transform.Find("Tut_Hand_2P").gameObject.SetActive(true);
 		
 		// While boss fights are locked, only the Boss 1 info message is shown and the menu does
 		// not change.

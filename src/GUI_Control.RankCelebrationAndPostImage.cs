@@ -48,22 +48,22 @@ public partial class GUI_Control : MonoBehaviour {
 		// The ranks are checked from the highest down, so the first match wins. A
 		// progressDifficulty of 1 or less falls through to ROOKIE, which sends no messages.
 		if(gameplay.progressDifficulty > 3) {
-			rankTex.mainTexture = (Texture)AtlasManager.rankTextures[3];
+			rankTex.mainTexture = AtlasManager.rankTextures[3];
 			rankLabel.text = "ELITE";
 			gameplayObj.SendMessage("ReachedRank", "Elite", SendMessageOptions.DontRequireReceiver);
 			gameplayObj.SendMessage("MaxVeteranWave", MissionManager.stats[55], SendMessageOptions.DontRequireReceiver);
 		} else if(gameplay.progressDifficulty > 2) {
-			rankTex.mainTexture = (Texture)AtlasManager.rankTextures[2];
+			rankTex.mainTexture = AtlasManager.rankTextures[2];
 			rankLabel.text = "VETERAN";
 			gameplayObj.SendMessage("ReachedRank", "Veteran", SendMessageOptions.DontRequireReceiver);
 			gameplayObj.SendMessage("MaxFighterWave", MissionManager.stats[54], SendMessageOptions.DontRequireReceiver);
 		} else if(gameplay.progressDifficulty > 1) {
-			rankTex.mainTexture = (Texture)AtlasManager.rankTextures[1];
+			rankTex.mainTexture = AtlasManager.rankTextures[1];
 			rankLabel.text = "FIGHTER";
 			gameplayObj.SendMessage("ReachedRank", "Fighter", SendMessageOptions.DontRequireReceiver);
 			gameplayObj.SendMessage("MaxRookieWave", MissionManager.stats[53], SendMessageOptions.DontRequireReceiver);
 		} else {
-			rankTex.mainTexture = (Texture)AtlasManager.rankTextures[0];
+			rankTex.mainTexture = AtlasManager.rankTextures[0];
 			rankLabel.text = "ROOKIE";
 		}
 		

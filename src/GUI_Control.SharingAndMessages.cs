@@ -30,27 +30,27 @@ public partial class GUI_Control : MonoBehaviour
 	/// </summary>
 	public virtual void AskForTwtPermission()
 	{
-		((GUI_PnlColliders)(object)menuPanels[menuState].GetComponent(typeof(GUI_PnlColliders))).DisableColliders();
+		((GUI_PnlColliders)menuPanels[menuState].GetComponent(typeof(GUI_PnlColliders))).DisableColliders();
 		menuPanels[10].SetActive(true);
-		((GUI_PnlColliders)(object)menuPanels[10].GetComponent(typeof(GUI_PnlColliders))).DisableColliders();
-		((UIPlayTween)(object)menuPanels[10].GetComponent(typeof(UIPlayTween))).Play(true);
-		((UILabel)(object)rusrElements[0].GetComponent(typeof(UILabel))).text = "Allow Coastal Defense " + "\n" + "To Post To Your Twitter?";
-		((GUI_RUSR_Yes)(object)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).command = "AuthorizeTwt";
-		((GUI_RUSR_Yes)(object)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).previousPanel = null;
-		((GUI_RUSR_Yes)(object)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).nextPanel = null;
-		((GUI_RUSR_Yes)(object)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).additionalPanel = null;
-		((GUI_RUSR_Yes)(object)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).additionalNextPanel = null;
-		((GUI_RUSR_Yes)(object)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).backgroundPanel = null;
+		((GUI_PnlColliders)menuPanels[10].GetComponent(typeof(GUI_PnlColliders))).DisableColliders();
+		((UIPlayTween)menuPanels[10].GetComponent(typeof(UIPlayTween))).Play(true);
+		((UILabel)rusrElements[0].GetComponent(typeof(UILabel))).text = "Allow Coastal Defense " + "\n" + "To Post To Your Twitter?";
+		((GUI_RUSR_Yes)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).command = "AuthorizeTwt";
+		((GUI_RUSR_Yes)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).previousPanel = null;
+		((GUI_RUSR_Yes)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).nextPanel = null;
+		((GUI_RUSR_Yes)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).additionalPanel = null;
+		((GUI_RUSR_Yes)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).additionalNextPanel = null;
+		((GUI_RUSR_Yes)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).backgroundPanel = null;
 		// Element 3 is hidden for permission prompts; the same change is made for Facebook.
 		rusrElements[3].SetActive(false);
 		previousMenuState = menuState;
 		menuState = 10;
-		((GUI_BackBtn)(object)rusrElements[2].GetComponent(typeof(GUI_BackBtn))).MyBackWas();
+		((GUI_BackBtn)rusrElements[2].GetComponent(typeof(GUI_BackBtn))).MyBackWas();
 	}
 
 	public virtual void DoTwtAuthorization()
 	{
-		((GameObject)GameObject.Find("SocialManager")).SendMessage("WaitForTwtAuthorization");
+		GameObject.Find("SocialManager").SendMessage("WaitForTwtAuthorization");
 	}
 
 	/// <summary>
@@ -59,25 +59,25 @@ public partial class GUI_Control : MonoBehaviour
 	/// </summary>
 	public virtual void AskForTwtPost()
 	{
-		((GUI_PnlColliders)(object)menuPanels[menuState].GetComponent(typeof(GUI_PnlColliders))).DisableColliders();
+		((GUI_PnlColliders)menuPanels[menuState].GetComponent(typeof(GUI_PnlColliders))).DisableColliders();
 		menuPanels[23].SetActive(true);
-		((GUI_PnlColliders)(object)menuPanels[23].GetComponent(typeof(GUI_PnlColliders))).DisableColliders();
-		((UIPlayTween)(object)menuPanels[23].GetComponent(typeof(UIPlayTween))).Play(true);
-		((UILabel)(object)shareElements[4].GetComponent(typeof(UILabel))).text = "Twitter Share";
-		((GUI_RUSR_Yes)(object)shareElements[1].GetComponent(typeof(GUI_RUSR_Yes))).command = "PostTwt";
-		((GUI_RUSR_Yes)(object)shareElements[1].GetComponent(typeof(GUI_RUSR_Yes))).previousPanel = null;
-		((GUI_RUSR_Yes)(object)shareElements[1].GetComponent(typeof(GUI_RUSR_Yes))).nextPanel = null;
-		((GUI_RUSR_Yes)(object)shareElements[1].GetComponent(typeof(GUI_RUSR_Yes))).additionalPanel = null;
-		((GUI_RUSR_Yes)(object)shareElements[1].GetComponent(typeof(GUI_RUSR_Yes))).additionalNextPanel = null;
-		((GUI_RUSR_Yes)(object)shareElements[1].GetComponent(typeof(GUI_RUSR_Yes))).backgroundPanel = null;
+		((GUI_PnlColliders)menuPanels[23].GetComponent(typeof(GUI_PnlColliders))).DisableColliders();
+		((UIPlayTween)menuPanels[23].GetComponent(typeof(UIPlayTween))).Play(true);
+		((UILabel)shareElements[4].GetComponent(typeof(UILabel))).text = "Twitter Share";
+		((GUI_RUSR_Yes)shareElements[1].GetComponent(typeof(GUI_RUSR_Yes))).command = "PostTwt";
+		((GUI_RUSR_Yes)shareElements[1].GetComponent(typeof(GUI_RUSR_Yes))).previousPanel = null;
+		((GUI_RUSR_Yes)shareElements[1].GetComponent(typeof(GUI_RUSR_Yes))).nextPanel = null;
+		((GUI_RUSR_Yes)shareElements[1].GetComponent(typeof(GUI_RUSR_Yes))).additionalPanel = null;
+		((GUI_RUSR_Yes)shareElements[1].GetComponent(typeof(GUI_RUSR_Yes))).additionalNextPanel = null;
+		((GUI_RUSR_Yes)shareElements[1].GetComponent(typeof(GUI_RUSR_Yes))).backgroundPanel = null;
 		previousMenuState = menuState;
 		menuState = 23;
-		((GUI_BackBtn)(object)shareElements[2].GetComponent(typeof(GUI_BackBtn))).MyBackWas();
+		((GUI_BackBtn)shareElements[2].GetComponent(typeof(GUI_BackBtn))).MyBackWas();
 	}
 
 	public virtual void DoTwtPost()
 	{
-		((GameObject)GameObject.Find("SocialManager")).SendMessage("PostImageToTwt");
+		GameObject.Find("SocialManager").SendMessage("PostImageToTwt");
 	}
 
 	public virtual void TwtAuthTimedOut()
@@ -102,59 +102,59 @@ public partial class GUI_Control : MonoBehaviour
 
 	public virtual void AskForFBPermission()
 	{
-		((GUI_PnlColliders)(object)menuPanels[menuState].GetComponent(typeof(GUI_PnlColliders))).DisableColliders();
+		((GUI_PnlColliders)menuPanels[menuState].GetComponent(typeof(GUI_PnlColliders))).DisableColliders();
 		menuPanels[10].SetActive(true);
-		((GUI_PnlColliders)(object)menuPanels[10].GetComponent(typeof(GUI_PnlColliders))).DisableColliders();
-		((UIPlayTween)(object)menuPanels[10].GetComponent(typeof(UIPlayTween))).Play(true);
-		((UILabel)(object)rusrElements[0].GetComponent(typeof(UILabel))).text = "Allow Coastal Defense " + "\n" + "To Post To Your Facebook Wall?";
-		((GUI_RUSR_Yes)(object)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).command = "AuthorizeFB";
-		((GUI_RUSR_Yes)(object)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).previousPanel = null;
-		((GUI_RUSR_Yes)(object)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).nextPanel = null;
-		((GUI_RUSR_Yes)(object)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).additionalPanel = null;
-		((GUI_RUSR_Yes)(object)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).additionalNextPanel = null;
-		((GUI_RUSR_Yes)(object)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).backgroundPanel = null;
+		((GUI_PnlColliders)menuPanels[10].GetComponent(typeof(GUI_PnlColliders))).DisableColliders();
+		((UIPlayTween)menuPanels[10].GetComponent(typeof(UIPlayTween))).Play(true);
+		((UILabel)rusrElements[0].GetComponent(typeof(UILabel))).text = "Allow Coastal Defense " + "\n" + "To Post To Your Facebook Wall?";
+		((GUI_RUSR_Yes)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).command = "AuthorizeFB";
+		((GUI_RUSR_Yes)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).previousPanel = null;
+		((GUI_RUSR_Yes)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).nextPanel = null;
+		((GUI_RUSR_Yes)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).additionalPanel = null;
+		((GUI_RUSR_Yes)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).additionalNextPanel = null;
+		((GUI_RUSR_Yes)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).backgroundPanel = null;
 		rusrElements[3].SetActive(false);
 		previousMenuState = menuState;
 		menuState = 10;
-		((GUI_BackBtn)(object)rusrElements[2].GetComponent(typeof(GUI_BackBtn))).MyBackWas();
+		((GUI_BackBtn)rusrElements[2].GetComponent(typeof(GUI_BackBtn))).MyBackWas();
 	}
 
 	public virtual void DoFbAuthorization()
 	{
-		((GameObject)GameObject.Find("SocialManager")).SendMessage("WaitForFBAuthorization");
+		GameObject.Find("SocialManager").SendMessage("WaitForFBAuthorization");
 	}
 
 	public virtual void AskForFBPost()
 	{
-		((GUI_PnlColliders)(object)menuPanels[menuState].GetComponent(typeof(GUI_PnlColliders))).DisableColliders();
+		((GUI_PnlColliders)menuPanels[menuState].GetComponent(typeof(GUI_PnlColliders))).DisableColliders();
 		menuPanels[23].SetActive(true);
-		((GUI_PnlColliders)(object)menuPanels[23].GetComponent(typeof(GUI_PnlColliders))).DisableColliders();
-		((UIPlayTween)(object)menuPanels[23].GetComponent(typeof(UIPlayTween))).Play(true);
-		((UILabel)(object)shareElements[4].GetComponent(typeof(UILabel))).text = "Facebook Share";
-		((GUI_RUSR_Yes)(object)shareElements[1].GetComponent(typeof(GUI_RUSR_Yes))).command = "PostFB";
-		((GUI_RUSR_Yes)(object)shareElements[1].GetComponent(typeof(GUI_RUSR_Yes))).previousPanel = null;
-		((GUI_RUSR_Yes)(object)shareElements[1].GetComponent(typeof(GUI_RUSR_Yes))).nextPanel = null;
-		((GUI_RUSR_Yes)(object)shareElements[1].GetComponent(typeof(GUI_RUSR_Yes))).additionalPanel = null;
-		((GUI_RUSR_Yes)(object)shareElements[1].GetComponent(typeof(GUI_RUSR_Yes))).additionalNextPanel = null;
-		((GUI_RUSR_Yes)(object)shareElements[1].GetComponent(typeof(GUI_RUSR_Yes))).backgroundPanel = null;
+		((GUI_PnlColliders)menuPanels[23].GetComponent(typeof(GUI_PnlColliders))).DisableColliders();
+		((UIPlayTween)menuPanels[23].GetComponent(typeof(UIPlayTween))).Play(true);
+		((UILabel)shareElements[4].GetComponent(typeof(UILabel))).text = "Facebook Share";
+		((GUI_RUSR_Yes)shareElements[1].GetComponent(typeof(GUI_RUSR_Yes))).command = "PostFB";
+		((GUI_RUSR_Yes)shareElements[1].GetComponent(typeof(GUI_RUSR_Yes))).previousPanel = null;
+		((GUI_RUSR_Yes)shareElements[1].GetComponent(typeof(GUI_RUSR_Yes))).nextPanel = null;
+		((GUI_RUSR_Yes)shareElements[1].GetComponent(typeof(GUI_RUSR_Yes))).additionalPanel = null;
+		((GUI_RUSR_Yes)shareElements[1].GetComponent(typeof(GUI_RUSR_Yes))).additionalNextPanel = null;
+		((GUI_RUSR_Yes)shareElements[1].GetComponent(typeof(GUI_RUSR_Yes))).backgroundPanel = null;
 		previousMenuState = menuState;
 		menuState = 23;
-		((GUI_BackBtn)(object)shareElements[2].GetComponent(typeof(GUI_BackBtn))).MyBackWas();
+		((GUI_BackBtn)shareElements[2].GetComponent(typeof(GUI_BackBtn))).MyBackWas();
 	}
 
 	public virtual void SetShareImage(Texture2D shareImage)
 	{
-		((UITexture)(object)shareElements[3].GetComponent(typeof(UITexture))).mainTexture = (Texture)shareImage;
+		((UITexture)shareElements[3].GetComponent(typeof(UITexture))).mainTexture = (Texture)shareImage;
 	}
 
 	public virtual void SetShareCaption(string shareCaption)
 	{
-		((UILabel)(object)shareElements[0].GetComponent(typeof(UILabel))).text = shareCaption;
+		((UILabel)shareElements[0].GetComponent(typeof(UILabel))).text = shareCaption;
 	}
 
 	public virtual void DoFbPost()
 	{
-		((GameObject)GameObject.Find("SocialManager")).SendMessage("PostImageToFB");
+		GameObject.Find("SocialManager").SendMessage("PostImageToFB");
 	}
 
 	public virtual void FBAuthFailed()
@@ -250,41 +250,41 @@ public partial class GUI_Control : MonoBehaviour
 		// because they span several panels and get their own branches below.
 		if (menuState != 1 && menuState != 9 && menuState != 50 && menuState != 51 && (bool)menuPanels[menuState] && (bool)(GUI_PnlColliders)menuPanels[menuState].GetComponent(typeof(GUI_PnlColliders)))
 		{
-			((GUI_PnlColliders)(object)menuPanels[menuState].GetComponent(typeof(GUI_PnlColliders))).DisableCollidersAbsolute();
-			list.Add((GUI_PnlColliders)(object)menuPanels[menuState].GetComponent(typeof(GUI_PnlColliders)));
-			((UIPlayTween)(object)menuPanels[22].GetComponent(typeof(UIPlayTween))).Play(true);
-			((GUI_ShortMessage)(object)menuPanels[22].GetComponent(typeof(GUI_ShortMessage))).ShowMessage(message, list);
+			((GUI_PnlColliders)menuPanels[menuState].GetComponent(typeof(GUI_PnlColliders))).DisableCollidersAbsolute();
+			list.Add((GUI_PnlColliders)menuPanels[menuState].GetComponent(typeof(GUI_PnlColliders)));
+			((UIPlayTween)menuPanels[22].GetComponent(typeof(UIPlayTween))).Play(true);
+			((GUI_ShortMessage)menuPanels[22].GetComponent(typeof(GUI_ShortMessage))).ShowMessage(message, list);
 		}
 		else if (menuState == 1)
 		{
-			((GUI_PnlColliders)(object)menuPanels[2].GetComponent(typeof(GUI_PnlColliders))).DisableCollidersAbsolute();
-			((GUI_PnlColliders)(object)menuPanels[17].GetComponent(typeof(GUI_PnlColliders))).DisableCollidersAbsolute();
-			((GUI_PnlColliders)(object)menuPanels[18].GetComponent(typeof(GUI_PnlColliders))).DisableCollidersAbsolute();
-			list.Add((GUI_PnlColliders)(object)menuPanels[2].GetComponent(typeof(GUI_PnlColliders)));
-			list.Add((GUI_PnlColliders)(object)menuPanels[17].GetComponent(typeof(GUI_PnlColliders)));
-			list.Add((GUI_PnlColliders)(object)menuPanels[18].GetComponent(typeof(GUI_PnlColliders)));
-			((UIPlayTween)(object)menuPanels[22].GetComponent(typeof(UIPlayTween))).Play(true);
-			((GUI_ShortMessage)(object)menuPanels[22].GetComponent(typeof(GUI_ShortMessage))).ShowMessage(message, list);
+			((GUI_PnlColliders)menuPanels[2].GetComponent(typeof(GUI_PnlColliders))).DisableCollidersAbsolute();
+			((GUI_PnlColliders)menuPanels[17].GetComponent(typeof(GUI_PnlColliders))).DisableCollidersAbsolute();
+			((GUI_PnlColliders)menuPanels[18].GetComponent(typeof(GUI_PnlColliders))).DisableCollidersAbsolute();
+			list.Add((GUI_PnlColliders)menuPanels[2].GetComponent(typeof(GUI_PnlColliders)));
+			list.Add((GUI_PnlColliders)menuPanels[17].GetComponent(typeof(GUI_PnlColliders)));
+			list.Add((GUI_PnlColliders)menuPanels[18].GetComponent(typeof(GUI_PnlColliders)));
+			((UIPlayTween)menuPanels[22].GetComponent(typeof(UIPlayTween))).Play(true);
+			((GUI_ShortMessage)menuPanels[22].GetComponent(typeof(GUI_ShortMessage))).ShowMessage(message, list);
 		}
 		else if (menuState == 50)
 		{
-			((GUI_PnlColliders)(object)menuPanels[10].GetComponent(typeof(GUI_PnlColliders))).DisableCollidersAbsolute();
-			((UIPlayTween)(object)menuPanels[22].GetComponent(typeof(UIPlayTween))).Play(true);
-			((GUI_ShortMessage)(object)menuPanels[22].GetComponent(typeof(GUI_ShortMessage))).ShowMessage(message, list);
+			((GUI_PnlColliders)menuPanels[10].GetComponent(typeof(GUI_PnlColliders))).DisableCollidersAbsolute();
+			((UIPlayTween)menuPanels[22].GetComponent(typeof(UIPlayTween))).Play(true);
+			((GUI_ShortMessage)menuPanels[22].GetComponent(typeof(GUI_ShortMessage))).ShowMessage(message, list);
 		}
 		else if (menuState == 9)
 		{
-			((GUI_PnlColliders)(object)menuPanels[9].GetComponent(typeof(GUI_PnlColliders))).DisableCollidersAbsolute();
-			((GUI_PnlColliders)(object)menuPanels[1].GetComponent(typeof(GUI_PnlColliders))).DisableCollidersAbsolute();
-			list.Add((GUI_PnlColliders)(object)menuPanels[9].GetComponent(typeof(GUI_PnlColliders)));
-			list.Add((GUI_PnlColliders)(object)menuPanels[1].GetComponent(typeof(GUI_PnlColliders)));
-			((UIPlayTween)(object)menuPanels[22].GetComponent(typeof(UIPlayTween))).Play(true);
-			((GUI_ShortMessage)(object)menuPanels[22].GetComponent(typeof(GUI_ShortMessage))).ShowMessage(message, list);
+			((GUI_PnlColliders)menuPanels[9].GetComponent(typeof(GUI_PnlColliders))).DisableCollidersAbsolute();
+			((GUI_PnlColliders)menuPanels[1].GetComponent(typeof(GUI_PnlColliders))).DisableCollidersAbsolute();
+			list.Add((GUI_PnlColliders)menuPanels[9].GetComponent(typeof(GUI_PnlColliders)));
+			list.Add((GUI_PnlColliders)menuPanels[1].GetComponent(typeof(GUI_PnlColliders)));
+			((UIPlayTween)menuPanels[22].GetComponent(typeof(UIPlayTween))).Play(true);
+			((GUI_ShortMessage)menuPanels[22].GetComponent(typeof(GUI_ShortMessage))).ShowMessage(message, list);
 		}
 		else
 		{
-			((UIPlayTween)(object)menuPanels[22].GetComponent(typeof(UIPlayTween))).Play(true);
-			((GUI_ShortMessage)(object)menuPanels[22].GetComponent(typeof(GUI_ShortMessage))).ShowMessage(message, list);
+			((UIPlayTween)menuPanels[22].GetComponent(typeof(UIPlayTween))).Play(true);
+			((GUI_ShortMessage)menuPanels[22].GetComponent(typeof(GUI_ShortMessage))).ShowMessage(message, list);
 		}
 	}
 
@@ -330,15 +330,15 @@ public partial class GUI_Control : MonoBehaviour
 			}
 			else if (menuState == 50)
 			{
-				((GUI_PnlColliders)(object)menuPanels[10].GetComponent(typeof(GUI_PnlColliders))).EnableCollidersAbsolute();
-				((GUI_PnlColliders)(object)menuPanels[10].GetComponent(typeof(GUI_PnlColliders))).DisableColliders();
-				((UIPlayTween)(object)menuPanels[10].GetComponent(typeof(UIPlayTween))).Play(true);
-				((GUI_PnlColliders)(object)menuPanels[8].GetComponent(typeof(GUI_PnlColliders))).EnableCollidersAbsolute();
+				((GUI_PnlColliders)menuPanels[10].GetComponent(typeof(GUI_PnlColliders))).EnableCollidersAbsolute();
+				((GUI_PnlColliders)menuPanels[10].GetComponent(typeof(GUI_PnlColliders))).DisableColliders();
+				((UIPlayTween)menuPanels[10].GetComponent(typeof(UIPlayTween))).Play(true);
+				((GUI_PnlColliders)menuPanels[8].GetComponent(typeof(GUI_PnlColliders))).EnableCollidersAbsolute();
 				menuState = 8;
 			}
 			else if (menuState == 51)
 			{
-				((GUI_PnlColliders)(object)menuPanels[8].GetComponent(typeof(GUI_PnlColliders))).EnableCollidersAbsolute();
+				((GUI_PnlColliders)menuPanels[8].GetComponent(typeof(GUI_PnlColliders))).EnableCollidersAbsolute();
 				menuState = 8;
 			}
 		}
@@ -347,7 +347,7 @@ public partial class GUI_Control : MonoBehaviour
 	public virtual void AdcolonyInterstitialUnavailable()
 	{
 		Debug.Log("TRYING CHARTBOOST AD, adcolony not available");
-		((GameObject)GameObject.Find("ChartBoostManager")).SendMessage("ShowInterstitial");
+		GameObject.Find("ChartBoostManager").SendMessage("ShowInterstitial");
 	}
 
 	/// <summary>
@@ -356,10 +356,10 @@ public partial class GUI_Control : MonoBehaviour
 	/// </summary>
 	public virtual void ChartboostFinished()
 	{
-		((GUI_PnlColliders)(object)menuPanels[9].GetComponent(typeof(GUI_PnlColliders))).EnableCollidersAbsolute();
-		((GUI_PnlColliders)(object)menuPanels[1].GetComponent(typeof(GUI_PnlColliders))).EnableCollidersAbsolute();
-		((GUI_PnlColliders)(object)menuPanels[16].GetComponent(typeof(GUI_PnlColliders))).EnableCollidersAbsolute();
-		((GUI_PnlColliders)(object)menuPanels[19].GetComponent(typeof(GUI_PnlColliders))).EnableCollidersAbsolute();
+		((GUI_PnlColliders)menuPanels[9].GetComponent(typeof(GUI_PnlColliders))).EnableCollidersAbsolute();
+		((GUI_PnlColliders)menuPanels[1].GetComponent(typeof(GUI_PnlColliders))).EnableCollidersAbsolute();
+		((GUI_PnlColliders)menuPanels[16].GetComponent(typeof(GUI_PnlColliders))).EnableCollidersAbsolute();
+		((GUI_PnlColliders)menuPanels[19].GetComponent(typeof(GUI_PnlColliders))).EnableCollidersAbsolute();
 		adFinishedForShopInfo = true;
 	}
 
@@ -378,9 +378,9 @@ public partial class GUI_Control : MonoBehaviour
 				adShown++;
 			}
 		}
-		((GUI_PnlColliders)(object)menuPanels[9].GetComponent(typeof(GUI_PnlColliders))).EnableCollidersAbsolute();
-		((GUI_PnlColliders)(object)menuPanels[1].GetComponent(typeof(GUI_PnlColliders))).EnableCollidersAbsolute();
-		((GUI_PnlColliders)(object)menuPanels[16].GetComponent(typeof(GUI_PnlColliders))).EnableCollidersAbsolute();
+		((GUI_PnlColliders)menuPanels[9].GetComponent(typeof(GUI_PnlColliders))).EnableCollidersAbsolute();
+		((GUI_PnlColliders)menuPanels[1].GetComponent(typeof(GUI_PnlColliders))).EnableCollidersAbsolute();
+		((GUI_PnlColliders)menuPanels[16].GetComponent(typeof(GUI_PnlColliders))).EnableCollidersAbsolute();
 		if (adShown == 1)
 		{
 			if (didShow)
@@ -391,7 +391,7 @@ public partial class GUI_Control : MonoBehaviour
 				}
 			}
 		}
-		((GUI_PnlColliders)(object)menuPanels[19].GetComponent(typeof(GUI_PnlColliders))).EnableCollidersAbsolute();
+		((GUI_PnlColliders)menuPanels[19].GetComponent(typeof(GUI_PnlColliders))).EnableCollidersAbsolute();
 		adFinishedForShopInfo = true;
 	}
 
@@ -400,7 +400,7 @@ public partial class GUI_Control : MonoBehaviour
 		SoundManager.StopSFXObject(spawnerObj);
 		// Stops the submarine child loop and the seeker loop as well as the spawner's own sound;
 		// ResumeLoopedSounds restarts them.
-		SoundManager.StopSFXObject(((Component)spawnerObj.transform.Find("SubmarineSoundObj")).gameObject);
+		SoundManager.StopSFXObject(spawnerObj.transform.Find("SubmarineSoundObj").gameObject);
 		SoundManager.StopSFXObject(GameObject.Find("LockOnSeeker"));
 	}
 
@@ -412,7 +412,7 @@ public partial class GUI_Control : MonoBehaviour
 	{
 		if (EnemySpawner.activeSubmarines > 0)
 		{
-			SoundManager.PlaySFXLoop(((Component)spawnerObj.transform.Find("SubmarineSoundObj")).gameObject, SoundManager.Load("Submarine_Mix"), true, 1f, 1f);
+			SoundManager.PlaySFXLoop(spawnerObj.transform.Find("SubmarineSoundObj").gameObject, SoundManager.Load("Submarine_Mix"), true, 1f, 1f);
 		}
 		if (EnemySpawner.activeShips > 0)
 		{
@@ -433,11 +433,11 @@ public partial class GUI_Control : MonoBehaviour
 	{
 		if (isOn)
 		{
-			((AmbienceSource)(object)ambienceSource.GetComponent(typeof(AmbienceSource))).isOn = true;
+			((AmbienceSource)ambienceSource.GetComponent(typeof(AmbienceSource))).isOn = true;
 		}
 		else
 		{
-			((AmbienceSource)(object)ambienceSource.GetComponent(typeof(AmbienceSource))).isOn = false;
+			((AmbienceSource)ambienceSource.GetComponent(typeof(AmbienceSource))).isOn = false;
 		}
 		foreach (GameObject button in sfxButtons)
 		{
@@ -456,11 +456,11 @@ public partial class GUI_Control : MonoBehaviour
 	{
 		if (isOn)
 		{
-			((MusicManager)(object)musicManager.GetComponent(typeof(MusicManager))).UpdateMusicVolume(true);
+			((MusicManager)musicManager.GetComponent(typeof(MusicManager))).UpdateMusicVolume(true);
 		}
 		else
 		{
-			((MusicManager)(object)musicManager.GetComponent(typeof(MusicManager))).UpdateMusicVolume(false);
+			((MusicManager)musicManager.GetComponent(typeof(MusicManager))).UpdateMusicVolume(false);
 		}
 		foreach (GameObject button in musicButtons)
 		{
@@ -481,11 +481,11 @@ public partial class GUI_Control : MonoBehaviour
 	/// </summary>
 	public virtual void ColorizeButton(GameObject button, Color toColor)
 	{
-		((UIButtonColor)(object)button.GetComponent(typeof(UIButtonColor))).defaultColor = toColor;
-		((UIButtonColor)(object)button.GetComponent(typeof(UIButtonColor))).hover = toColor;
-		((UIButtonColor)(object)button.GetComponent(typeof(UIButtonColor))).pressed = toColor;
-		((UIButtonColor)(UIButton)(object)button.GetComponent(typeof(UIButton))).disabledColor = toColor;
-		((UIButton)(object)button.GetComponent(typeof(UIButton))).UpdateColor(true, true);
+		((UIButtonColor)button.GetComponent(typeof(UIButtonColor))).defaultColor = toColor;
+		((UIButtonColor)button.GetComponent(typeof(UIButtonColor))).hover = toColor;
+		((UIButtonColor)button.GetComponent(typeof(UIButtonColor))).pressed = toColor;
+		((UIButtonColor)(UIButton)button.GetComponent(typeof(UIButton))).disabledColor = toColor;
+		((UIButton)button.GetComponent(typeof(UIButton))).UpdateColor(true, true);
 	}
 
 	/// <summary>

@@ -224,13 +224,13 @@ public class GUI_WpnButton : MonoBehaviour
 			GameObject uiContainer = GameObject.Find("UI Root (2D)");
 			Transform singleWpnMenu = uiContainer.transform.Find(
 				"NGUI_Camera/Anchor_Central/Container_Weapons/Panel_SingleWpnMenu");
-			GameObject wpnName = ((Transform)singleWpnMenu.Find("SingleWpnMenuBox/Label_SingleWpnMenuHeadline")).gameObject;
-			GameObject wpnIcon = ((Transform)singleWpnMenu.Find("Bkgnd_WpnIcon/Background")).gameObject;
-			GameObject btnBuy = ((Transform)singleWpnMenu.Find("Btn_WpnBuy")).gameObject;
-			GameObject btnRefill = ((Transform)singleWpnMenu.Find("Btn_WpnRefill")).gameObject;
-			GameObject barAmmo = ((Transform)singleWpnMenu.Find("Bar_Ammo")).gameObject;
-			GameObject wpnTut = ((Transform)singleWpnMenu.Find("Bkgnd_WpnTutorial")).gameObject;
-			GameObject lblUnlock = ((Transform)singleWpnMenu.Find("Lbl_UnlockWeapon")).gameObject;
+			GameObject wpnName = singleWpnMenu.Find("SingleWpnMenuBox/Label_SingleWpnMenuHeadline").gameObject;
+			GameObject wpnIcon = singleWpnMenu.Find("Bkgnd_WpnIcon/Background").gameObject;
+			GameObject btnBuy = singleWpnMenu.Find("Btn_WpnBuy").gameObject;
+			GameObject btnRefill = singleWpnMenu.Find("Btn_WpnRefill").gameObject;
+			GameObject barAmmo = singleWpnMenu.Find("Bar_Ammo").gameObject;
+			GameObject wpnTut = singleWpnMenu.Find("Bkgnd_WpnTutorial").gameObject;
+			GameObject lblUnlock = singleWpnMenu.Find("Lbl_UnlockWeapon").gameObject;
 			(wpnName.GetComponent(typeof(UILabel)) as UILabel).text = wpnCaps;
 			// Reuses this button's own sprite as the detail icon, so the icon must already be set
 			// by SetWeaponIcon.
@@ -238,7 +238,7 @@ public class GUI_WpnButton : MonoBehaviour
 			(wpnIcon.GetComponent(typeof(UISprite)) as UISprite).spriteName = spriteName;
 			(wpnTut.GetComponent(typeof(UITexture)) as UITexture).mainTexture = tutorialImage as Texture;
 			(btnBuy.GetComponent(typeof(GUI_WpnButton)) as GUI_WpnButton).wpn = wpn;
-			(((Transform)btnBuy.transform.Find("Label")).gameObject.GetComponent(typeof(UILabel)) as UILabel).text = "Buy Weapon" + "\n" + "For" + "\n" + PretifyNumber(wpnPrice) + "\n" + " Coins";
+			(btnBuy.transform.Find("Label").gameObject.GetComponent(typeof(UILabel)) as UILabel).text = "Buy Weapon" + "\n" + "For" + "\n" + PretifyNumber(wpnPrice) + "\n" + " Coins";
 			(btnRefill.GetComponent(typeof(GUI_WpnButton)) as GUI_WpnButton).wpn = wpn;
 			// Bought takes priority over unlocked, so a bought weapon always shows the ammo bar
 			// even if its unlocked flag is false.
@@ -247,7 +247,7 @@ public class GUI_WpnButton : MonoBehaviour
 				btnBuy.SetActive(false);
 				barAmmo.SetActive(true);
 				btnRefill.SetActive(true);
-				(((Transform)barAmmo.transform.Find("Foreground")).gameObject.GetComponent(typeof(UISprite)) as UISprite).fillAmount = ((float)ammoLeft / (float)ammoMax);
+				(barAmmo.transform.Find("Foreground").gameObject.GetComponent(typeof(UISprite)) as UISprite).fillAmount = ((float)ammoLeft / (float)ammoMax);
 				(wpnIcon.GetComponent(typeof(UIWidget)) as UIWidget).color = ((WeaponManager)GameObject.Find("WeaponManager").GetComponent(typeof(WeaponManager))).boughtButtonColor;
 				(wpnTut.GetComponent(typeof(UIWidget)) as UIWidget).color = Color.white;
 			}
@@ -292,7 +292,7 @@ public class GUI_WpnButton : MonoBehaviour
 	/// </summary>
 	public virtual void UpdateAmmoBar() {
 		UpdateVars();
-		GameObject barAmmo = ((Transform)this.transform.Find("Bar_Ammo")).gameObject;
+		GameObject barAmmo = this.transform.Find("Bar_Ammo").gameObject;
 		if (isBought && !barAmmo.activeSelf) {
 			barAmmo.SetActive(true);
 		}
@@ -300,7 +300,7 @@ public class GUI_WpnButton : MonoBehaviour
 			barAmmo.SetActive(false);
 		}
 		if (barAmmo.activeSelf) {
-			(((Transform)barAmmo.transform.Find("Foreground")).gameObject.GetComponent(typeof(UISprite)) as UISprite).fillAmount = ((float)ammoLeft / (float)ammoMax);
+			(barAmmo.transform.Find("Foreground").gameObject.GetComponent(typeof(UISprite)) as UISprite).fillAmount = ((float)ammoLeft / (float)ammoMax);
 		}
 		SetWeaponIcon(false);
 	}
@@ -388,7 +388,7 @@ public class GUI_WpnButton : MonoBehaviour
 	public virtual void ShowLockedWpnInfo() {
 		UpdateVars();
 		// Expects a Lbl_UnlockWeapon sibling under this button's parent.
-		GameObject lblUnlock = ((Transform)this.transform.parent.Find("Lbl_UnlockWeapon")).gameObject;
+		GameObject lblUnlock = this.transform.parent.Find("Lbl_UnlockWeapon").gameObject;
 		string missionsLeft = (GameObject.Find("MissionManager").GetComponent(typeof(MissionManager)) as MissionManager).MissionsLeftToUnlock(wpn);
 		(lblUnlock.GetComponent(typeof(UILabel)) as UILabel).text = "BUY THIS WEAPON FOR " + PretifyNumber(wpnPrice) + " COINS AFTER COMPLETING " + missionsLeft + " MORE MISSIONS";
 		(lblUnlock.GetComponent(typeof(UIPlayTween)) as UIPlayTween).Play(true);

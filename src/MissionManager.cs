@@ -976,7 +976,7 @@ public class MissionManager : MonoBehaviour
 				}
 			}
 			
-			((UILabel)((UnityEngine.Component)missionObjs[i].transform.Find("Label")).gameObject.GetComponent(typeof(UILabel))).text = missionInfo1;
+			((UILabel)missionObjs[i].transform.Find("Label").gameObject.GetComponent(typeof(UILabel))).text = missionInfo1;
 		}
 		
 		if (newMissions)
@@ -1514,44 +1514,44 @@ public class MissionManager : MonoBehaviour
 			if (!m1_isBoss)
 			{
 				missionIcons[0].color = Color.gray;
-				((UILabel)((UnityEngine.Component)missionObjs[0].transform.Find("Label")).gameObject.GetComponent(typeof(UILabel))).color = Color.gray;
+				((UILabel)missionObjs[0].transform.Find("Label").gameObject.GetComponent(typeof(UILabel))).color = Color.gray;
 			}
 			else
 			{
 				missionIcons[0].color = Color.white;
-				((UILabel)((UnityEngine.Component)missionObjs[0].transform.Find("Label")).gameObject.GetComponent(typeof(UILabel))).color = Color.white;
+				((UILabel)missionObjs[0].transform.Find("Label").gameObject.GetComponent(typeof(UILabel))).color = Color.white;
 			}
 			
 			if (!m2_isBoss)
 			{
 				missionIcons[1].color = Color.gray;
-				((UILabel)((UnityEngine.Component)missionObjs[1].transform.Find("Label")).gameObject.GetComponent(typeof(UILabel))).color = Color.gray;
+				((UILabel)missionObjs[1].transform.Find("Label").gameObject.GetComponent(typeof(UILabel))).color = Color.gray;
 			}
 			else
 			{
 				missionIcons[1].color = Color.white;
-				((UILabel)((UnityEngine.Component)missionObjs[1].transform.Find("Label")).gameObject.GetComponent(typeof(UILabel))).color = Color.white;
+				((UILabel)missionObjs[1].transform.Find("Label").gameObject.GetComponent(typeof(UILabel))).color = Color.white;
 			}
 			
 			if (!m3_isBoss)
 			{
 				missionIcons[2].color = Color.gray;
-				((UILabel)((UnityEngine.Component)missionObjs[2].transform.Find("Label")).gameObject.GetComponent(typeof(UILabel))).color = Color.gray;
+				((UILabel)missionObjs[2].transform.Find("Label").gameObject.GetComponent(typeof(UILabel))).color = Color.gray;
 			}
 			else
 			{
 				missionIcons[2].color = Color.white;
-				((UILabel)((UnityEngine.Component)missionObjs[2].transform.Find("Label")).gameObject.GetComponent(typeof(UILabel))).color = Color.white;
+				((UILabel)missionObjs[2].transform.Find("Label").gameObject.GetComponent(typeof(UILabel))).color = Color.white;
 			}
 		}
 		else
 		{
 			missionIcons[0].color = Color.white;
-			((UILabel)((UnityEngine.Component)missionObjs[0].transform.Find("Label")).gameObject.GetComponent(typeof(UILabel))).color = Color.white;
+			((UILabel)missionObjs[0].transform.Find("Label").gameObject.GetComponent(typeof(UILabel))).color = Color.white;
 			missionIcons[1].color = Color.white;
-			((UILabel)((UnityEngine.Component)missionObjs[1].transform.Find("Label")).gameObject.GetComponent(typeof(UILabel))).color = Color.white;
+			((UILabel)missionObjs[1].transform.Find("Label").gameObject.GetComponent(typeof(UILabel))).color = Color.white;
 			missionIcons[2].color = Color.white;
-			((UILabel)((UnityEngine.Component)missionObjs[2].transform.Find("Label")).gameObject.GetComponent(typeof(UILabel))).color = Color.white;
+			((UILabel)missionObjs[2].transform.Find("Label").gameObject.GetComponent(typeof(UILabel))).color = Color.white;
 		}
 	}
 	
