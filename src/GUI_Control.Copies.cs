@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 public partial class GUI_Control : MonoBehaviour {
-	private IEnumerator RcoreStart()
+	private IEnumerator StartCopy()
 	{
 		nGuiCam = GameObject.Find("NGUI_Camera").camera;
 		gameplay = (Gameplay)gameplayObj.GetComponent(typeof(Gameplay));
@@ -105,7 +105,7 @@ public partial class GUI_Control : MonoBehaviour {
 		if(gameplay.testing) forceFinishButton.SetActive(true);
 	}
 
-	private IEnumerator StartGame2PReqRestart(bool restarting, bool nextRound)
+	private IEnumerator StartTwoPlayerGameCopy(bool restarting, bool nextRound)
 	{
 		// Scene, music and panel setup runs only on the first entry into a duel; restarts and
 		// later rounds skip to resetting the bars.
@@ -189,7 +189,7 @@ public partial class GUI_Control : MonoBehaviour {
 		if(!Gameplay.stopWhiles) gameplay.StartGame();
 	}
 
-	private IEnumerator Clicker_OnClickRestart()
+	private IEnumerator RestartingCoroutineCopy()
 	{
 		if(menuState != 9){
 			// Restarting from any state other than 9 takes back the playthrough count that the
@@ -205,7 +205,7 @@ public partial class GUI_Control : MonoBehaviour {
 		if(gameplay.isBoss) StartBossFight(currentBoss); else if(Gameplay.twoPlayerGame) StartCoroutine(StartTwoPlayerGame(true, false)); else StartGame();
 	}
 
-	private IEnumerator Blink()
+	private IEnumerator DoMinesCountdownCopy()
 	{
 		cannon.placingMines = true;
 		Cannon.canPlaceMines = true;
