@@ -74,31 +74,31 @@ public class Coast : MonoBehaviour {
 					// Stats are only counted for hits the shield absorbs. An enemy type not listed
 					// in the switch still counts toward 7 and 37, but not toward any per-type
 					// slot.
-					MissionManager.stats[7] += 1;
-				    MissionManager.stats[37] += 1;
+					MissionManager.stats[(int)Stat.enemiesDestroyedLocal] += 1;
+				    MissionManager.stats[(int)Stat.destroyedShieldLocal] += 1;
 					
 					
 					// WHAT ENEMY WAS HIT BY SHIELD
 					
 					switch ( otherEnemy.type ) {
 						case "Boat": {
-							MissionManager.stats[17] +=1;
+							MissionManager.stats[(int)Stat.boatsDestroyedLocal] +=1;
 							break;
 						}
 						case "Ship": {
-							MissionManager.stats[18] +=1;
+							MissionManager.stats[(int)Stat.shipsDestroyedLocal] +=1;
 							break;
 						}
 						case "ZigZag": {
-							MissionManager.stats[19] +=1;
+							MissionManager.stats[(int)Stat.zigZagsDestroyedLocal] +=1;
 							break;
 						}
 						case "Destroyer": {
-							MissionManager.stats[20] +=1;
+							MissionManager.stats[(int)Stat.destroyersDestroyedLocal] +=1;
 							break;
 						}
 						case "Submarine": {
-							MissionManager.stats[21] +=1;
+							MissionManager.stats[(int)Stat.submarinesDestroyedLocal] +=1;
 							break;
 						}
 					}

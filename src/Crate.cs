@@ -218,7 +218,7 @@ public class Crate : MonoBehaviour {
 				
 				GUI_Control.coins += coinsEarned;
 				
-				MissionManager.stats[3]+=coinsEarned;
+				MissionManager.stats[(int)Stat.coinsLocal]+=coinsEarned;
 				
 				effects.DisplayCoinEffect(transform.position,coinsEarnedIn,true,GUI_Control.coinMultiplier*GUI_Control.waveCoinsMultiplier,type,"");
 				

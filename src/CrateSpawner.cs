@@ -108,12 +108,12 @@ public class CrateSpawner : MonoBehaviour {
 				randomCrateNumbers.Clear ();
 				
 				
-				// A repair kit crate replaces all other choices once the sum of stats[4] and
+				// A repair kit crate replaces all other choices once the sum of stats[(int)Stat.survivedTotal] and
 				// playTime exceeds the last spawn time by rpKitsSpawnOnEvery * progressDifficulty.
 				// For example, 10 * 1.5 means 15 seconds.
-				if ( MissionManager.stats[4]+GUI_Control.playTime-rpKitsSpawnedLastTime > rpKitsSpawnOnEvery*gameplay.progressDifficulty ) {
+				if ( MissionManager.stats[(int)Stat.survivedTotal]+GUI_Control.playTime-rpKitsSpawnedLastTime > rpKitsSpawnOnEvery*gameplay.progressDifficulty ) {
 					
-					rpKitsSpawnedLastTime = 	MissionManager.stats[4]+GUI_Control.playTime;
+					rpKitsSpawnedLastTime = 	MissionManager.stats[(int)Stat.survivedTotal]+GUI_Control.playTime;
 					
 					SecuredPlayerPrefs.SetFloat("rpKitsSpawnedLastTime",rpKitsSpawnedLastTime);
 					

@@ -431,11 +431,11 @@ public class Enemy : MonoBehaviour
                // Coins (Only for countdown wave, not duel mode)
                if(! gameplay.isBoss && !Gameplay.twoPlayerGame ){
                    // With coinsIn 5, a coin multiplier of 2 and a wave multiplier of 1.5, the kill
-                   // pays 15 coins. The same total is added to stats[3].
+                   // pays 15 coins. The same total is added to stats[(int)Stat.coinsLocal].
                    var victoryCoins = coinsIn*GUI_Control.coinMultiplier*GUI_Control.waveCoinsMultiplier;
                    
                    GUI_Control.coins += victoryCoins;
-                   MissionManager.stats[3] += victoryCoins;
+                   MissionManager.stats[(int)Stat.coinsLocal] += victoryCoins;
                    // Show flying money
                    effects.DisplayCoinEffect(transform.position, coinsIn, true, GUI_Control.coinMultiplier*GUI_Control.waveCoinsMultiplier, "coins", string.Empty);
                }
@@ -445,54 +445,54 @@ public class Enemy : MonoBehaviour
                DestroyEnemy();
                
                /////////////// Missions - Add to stats ///////////////
-               MissionManager.stats[7] ++;
+               MissionManager.stats[(int)Stat.enemiesDestroyedLocal] ++;
                
                switch( type ){
                    case "Boat":
-                       MissionManager.stats[17] ++;
+                       MissionManager.stats[(int)Stat.boatsDestroyedLocal] ++;
                        break;
                    case "Ship":
-                       MissionManager.stats[18] ++;
+                       MissionManager.stats[(int)Stat.shipsDestroyedLocal] ++;
                        break;
                    case "ZigZag":
-                       MissionManager.stats[19] ++;
+                       MissionManager.stats[(int)Stat.zigZagsDestroyedLocal] ++;
                        break;
                    case "Destroyer":
-                       MissionManager.stats[20] ++;
+                       MissionManager.stats[(int)Stat.destroyersDestroyedLocal] ++;
                        break;
                    case "Submarine":
-                       MissionManager.stats[21] ++;
+                       MissionManager.stats[(int)Stat.submarinesDestroyedLocal] ++;
                        break;
                }
                
                switch( byWpn ){
                    case "f":
-                       MissionManager.stats[39] ++;
+                       MissionManager.stats[(int)Stat.destroyedFthrowLocal] ++;
                        break;
                    case "m":
-                       MissionManager.stats[38] ++;
+                       MissionManager.stats[(int)Stat.destroyedMGunLocal] ++;
                        break;
                    case "l":
-                       MissionManager.stats[35] ++;
+                       MissionManager.stats[(int)Stat.destroyedLaserLocal] ++;
                        break;
                    case "Cannon":
-                       MissionManager.stats[34] ++;
+                       MissionManager.stats[(int)Stat.destroyedDefaultLocal] ++;
                        break;
                    case "Cluster Bomb":
-                       MissionManager.stats[36] ++;
+                       MissionManager.stats[(int)Stat.destroyedClusterLocal] ++;
                        break;
                    case "Cluster Shards":
-                       MissionManager.stats[36] ++;
+                       MissionManager.stats[(int)Stat.destroyedClusterLocal] ++;
                        break;
                    case "Splash":
                        break;
                    case "Mine":
                        break;
                    case "Torpedo":
-                       MissionManager.stats[41] ++;
+                       MissionManager.stats[(int)Stat.destroyedTorpedoLocal] ++;
                        break;
                    case "Homing Missile":
-                       MissionManager.stats[40] ++;
+                       MissionManager.stats[(int)Stat.destroyedHomingLocal] ++;
                        break;
                    default:
                        break;

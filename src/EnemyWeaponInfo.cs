@@ -263,17 +263,17 @@ public class EnemyWeaponInfo : MonoBehaviour
 		{
 			if(type == "Airplane")
 			{
-				MissionManager.stats[25]++;
+				MissionManager.stats[(int)Stat.airplanesDestroyedLocal]++;
 				particleManager.PlayParticle("EnemyXplosion", new Vector3(transform.position.x, 3, transform.position.z));
 			}
 			else
 			{
 				if(type == "Torpedo")
-					MissionManager.stats[22]++;
+					MissionManager.stats[(int)Stat.torpedosDestroyedLocal]++;
 				else if(type == "BossBullet")
-					MissionManager.stats[23]++;
+					MissionManager.stats[(int)Stat.bulletsDestroyedLocal]++;
 				else if(type == "Missile")
-					MissionManager.stats[24]++;	
+					MissionManager.stats[(int)Stat.missilesDestroyedLocal]++;	
 				
 				particleManager.PlayParticle("ProjectileHit", new Vector3(transform.position.x, 3, transform.position.z));
 			}

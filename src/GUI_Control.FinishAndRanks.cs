@@ -19,9 +19,9 @@ public partial class GUI_Control : MonoBehaviour
 		}
 		else
 		{
-			// The price grows with stats[1]. For example, with stats[1] = 2 and an increment of 50
+			// The price grows with stats[(int)Stat.missionsFinished]. For example, with stats[(int)Stat.missionsFinished] = 2 and an increment of 50
 			// the price is 6 * (3 * 50) = 900. The int cast truncates any fraction.
-			askingPrice = (int)(6 * ((MissionManager.stats[1] + 1) * missionManager.missionCoinsIncrement));
+			askingPrice = (int)(6 * ((MissionManager.stats[(int)Stat.missionsFinished] + 1) * missionManager.missionCoinsIncrement));
 			// The price stays in askingPrice because SkipMission deducts it later, once the player
 			// confirms.
 			if (coins >= askingPrice)
@@ -295,7 +295,7 @@ public partial class GUI_Control : MonoBehaviour
 		Gameplay.stopWhiles = true;
 		// The run's coins are captured here, before the missions are redefined. ForceFinish later
 		// credits this amount.
-		coinsLocalLastTime = (int)MissionManager.stats[3];
+		coinsLocalLastTime = (int)MissionManager.stats[(int)Stat.coinsLocal];
 		missionManager.DefineMissions();
 		missionManager.CheckMissions();
 		if (!gameplay.isBoss)
@@ -368,10 +368,10 @@ public partial class GUI_Control : MonoBehaviour
 	public virtual void ApplyFinishStats()
 	{
 		numberOfContinues = 0;
-		// stats[5] must be set before it is added into stats[4] below, otherwise the previous
+		// stats[(int)Stat.survivedLocal] must be set before it is added into stats[(int)Stat.survivedTotal] below, otherwise the previous
 		// run's time would be counted.
-		MissionManager.stats[5] = playTime;
-		MissionManager.stats[57] += 1;
+		MissionManager.stats[(int)Stat.survivedLocal] = playTime;
+		MissionManager.stats[(int)Stat.totalPlaythroughs] += 1;
 		if (!gameplay.isBoss)
 		{
 			// The time is shown to one truncated decimal. For example, 12.37 s displays as "12.3".
@@ -384,53 +384,53 @@ public partial class GUI_Control : MonoBehaviour
 		}
 		// Each pair adds a run counter into its lifetime total: 7 into 6, 5 into 4, 17..25 into
 		// 8..16, and 34..41 into 26..33.
-		MissionManager.stats[6] += MissionManager.stats[7];
-		MissionManager.stats[4] += MissionManager.stats[5];
-		MissionManager.stats[8] += MissionManager.stats[17];
-		MissionManager.stats[9] += MissionManager.stats[18];
-		MissionManager.stats[10] += MissionManager.stats[19];
-		MissionManager.stats[11] += MissionManager.stats[20];
-		MissionManager.stats[12] += MissionManager.stats[21];
-		MissionManager.stats[13] += MissionManager.stats[22];
-		MissionManager.stats[14] += MissionManager.stats[23];
-		MissionManager.stats[15] += MissionManager.stats[24];
-		MissionManager.stats[16] += MissionManager.stats[25];
-		MissionManager.stats[26] += MissionManager.stats[34];
-		MissionManager.stats[27] += MissionManager.stats[35];
-		MissionManager.stats[28] += MissionManager.stats[36];
-		MissionManager.stats[29] += MissionManager.stats[37];
-		MissionManager.stats[30] += MissionManager.stats[38];
-		MissionManager.stats[31] += MissionManager.stats[39];
-		MissionManager.stats[32] += MissionManager.stats[40];
-		MissionManager.stats[33] += MissionManager.stats[41];
+		MissionManager.stats[(int)Stat.enemiesDestroyedTotal] += MissionManager.stats[(int)Stat.enemiesDestroyedLocal];
+		MissionManager.stats[(int)Stat.survivedTotal] += MissionManager.stats[(int)Stat.survivedLocal];
+		MissionManager.stats[(int)Stat.boatsDestroyedTotal] += MissionManager.stats[(int)Stat.boatsDestroyedLocal];
+		MissionManager.stats[(int)Stat.shipsDestroyedTotal] += MissionManager.stats[(int)Stat.shipsDestroyedLocal];
+		MissionManager.stats[(int)Stat.zigZagsDestroyedTotal] += MissionManager.stats[(int)Stat.zigZagsDestroyedLocal];
+		MissionManager.stats[(int)Stat.destroyersDestroyedTotal] += MissionManager.stats[(int)Stat.destroyersDestroyedLocal];
+		MissionManager.stats[(int)Stat.submarinesDestroyedTotal] += MissionManager.stats[(int)Stat.submarinesDestroyedLocal];
+		MissionManager.stats[(int)Stat.torpedosDestroyedTotal] += MissionManager.stats[(int)Stat.torpedosDestroyedLocal];
+		MissionManager.stats[(int)Stat.bulletsDestroyedTotal] += MissionManager.stats[(int)Stat.bulletsDestroyedLocal];
+		MissionManager.stats[(int)Stat.missilesDestroyedTotal] += MissionManager.stats[(int)Stat.missilesDestroyedLocal];
+		MissionManager.stats[(int)Stat.airplanesDestroyedTotal] += MissionManager.stats[(int)Stat.airplanesDestroyedLocal];
+		MissionManager.stats[(int)Stat.destroyedDefaultTotal] += MissionManager.stats[(int)Stat.destroyedDefaultLocal];
+		MissionManager.stats[(int)Stat.destroyedLaserTotal] += MissionManager.stats[(int)Stat.destroyedLaserLocal];
+		MissionManager.stats[(int)Stat.destroyedClusterTotal] += MissionManager.stats[(int)Stat.destroyedClusterLocal];
+		MissionManager.stats[(int)Stat.destroyedShieldTotal] += MissionManager.stats[(int)Stat.destroyedShieldLocal];
+		MissionManager.stats[(int)Stat.destroyedMGunTotal] += MissionManager.stats[(int)Stat.destroyedMGunLocal];
+		MissionManager.stats[(int)Stat.destroyedFthrowTotal] += MissionManager.stats[(int)Stat.destroyedFthrowLocal];
+		MissionManager.stats[(int)Stat.destroyedHomingTotal] += MissionManager.stats[(int)Stat.destroyedHomingLocal];
+		MissionManager.stats[(int)Stat.destroyedTorpedoTotal] += MissionManager.stats[(int)Stat.destroyedTorpedoLocal];
 		// A best-run record (45..51) is replaced only when the run value is strictly larger.
-		if (!(MissionManager.stats[5] <= MissionManager.stats[45]))
+		if (!(MissionManager.stats[(int)Stat.survivedLocal] <= MissionManager.stats[(int)Stat.maximumSurvived]))
 		{
-			MissionManager.stats[45] = MissionManager.stats[5];
+			MissionManager.stats[(int)Stat.maximumSurvived] = MissionManager.stats[(int)Stat.survivedLocal];
 		}
-		if (!(MissionManager.stats[7] <= MissionManager.stats[46]))
+		if (!(MissionManager.stats[(int)Stat.enemiesDestroyedLocal] <= MissionManager.stats[(int)Stat.maximumEnemies]))
 		{
-			MissionManager.stats[46] = MissionManager.stats[7];
+			MissionManager.stats[(int)Stat.maximumEnemies] = MissionManager.stats[(int)Stat.enemiesDestroyedLocal];
 		}
-		if (!(MissionManager.stats[17] <= MissionManager.stats[47]))
+		if (!(MissionManager.stats[(int)Stat.boatsDestroyedLocal] <= MissionManager.stats[(int)Stat.maximumBoats]))
 		{
-			MissionManager.stats[47] = MissionManager.stats[17];
+			MissionManager.stats[(int)Stat.maximumBoats] = MissionManager.stats[(int)Stat.boatsDestroyedLocal];
 		}
-		if (!(MissionManager.stats[18] <= MissionManager.stats[48]))
+		if (!(MissionManager.stats[(int)Stat.shipsDestroyedLocal] <= MissionManager.stats[(int)Stat.maximumShips]))
 		{
-			MissionManager.stats[48] = MissionManager.stats[18];
+			MissionManager.stats[(int)Stat.maximumShips] = MissionManager.stats[(int)Stat.shipsDestroyedLocal];
 		}
-		if (!(MissionManager.stats[20] <= MissionManager.stats[49]))
+		if (!(MissionManager.stats[(int)Stat.destroyersDestroyedLocal] <= MissionManager.stats[(int)Stat.maximumDestroyers]))
 		{
-			MissionManager.stats[49] = MissionManager.stats[20];
+			MissionManager.stats[(int)Stat.maximumDestroyers] = MissionManager.stats[(int)Stat.destroyersDestroyedLocal];
 		}
-		if (!(MissionManager.stats[19] <= MissionManager.stats[50]))
+		if (!(MissionManager.stats[(int)Stat.zigZagsDestroyedLocal] <= MissionManager.stats[(int)Stat.maximumZigZags]))
 		{
-			MissionManager.stats[50] = MissionManager.stats[19];
+			MissionManager.stats[(int)Stat.maximumZigZags] = MissionManager.stats[(int)Stat.zigZagsDestroyedLocal];
 		}
-		if (!(MissionManager.stats[21] <= MissionManager.stats[51]))
+		if (!(MissionManager.stats[(int)Stat.submarinesDestroyedLocal] <= MissionManager.stats[(int)Stat.maximumSubmarines]))
 		{
-			MissionManager.stats[51] = MissionManager.stats[21];
+			MissionManager.stats[(int)Stat.maximumSubmarines] = MissionManager.stats[(int)Stat.submarinesDestroyedLocal];
 		}
 		SecuredPlayerPrefs.SetFloat("homingAmmoLeft", WeaponManager.homingAmmoLeft);
 		SecuredPlayerPrefs.SetFloat("clusterAmmoLeft", WeaponManager.clusterAmmoLeft);
@@ -635,7 +635,7 @@ public partial class GUI_Control : MonoBehaviour
 			// Each rank reached also reports the highest wave recorded for the previous rank.
 			// Rookie reports nothing.
 			gameplayObj.SendMessage("ReachedRank", "Elite", SendMessageOptions.DontRequireReceiver);
-			gameplayObj.SendMessage("MaxVeteranWave", MissionManager.stats[55], SendMessageOptions.DontRequireReceiver);
+			gameplayObj.SendMessage("MaxVeteranWave", MissionManager.stats[(int)Stat.maximumWaveReachedVeteran], SendMessageOptions.DontRequireReceiver);
 		}
 		else
 		{
@@ -644,7 +644,7 @@ public partial class GUI_Control : MonoBehaviour
 				rankImage.mainTexture = AtlasManager.rankTextures[2];
 				rankLabel.text = "VETERAN";
 				gameplayObj.SendMessage("ReachedRank", "Veteran", SendMessageOptions.DontRequireReceiver);
-				gameplayObj.SendMessage("MaxFighterWave", MissionManager.stats[54], SendMessageOptions.DontRequireReceiver);
+				gameplayObj.SendMessage("MaxFighterWave", MissionManager.stats[(int)Stat.maximumWaveReachedFighter], SendMessageOptions.DontRequireReceiver);
 			}
 			else
 			{
@@ -653,7 +653,7 @@ public partial class GUI_Control : MonoBehaviour
 					rankImage.mainTexture = AtlasManager.rankTextures[1];
 					rankLabel.text = "FIGHTER";
 					gameplayObj.SendMessage("ReachedRank", "Fighter", SendMessageOptions.DontRequireReceiver);
-					gameplayObj.SendMessage("MaxRookieWave", MissionManager.stats[53], SendMessageOptions.DontRequireReceiver);
+					gameplayObj.SendMessage("MaxRookieWave", MissionManager.stats[(int)Stat.maximumWaveReachedRookie], SendMessageOptions.DontRequireReceiver);
 				}
 				else
 				{

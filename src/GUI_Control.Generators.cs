@@ -753,21 +753,21 @@ public partial class GUI_Control : UnityEngine.MonoBehaviour
                         rankImage.mainTexture = AtlasManager.rankTextures[3];
                         rankLabel.text = "ELITE";
                         gui.gameplayObj.SendMessage("ReachedRank", "Elite", UnityEngine.SendMessageOptions.DontRequireReceiver);
-                        gui.gameplayObj.SendMessage("MaxVeteranWave", MissionManager.stats[55], UnityEngine.SendMessageOptions.DontRequireReceiver);
+                        gui.gameplayObj.SendMessage("MaxVeteranWave", MissionManager.stats[(int)Stat.maximumWaveReachedVeteran], UnityEngine.SendMessageOptions.DontRequireReceiver);
                     }
                     else if (gui.gameplay.progressDifficulty > 2)
                     {
                         rankImage.mainTexture = AtlasManager.rankTextures[2];
                         rankLabel.text = "VETERAN";
                         gui.gameplayObj.SendMessage("ReachedRank", "Veteran", UnityEngine.SendMessageOptions.DontRequireReceiver);
-                        gui.gameplayObj.SendMessage("MaxFighterWave", MissionManager.stats[54], UnityEngine.SendMessageOptions.DontRequireReceiver);
+                        gui.gameplayObj.SendMessage("MaxFighterWave", MissionManager.stats[(int)Stat.maximumWaveReachedFighter], UnityEngine.SendMessageOptions.DontRequireReceiver);
                     }
                     else if (gui.gameplay.progressDifficulty > 1)
                     {
                         rankImage.mainTexture = AtlasManager.rankTextures[1];
                         rankLabel.text = "FIGHTER";
                         gui.gameplayObj.SendMessage("ReachedRank", "Fighter", UnityEngine.SendMessageOptions.DontRequireReceiver);
-                        gui.gameplayObj.SendMessage("MaxRookieWave", MissionManager.stats[53], UnityEngine.SendMessageOptions.DontRequireReceiver);
+                        gui.gameplayObj.SendMessage("MaxRookieWave", MissionManager.stats[(int)Stat.maximumWaveReachedRookie], UnityEngine.SendMessageOptions.DontRequireReceiver);
                     }
                     else
                     {

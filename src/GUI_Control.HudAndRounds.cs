@@ -489,11 +489,11 @@ public partial class GUI_Control : MonoBehaviour
 		// Sets the stats entry that marks the current boss as beaten. Boss numbers other than 1 to
 		// 3 set nothing.
 		if(currentBoss == 1)
-			MissionManager.stats[42] = 1;
+			MissionManager.stats[(int)Stat.destroyedBoss_1_Local] = 1;
 		else if(currentBoss == 2)
-			MissionManager.stats[43] = 1;
+			MissionManager.stats[(int)Stat.destroyedBoss_2_Local] = 1;
 		else if(currentBoss == 3)
-			MissionManager.stats[44] = 1;
+			MissionManager.stats[(int)Stat.destroyedBoss_3_Local] = 1;
 		
 		// The order matters: the game is ended and paused before the finish menu is shown and the
 		// boss logic is left.

@@ -51,17 +51,17 @@ public partial class GUI_Control : MonoBehaviour {
 			rankTex.mainTexture = AtlasManager.rankTextures[3];
 			rankLabel.text = "ELITE";
 			gameplayObj.SendMessage("ReachedRank", "Elite", SendMessageOptions.DontRequireReceiver);
-			gameplayObj.SendMessage("MaxVeteranWave", MissionManager.stats[55], SendMessageOptions.DontRequireReceiver);
+			gameplayObj.SendMessage("MaxVeteranWave", MissionManager.stats[(int)Stat.maximumWaveReachedVeteran], SendMessageOptions.DontRequireReceiver);
 		} else if(gameplay.progressDifficulty > 2) {
 			rankTex.mainTexture = AtlasManager.rankTextures[2];
 			rankLabel.text = "VETERAN";
 			gameplayObj.SendMessage("ReachedRank", "Veteran", SendMessageOptions.DontRequireReceiver);
-			gameplayObj.SendMessage("MaxFighterWave", MissionManager.stats[54], SendMessageOptions.DontRequireReceiver);
+			gameplayObj.SendMessage("MaxFighterWave", MissionManager.stats[(int)Stat.maximumWaveReachedFighter], SendMessageOptions.DontRequireReceiver);
 		} else if(gameplay.progressDifficulty > 1) {
 			rankTex.mainTexture = AtlasManager.rankTextures[1];
 			rankLabel.text = "FIGHTER";
 			gameplayObj.SendMessage("ReachedRank", "Fighter", SendMessageOptions.DontRequireReceiver);
-			gameplayObj.SendMessage("MaxRookieWave", MissionManager.stats[53], SendMessageOptions.DontRequireReceiver);
+			gameplayObj.SendMessage("MaxRookieWave", MissionManager.stats[(int)Stat.maximumWaveReachedRookie], SendMessageOptions.DontRequireReceiver);
 		} else {
 			rankTex.mainTexture = AtlasManager.rankTextures[0];
 			rankLabel.text = "ROOKIE";

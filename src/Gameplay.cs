@@ -348,20 +348,20 @@ public class Gameplay : MonoBehaviour {
 			// Each stat keeps the best wave reached; Mathf.Round absorbs float drift before
 			// comparing. Slots 53 to 56 are kept per progressDifficulty 1 to 4; any other value
 			// records only the overall best.
-			if(!(Mathf.Round(MissionManager.stats[52]) >= wave))
-				MissionManager.stats[52] = wave;
+			if(!(Mathf.Round(MissionManager.stats[(int)Stat.maximumWaveReached]) >= wave))
+				MissionManager.stats[(int)Stat.maximumWaveReached] = wave;
 			if(progressDifficulty == 1){
-				if(!(Mathf.Round(MissionManager.stats[53]) >= wave))
-					MissionManager.stats[53] = wave;
+				if(!(Mathf.Round(MissionManager.stats[(int)Stat.maximumWaveReachedRookie]) >= wave))
+					MissionManager.stats[(int)Stat.maximumWaveReachedRookie] = wave;
 			}else if(progressDifficulty == 2){
-				if(!(Mathf.Round(MissionManager.stats[54]) >= wave))
-					MissionManager.stats[54] = wave;
+				if(!(Mathf.Round(MissionManager.stats[(int)Stat.maximumWaveReachedFighter]) >= wave))
+					MissionManager.stats[(int)Stat.maximumWaveReachedFighter] = wave;
 			}else if(progressDifficulty == 3){
-				if(!(Mathf.Round(MissionManager.stats[55]) >= wave))
-					MissionManager.stats[55] = wave;
+				if(!(Mathf.Round(MissionManager.stats[(int)Stat.maximumWaveReachedVeteran]) >= wave))
+					MissionManager.stats[(int)Stat.maximumWaveReachedVeteran] = wave;
 			}else if(progressDifficulty == 4){
-				if(!(Mathf.Round(MissionManager.stats[56]) >= wave))
-					MissionManager.stats[56] = wave;
+				if(!(Mathf.Round(MissionManager.stats[(int)Stat.maximumWaveReachedElite]) >= wave))
+					MissionManager.stats[(int)Stat.maximumWaveReachedElite] = wave;
 			}
 			
 			// True at most once per block of five waves, because uberWaveWas is synced right

@@ -180,7 +180,7 @@ public class MissionManager : MonoBehaviour
 			missionLabels.Add(((UILabel)oneLabelObj.GetComponent(typeof(UILabel))));
 		}
 		
-		// Creates 61 slots (indices 0..60). The code indexes up to stats[60] for the third boss
+		// Creates 61 slots (indices 0..60). The code indexes up to stats[(int)Stat.destroyedBoss_3_Total] for the third boss
 		// flag, so this count must cover that index. SaveStats and LoadMissions pair slot i with
 		// the i-th name of the Stat enum.
 		for (int statsNo = 0; (statsNo <= 60); statsNo++)
@@ -274,9 +274,9 @@ public class MissionManager : MonoBehaviour
 		{
 			SaveStats();
 			SaveMissions();
-			// stats[0] is the index of the last mission handed out. Weapon unlocks are keyed to
-			// that index, not to the completed count in stats[1].
-			CheckWeaponUnlock(Mathf.RoundToInt(stats[0]));
+			// stats[(int)Stat.lastMission] is the index of the last mission handed out. Weapon unlocks are keyed to
+			// that index, not to the completed count in stats[(int)Stat.missionsFinished].
+			CheckWeaponUnlock(Mathf.RoundToInt(stats[(int)Stat.lastMission]));
 			
 			// The shop info shows only after more than three playthroughs since shopShownLastTime,
 			// and only on menu state 9.
@@ -313,7 +313,7 @@ public class MissionManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Order matters here. Finish every mission (which bumps stats[1]), then update the rank, then
+	/// Order matters here. Finish every mission (which bumps stats[(int)Stat.missionsFinished]), then update the rank, then
 	/// start replacements, then redraw, then animate. Coins are added only at the end, so one total
 	/// is banked and saved.
 	/// </summary>
@@ -331,15 +331,15 @@ public class MissionManager : MonoBehaviour
 		
 		// A rank switch plays only when the completed count crosses a threshold above the current
 		// difficulty. Otherwise the difficulty is still recomputed quietly.
-		if ((((gameplay.progressDifficulty < 2) && (MissionManager.stats[1] >= fighterAt)) || (((gameplay.progressDifficulty < 3) && (MissionManager.stats[1] >= veteranAt)) || ((gameplay.progressDifficulty < 4) && !(MissionManager.stats[1] < eliteAt)))))
+		if ((((gameplay.progressDifficulty < 2) && (MissionManager.stats[(int)Stat.missionsFinished] >= fighterAt)) || (((gameplay.progressDifficulty < 3) && (MissionManager.stats[(int)Stat.missionsFinished] >= veteranAt)) || ((gameplay.progressDifficulty < 4) && !(MissionManager.stats[(int)Stat.missionsFinished] < eliteAt)))))
 		{
-			CheckProgressDifficulty(Mathf.RoundToInt(MissionManager.stats[1]));
+			CheckProgressDifficulty(Mathf.RoundToInt(MissionManager.stats[(int)Stat.missionsFinished]));
 			yield return StartCoroutine(guiControl.RankSwitch());
 			guiControl.SetRankIcons();
 		}
 		else
 		{
-			CheckProgressDifficulty(Mathf.RoundToInt(MissionManager.stats[1]));
+			CheckProgressDifficulty(Mathf.RoundToInt(MissionManager.stats[(int)Stat.missionsFinished]));
 		}
 		
 		foreach (int missionToStart in missionsToChange)
@@ -389,7 +389,7 @@ public class MissionManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// missionToFinish is 1-based. stats[1] goes up before the reward is worked out, so the payout
+	/// missionToFinish is 1-based. stats[(int)Stat.missionsFinished] goes up before the reward is worked out, so the payout
 	/// uses the new completed count. For example, the 5th completion with an increment of 10 pays
 	/// 50 coins.
 	/// </summary>
@@ -397,7 +397,7 @@ public class MissionManager : MonoBehaviour
 	{
 		int missionIndex = missionToFinish - 1;
 		
-		MissionManager.stats[1] = (MissionManager.stats[1] + 1);
+		MissionManager.stats[(int)Stat.missionsFinished] = (MissionManager.stats[(int)Stat.missionsFinished] + 1);
 		float finishingAnimationTime = 0;
 		
 		while ((finishingAnimationTime < 0.5f))
@@ -412,27 +412,27 @@ public class MissionManager : MonoBehaviour
 		TweenScale finishedTween = ((TweenScale)missionFinishedLights[missionIndex].GetComponent(typeof(TweenScale)));
 		finishedTween.PlayForward();
 		SoundManager.PlaySFX(SoundManager.Load("mss_cancel_60"), 1, 1);
-		int coinsGained = (int)((MissionManager.stats[1] * missionCoinsIncrement));
+		int coinsGained = (int)((MissionManager.stats[(int)Stat.missionsFinished] * missionCoinsIncrement));
 		
 		// A boss reward applies only when the finished mission's number equals a boss_N_at. It
 		// also sets that boss's defeated flag in stats[58..60].
 		if ((Mathf.RoundToInt(active_Missions[missionIndex].missionNo) == boss_1_at))
 		{
 			coinsGained += boss_1_reward;
-			MissionManager.stats[58] = 1;
+			MissionManager.stats[(int)Stat.destroyedBoss_1_Total] = 1;
 		}
 		else if ((Mathf.RoundToInt(active_Missions[missionIndex].missionNo) == boss_2_at))
 		{
 			coinsGained += boss_2_reward;
-			MissionManager.stats[59] = 1;
+			MissionManager.stats[(int)Stat.destroyedBoss_2_Total] = 1;
 		}
 		else if ((Mathf.RoundToInt(active_Missions[missionIndex].missionNo) == boss_3_at))
 		{
 			coinsGained += boss_3_reward;
-			MissionManager.stats[60] = 1;
+			MissionManager.stats[(int)Stat.destroyedBoss_3_Total] = 1;
 		}
 		
-		// A skipped mission still counts toward stats[1] and the boss flags, but it pays no coins
+		// A skipped mission still counts toward stats[(int)Stat.missionsFinished] and the boss flags, but it pays no coins
 		// and shows no coin effect.
 		if (!skipping)
 		{
@@ -493,15 +493,15 @@ public class MissionManager : MonoBehaviour
 			((GUI_PnlColliders)guiControl.menuPanels[9].GetComponent(typeof(GUI_PnlColliders))).DisableCollidersAbsolute();
 			((GUI_PnlColliders)guiControl.menuPanels[1].GetComponent(typeof(GUI_PnlColliders))).DisableCollidersAbsolute();
 			yield return StartCoroutine(FinishMission(skipMissionNo, true));
-			if ((((gameplay.progressDifficulty < 2) && (MissionManager.stats[1] >= fighterAt)) || (((gameplay.progressDifficulty < 3) && (MissionManager.stats[1] >= veteranAt)) || ((gameplay.progressDifficulty < 4) && !(MissionManager.stats[1] < eliteAt)))))
+			if ((((gameplay.progressDifficulty < 2) && (MissionManager.stats[(int)Stat.missionsFinished] >= fighterAt)) || (((gameplay.progressDifficulty < 3) && (MissionManager.stats[(int)Stat.missionsFinished] >= veteranAt)) || ((gameplay.progressDifficulty < 4) && !(MissionManager.stats[(int)Stat.missionsFinished] < eliteAt)))))
 			{
-				CheckProgressDifficulty(Mathf.RoundToInt(MissionManager.stats[1]));
+				CheckProgressDifficulty(Mathf.RoundToInt(MissionManager.stats[(int)Stat.missionsFinished]));
 				yield return StartCoroutine(guiControl.RankSwitch());
 				guiControl.SetRankIcons();
 			}
 			else
 			{
-				CheckProgressDifficulty(Mathf.RoundToInt(MissionManager.stats[1]));
+				CheckProgressDifficulty(Mathf.RoundToInt(MissionManager.stats[(int)Stat.missionsFinished]));
 			}
 			
 			StartNewMissions(skipMissionNo);
@@ -521,38 +521,38 @@ public class MissionManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// missionToStart is 1-based. stats[0] moves forward to the next catalogue entry before that
+	/// missionToStart is 1-based. stats[(int)Stat.lastMission] moves forward to the next catalogue entry before that
 	/// entry is read.
 	/// </summary>
 	public virtual void StartNewMissions(int missionToStart)
 	{
-		stats[0] = (stats[0] + 1);
+		stats[(int)Stat.lastMission] = (stats[(int)Stat.lastMission] + 1);
 		newMissions = true;
-		CheckWeaponUnlock(Mathf.RoundToInt(stats[0]));
+		CheckWeaponUnlock(Mathf.RoundToInt(stats[(int)Stat.lastMission]));
 		
-		if ((Mathf.RoundToInt(stats[0]) == boss_1_at))
+		if ((Mathf.RoundToInt(stats[(int)Stat.lastMission]) == boss_1_at))
 		{
 			guiControl.BossMissionStarted(1, true);
 		}
 		
-		if ((Mathf.RoundToInt(stats[0]) == boss_2_at))
+		if ((Mathf.RoundToInt(stats[(int)Stat.lastMission]) == boss_2_at))
 		{
 			guiControl.BossMissionStarted(2, true);
 		}
 		
-		if ((Mathf.RoundToInt(stats[0]) == boss_3_at))
+		if ((Mathf.RoundToInt(stats[(int)Stat.lastMission]) == boss_3_at))
 		{
 			guiControl.BossMissionStarted(3, true);
 		}
 		
-		if (((stats[1] == duelGameUnlockAt) && !guiControl.twoPlayerGameUnlocked))
+		if (((stats[(int)Stat.missionsFinished] == duelGameUnlockAt) && !guiControl.twoPlayerGameUnlocked))
 		{
 			guiControl.Unlock2PGame(true, true);
 		}
 		
-		// When stats[1] reaches the last catalogue index, all three slots are blocked and hidden.
-		// stats[0] is rolled back so it does not point past the catalogue.
-		if ((stats[1] == (MissionReader.allMissionsList.Count - 1)))
+		// When stats[(int)Stat.missionsFinished] reaches the last catalogue index, all three slots are blocked and hidden.
+		// stats[(int)Stat.lastMission] is rolled back so it does not point past the catalogue.
+		if ((stats[(int)Stat.missionsFinished] == (MissionReader.allMissionsList.Count - 1)))
 		{
 			ShowAllMissionsComplete(true);
 			
@@ -562,27 +562,27 @@ public class MissionManager : MonoBehaviour
 				missionObjs[i - 1].SetActive(false);
 			}
 
-			stats[0] = stats[0] - 1;
+			stats[(int)Stat.lastMission] = stats[(int)Stat.lastMission] - 1;
 			gameplay.gameObject.SendMessage("AllMissionsComplete", SendMessageOptions.DontRequireReceiver);
 		}
-		else if (((MissionReader.allMissionsList.Count - 1) < stats[0]))
+		else if (((MissionReader.allMissionsList.Count - 1) < stats[(int)Stat.lastMission]))
 		{
 			missionObjs[missionToStart - 1].SetActive(false);
 			BlockMission(missionToStart);
-			stats[0] = stats[0] - 1;
+			stats[(int)Stat.lastMission] = stats[(int)Stat.lastMission] - 1;
 		}
 		else
 		{
-			int missionIndex = (int)Mathf.Round(MissionReader.allMissionsList[(int)(stats[0])].toWatch);
-			float missionNo = (float)(stats[0]);
-			float goalMin = (float)(MissionReader.allMissionsList[(int)(stats[0])].goalMin);
-			float goalMax = (float)(MissionReader.allMissionsList[(int)(stats[0])].goalMax);
+			int missionIndex = (int)Mathf.Round(MissionReader.allMissionsList[(int)(stats[(int)Stat.lastMission])].toWatch);
+			float missionNo = (float)(stats[(int)Stat.lastMission]);
+			float goalMin = (float)(MissionReader.allMissionsList[(int)(stats[(int)Stat.lastMission])].goalMin);
+			float goalMax = (float)(MissionReader.allMissionsList[(int)(stats[(int)Stat.lastMission])].goalMax);
 			// atStart records the watched stat's current value. Missions based on totals then
 			// measure progress as the gain from this point.
 			float atStart = stats[missionIndex];
-			float toWatch = (float)(MissionReader.allMissionsList[(int)(stats[0])].toWatch);
+			float toWatch = (float)(MissionReader.allMissionsList[(int)(stats[(int)Stat.lastMission])].toWatch);
 			active_Missions[missionToStart - 1] = new MissionData(missionNo, goalMin, goalMax, atStart, toWatch, 0, 0, 0);
-			gameplay.gameObject.SendMessage("StartMission", stats[0], SendMessageOptions.DontRequireReceiver);
+			gameplay.gameObject.SendMessage("StartMission", stats[(int)Stat.lastMission], SendMessageOptions.DontRequireReceiver);
 			UnblockMission(missionToStart);
 		}
 	}
@@ -677,17 +677,17 @@ public class MissionManager : MonoBehaviour
 	{
 		// The "- 3" matches the other countdowns in this class, so messages for bosses and weapons
 		// stay consistent.
-		guiControl.ScheduleShortMessage((((("Complete ") + (MissionManager.boss_1_at - MissionManager.stats[1] - 3)) + (" More Missions To Unlock")) + ("\n")) + ("Boss Fight"));
+		guiControl.ScheduleShortMessage((((("Complete ") + (MissionManager.boss_1_at - MissionManager.stats[(int)Stat.missionsFinished] - 3)) + (" More Missions To Unlock")) + ("\n")) + ("Boss Fight"));
 	}
 	
 	public virtual void ShowBoss2InfoMessage()
 	{
-		guiControl.ScheduleShortMessage((("Complete ") + (MissionManager.boss_2_at - stats[1] - 3)) + (" More Missions To Unlock This Boss Fight"));
+		guiControl.ScheduleShortMessage((("Complete ") + (MissionManager.boss_2_at - stats[(int)Stat.missionsFinished] - 3)) + (" More Missions To Unlock This Boss Fight"));
 	}
 	
 	public virtual void ShowBoss3InfoMessage()
 	{
-		guiControl.ScheduleShortMessage((("Complete ") + (MissionManager.boss_3_at - stats[1] - 3)) + (" More Missions To Unlock This Boss Fight"));
+		guiControl.ScheduleShortMessage((("Complete ") + (MissionManager.boss_3_at - stats[(int)Stat.missionsFinished] - 3)) + (" More Missions To Unlock This Boss Fight"));
 	}
 	
 	public virtual void DefineMissionsInfoText()
@@ -719,41 +719,41 @@ public class MissionManager : MonoBehaviour
 		}
 		else
 		{
-			// Example: nextBossAt 20 with stats[1] at 12 shows "COMPLETE 5 MORE".
-			missionInfoText = (((("... COMPLETE ") + (nextBossAt - stats[1] - 3))) + (" MORE MISSIONS TO UNLOCK NEXT BOSS FIGHT ...     "));
+			// Example: nextBossAt 20 with stats[(int)Stat.missionsFinished] at 12 shows "COMPLETE 5 MORE".
+			missionInfoText = (((("... COMPLETE ") + (nextBossAt - stats[(int)Stat.missionsFinished] - 3))) + (" MORE MISSIONS TO UNLOCK NEXT BOSS FIGHT ...     "));
 		}
 		
-		if ((stats[1] == (MissionReader.allMissionsList.Count - 1)))
+		if ((stats[(int)Stat.missionsFinished] == (MissionReader.allMissionsList.Count - 1)))
 		{
 			missionInfoText += "... ALL MISSIONS COMPLETED ...     ... ALL MISSIONS COMPLETED ...     ";
 		}
-		else if ((stats[1] == 1))
+		else if ((stats[(int)Stat.missionsFinished] == 1))
 		{
-			missionInfoText += (((("... ") + (stats[1])) + (" MISSION COMPLETED ... ")) + ((MissionReader.allMissionsList.Count - 1 - stats[1]))) + (" MORE TO GO ...     ");
+			missionInfoText += (((("... ") + (stats[(int)Stat.missionsFinished])) + (" MISSION COMPLETED ... ")) + ((MissionReader.allMissionsList.Count - 1 - stats[(int)Stat.missionsFinished]))) + (" MORE TO GO ...     ");
 		}
 		else
 		{
-			missionInfoText += (((("... ") + (stats[1])) + (" MISSIONS COMPLETED ... ")) + ((MissionReader.allMissionsList.Count - 1 - stats[1]))) + (" MORE TO GO ...     ");
+			missionInfoText += (((("... ") + (stats[(int)Stat.missionsFinished])) + (" MISSIONS COMPLETED ... ")) + ((MissionReader.allMissionsList.Count - 1 - stats[(int)Stat.missionsFinished]))) + (" MORE TO GO ...     ");
 		}
 		
-		if ((stats[1] != (MissionReader.allMissionsList.Count - 1)))
+		if ((stats[(int)Stat.missionsFinished] != (MissionReader.allMissionsList.Count - 1)))
 		{
-			// This repeats FinishMission's payout: the next completion pays (stats[1] + 1) *
+			// This repeats FinishMission's payout: the next completion pays (stats[(int)Stat.missionsFinished] + 1) *
 			// increment.
-			missionInfoText += (((("... REWARD FOR COMPLETING NEXT MISSION: ") + ((stats[1] + 1) * missionCoinsIncrement))) + (" COINS! ...     "));
+			missionInfoText += (((("... REWARD FOR COMPLETING NEXT MISSION: ") + ((stats[(int)Stat.missionsFinished] + 1) * missionCoinsIncrement))) + (" COINS! ...     "));
 		}
 		
-		if ((guiControl.bossUnlocked == 1) && (stats[58] == 0))
+		if ((guiControl.bossUnlocked == 1) && (stats[(int)Stat.destroyedBoss_1_Total] == 0))
 		{
 			missionInfoText += (((("... REWARD FOR DEFEATING CONTINENTAL DESTROYER BOSS: ") + (BossMissionReward(1)))) + (" COINS! ...     "));
 		}
 		
-		if ((guiControl.bossUnlocked == 2) && (stats[59] == 0))
+		if ((guiControl.bossUnlocked == 2) && (stats[(int)Stat.destroyedBoss_2_Total] == 0))
 		{
 			missionInfoText += (((("... REWARD FOR DEFEATING NUCLEAR SUBMARINE BOSS: ") + (BossMissionReward(2)))) + (" COINS! ...     "));
 		}
 		
-		if ((guiControl.bossUnlocked == 3) && (stats[60] == 0))
+		if ((guiControl.bossUnlocked == 3) && (stats[(int)Stat.destroyedBoss_3_Total] == 0))
 		{
 			missionInfoText += (((("... REWARD FOR DEFEATING AIRCRAFT CARRIER BOSS: ") + (BossMissionReward(3)))) + (" COINS! ...     "));
 		}
@@ -773,15 +773,15 @@ public class MissionManager : MonoBehaviour
 		
 		if ((bossNo == 1))
 		{
-			bossMissionReward = PretifyNumber((int)((boss_1_reward + ((stats[1] + 1) * missionCoinsIncrement))));
+			bossMissionReward = PretifyNumber((int)((boss_1_reward + ((stats[(int)Stat.missionsFinished] + 1) * missionCoinsIncrement))));
 		}
 		else if ((bossNo == 2))
 		{
-			bossMissionReward = PretifyNumber((int)((boss_2_reward + ((stats[1] + 1) * missionCoinsIncrement))));
+			bossMissionReward = PretifyNumber((int)((boss_2_reward + ((stats[(int)Stat.missionsFinished] + 1) * missionCoinsIncrement))));
 		}
 		else if ((bossNo == 3))
 		{
-			bossMissionReward = PretifyNumber((int)((boss_3_reward + ((stats[1] + 1) * missionCoinsIncrement))));
+			bossMissionReward = PretifyNumber((int)((boss_3_reward + ((stats[(int)Stat.missionsFinished] + 1) * missionCoinsIncrement))));
 		}
 		
 		return bossMissionReward;
@@ -825,7 +825,7 @@ public class MissionManager : MonoBehaviour
 				active_Missions[i].localPair = (int)Stat.coinsLocal;
 				// The remaining time adds stored survival to the live playTime of the current
 				// game.
-				toGo = (int)Mathf.Round(active_Missions[i].goalMin - (stats[4] + GUI_Control.playTime - active_Missions[i].atStart));
+				toGo = (int)Mathf.Round(active_Missions[i].goalMin - (stats[(int)Stat.survivedTotal] + GUI_Control.playTime - active_Missions[i].atStart));
 				// The clamp lower bound is 0, so a negative remainder shows as 0.
 				missionInfo1 = ((((("PLAY FOR ") + (active_Missions[i].goalMin))) + (" SECONDS [")) + (Mathf.Clamp(toGo, 0, toGo))) + (" TO GO]");
 			}
@@ -875,7 +875,7 @@ public class MissionManager : MonoBehaviour
 				active_Missions[i].usedIcon = (int)M_Indicators.enemies;
 				active_Missions[i].isTotal = 1;
 				active_Missions[i].localPair = (int)Stat.enemiesDestroyedLocal;
-				toGo = (int)Mathf.Round(active_Missions[i].goalMin - (stats[6] + stats[7] - active_Missions[i].atStart));
+				toGo = (int)Mathf.Round(active_Missions[i].goalMin - (stats[(int)Stat.enemiesDestroyedTotal] + stats[(int)Stat.enemiesDestroyedLocal] - active_Missions[i].atStart));
 				missionInfo1 = ((((("DESTROY ") + (active_Missions[i].goalMin))) + (" ENEMIES [")) + (Mathf.Clamp(toGo, 0, toGo))) + (" TO GO]");
 			}
 			
@@ -1200,7 +1200,7 @@ public class MissionManager : MonoBehaviour
 	{
 		if (missionCoinsLabelObj.activeSelf)
 		{
-			missionCoinsLabel.text = stats[3].ToString();
+			missionCoinsLabel.text = stats[(int)Stat.coinsLocal].ToString();
 		}
 		
 		for (int icon = 0; (icon < displayedMissionInds.Count); icon++)
@@ -1209,9 +1209,9 @@ public class MissionManager : MonoBehaviour
 			{
 				int missionIndex = displayedMissionInds[icon];
 				
-				// Stats 4 and 5 are survival times and show as seconds with one decimal. Example:
-				// playTime 12.37 shows "12.3s".
-				if ((((active_Missions[missionIndex].toWatch == 4)) || ((active_Missions[missionIndex].toWatch == 5))))
+				// The survival times show as seconds with one decimal. Example: playTime 12.37 shows
+				// "12.3s".
+				if ((((active_Missions[missionIndex].toWatch == (int)Stat.survivedTotal)) || ((active_Missions[missionIndex].toWatch == (int)Stat.survivedLocal))))
 				{
 					if ((active_Missions[missionIndex].isTotal == 0))
 					{
@@ -1219,7 +1219,7 @@ public class MissionManager : MonoBehaviour
 					}
 					else
 					{
-						float playTimeDisplay = (GUI_Control.playTime + stats[5]);
+						float playTimeDisplay = (GUI_Control.playTime + stats[(int)Stat.survivedLocal]);
 						missionLabels[icon].text = ((((Mathf.FloorToInt(playTimeDisplay)) + (".")) + (Mathf.FloorToInt(playTimeDisplay * 10 - Mathf.FloorToInt(playTimeDisplay) * 10)))) + ("s");
 					}
 				}
@@ -1291,32 +1291,32 @@ public class MissionManager : MonoBehaviour
 			}
 		}
 		
-		CheckProgressDifficulty(Mathf.RoundToInt(stats[1]));
+		CheckProgressDifficulty(Mathf.RoundToInt(stats[(int)Stat.missionsFinished]));
 		
 		// This runs only on a first run flagged by GUI_Control.V1051FirstTime. Bosses already
 		// beaten get their level key written, with 2 used when no level is stored.
 		if (GUI_Control.V1051FirstTime)
 		{
-			if ((stats[58] == 1))
+			if ((stats[(int)Stat.destroyedBoss_1_Total] == 1))
 			{
 				int level = SecuredPlayerPrefs.GetInt("boss1level", 2);
 				SecuredPlayerPrefs.SetInt("boss1level", level);
 			}
 			
-			if ((stats[59] == 1))
+			if ((stats[(int)Stat.destroyedBoss_2_Total] == 1))
 			{
 				int level = SecuredPlayerPrefs.GetInt("boss2level", 2);
 				SecuredPlayerPrefs.SetInt("boss2level", level);
 			}
 			
-			if ((stats[60] == 1))
+			if ((stats[(int)Stat.destroyedBoss_3_Total] == 1))
 			{
 				int level = SecuredPlayerPrefs.GetInt("boss3level", 2);
 				SecuredPlayerPrefs.SetInt("boss3level", level);
 			}
 		}
 		
-		if ((MissionManager.stats[1] < (MissionReader.allMissionsList.Count - 1)))
+		if ((MissionManager.stats[(int)Stat.missionsFinished] < (MissionReader.allMissionsList.Count - 1)))
 		{
 			float missionNo;
 			float goalMin;
@@ -1327,7 +1327,7 @@ public class MissionManager : MonoBehaviour
 			float usedIcon;
 			
 			// A saved slot is restored only if it exists and is not blocked. Otherwise a fresh
-			// mission is started, which advances stats[0].
+			// mission is started, which advances stats[(int)Stat.lastMission].
 			if ((SecuredPlayerPrefs.HasKey("mission_1_goalMin") && !SecuredPlayerPrefs.GetBool("mission_1_blocked", false)))
 			{
 				missionNo = SecuredPlayerPrefs.GetFloat("mission_1_No", 0);
@@ -1386,7 +1386,7 @@ public class MissionManager : MonoBehaviour
 		
 		// Passes false, false, so the unlock from a loaded save happens without the fanfare that
 		// StartNewMissions gives.
-		if (((stats[1] >= duelGameUnlockAt) && !guiControl.twoPlayerGameUnlocked))
+		if (((stats[(int)Stat.missionsFinished] >= duelGameUnlockAt) && !guiControl.twoPlayerGameUnlocked))
 		{
 			guiControl.Unlock2PGame(false, false);
 		}
@@ -1478,32 +1478,32 @@ public class MissionManager : MonoBehaviour
 	public virtual void ResetLocalStats()
 	{
 		GUI_Control.playTime = 0;
-		MissionManager.stats[5] = 0;
-		MissionManager.stats[3] = 0;
-		MissionManager.stats[7] = 0;
-		MissionManager.stats[17] = 0;
-		MissionManager.stats[18] = 0;
-		MissionManager.stats[19] = 0;
-		MissionManager.stats[20] = 0;
-		MissionManager.stats[21] = 0;
-		MissionManager.stats[22] = 0;
-		MissionManager.stats[23] = 0;
-		MissionManager.stats[24] = 0;
-		MissionManager.stats[25] = 0;
-		MissionManager.stats[34] = 0;
-		MissionManager.stats[35] = 0;
-		MissionManager.stats[36] = 0;
-		MissionManager.stats[37] = 0;
-		MissionManager.stats[38] = 0;
-		MissionManager.stats[39] = 0;
-		MissionManager.stats[40] = 0;
-		MissionManager.stats[41] = 0;
+		MissionManager.stats[(int)Stat.survivedLocal] = 0;
+		MissionManager.stats[(int)Stat.coinsLocal] = 0;
+		MissionManager.stats[(int)Stat.enemiesDestroyedLocal] = 0;
+		MissionManager.stats[(int)Stat.boatsDestroyedLocal] = 0;
+		MissionManager.stats[(int)Stat.shipsDestroyedLocal] = 0;
+		MissionManager.stats[(int)Stat.zigZagsDestroyedLocal] = 0;
+		MissionManager.stats[(int)Stat.destroyersDestroyedLocal] = 0;
+		MissionManager.stats[(int)Stat.submarinesDestroyedLocal] = 0;
+		MissionManager.stats[(int)Stat.torpedosDestroyedLocal] = 0;
+		MissionManager.stats[(int)Stat.bulletsDestroyedLocal] = 0;
+		MissionManager.stats[(int)Stat.missilesDestroyedLocal] = 0;
+		MissionManager.stats[(int)Stat.airplanesDestroyedLocal] = 0;
+		MissionManager.stats[(int)Stat.destroyedDefaultLocal] = 0;
+		MissionManager.stats[(int)Stat.destroyedLaserLocal] = 0;
+		MissionManager.stats[(int)Stat.destroyedClusterLocal] = 0;
+		MissionManager.stats[(int)Stat.destroyedShieldLocal] = 0;
+		MissionManager.stats[(int)Stat.destroyedMGunLocal] = 0;
+		MissionManager.stats[(int)Stat.destroyedFthrowLocal] = 0;
+		MissionManager.stats[(int)Stat.destroyedHomingLocal] = 0;
+		MissionManager.stats[(int)Stat.destroyedTorpedoLocal] = 0;
 		
 		if (!gameplay.isBoss)
 		{
-			MissionManager.stats[42] = 0;
-			MissionManager.stats[43] = 0;
-			MissionManager.stats[44] = 0;
+			MissionManager.stats[(int)Stat.destroyedBoss_1_Local] = 0;
+			MissionManager.stats[(int)Stat.destroyedBoss_2_Local] = 0;
+			MissionManager.stats[(int)Stat.destroyedBoss_3_Local] = 0;
 		}
 	}
 	
@@ -1666,7 +1666,7 @@ public class MissionManager : MonoBehaviour
 
 		// Uses the same "- 3" offset as the boss countdowns and is clamped to 0..1000. An unknown
 		// name counts against 0, so it gives "0".
-		return Mathf.Clamp(missionToGo - stats[1] - 3, 0, 1000).ToString();
+		return Mathf.Clamp(missionToGo - stats[(int)Stat.missionsFinished] - 3, 0, 1000).ToString();
 	}
 	
 	public virtual string GetGoalTypeName(int missionIndex)

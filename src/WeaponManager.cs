@@ -907,7 +907,7 @@ public void UnlockWeapon(string boughtWeapon)
         wpnSelector = homingSelectorCollider;
         // SendMessage with DontRequireReceiver does not fail when "_GamePlay" has no handler.
         // GameObject.Find still returns null if that object is missing from the scene.
-        GameObject.Find("_GamePlay").SendMessage("BoughtHoming", MissionManager.stats[1], SendMessageOptions.DontRequireReceiver);
+        GameObject.Find("_GamePlay").SendMessage("BoughtHoming", MissionManager.stats[(int)Stat.missionsFinished], SendMessageOptions.DontRequireReceiver);
         break;
     case "Cluster Bomb":
         casetBought = true;
@@ -915,7 +915,7 @@ public void UnlockWeapon(string boughtWeapon)
         ColorUnequipped(casetButton);
         ColorUnequipped(casetButtonAtFinish);
         wpnSelector = casetSelectorCollider;
-        GameObject.Find("_GamePlay").SendMessage("BoughtCluster", MissionManager.stats[1], SendMessageOptions.DontRequireReceiver);
+        GameObject.Find("_GamePlay").SendMessage("BoughtCluster", MissionManager.stats[(int)Stat.missionsFinished], SendMessageOptions.DontRequireReceiver);
         break;
     case "Splash":
         splashBought = true;
@@ -927,7 +927,7 @@ public void UnlockWeapon(string boughtWeapon)
         ColorUnequipped(torpedoButton);
         ColorUnequipped(torpedoButtonAtFinish);
         wpnSelector = torpedoSelectorCollider;
-        GameObject.Find("_GamePlay").SendMessage("BoughtTorpedo", MissionManager.stats[1], SendMessageOptions.DontRequireReceiver);
+        GameObject.Find("_GamePlay").SendMessage("BoughtTorpedo", MissionManager.stats[(int)Stat.missionsFinished], SendMessageOptions.DontRequireReceiver);
         break;
     case "Machine Gun":
         machineGunBought = true;
@@ -935,7 +935,7 @@ public void UnlockWeapon(string boughtWeapon)
         ColorUnequipped(machineGunButton);
         ColorUnequipped(machineGunButtonAtFinish);
         wpnSelector = mchnGunSelectorCollider;
-        GameObject.Find("_GamePlay").SendMessage("BoughtMGun", MissionManager.stats[1], SendMessageOptions.DontRequireReceiver);
+        GameObject.Find("_GamePlay").SendMessage("BoughtMGun", MissionManager.stats[(int)Stat.missionsFinished], SendMessageOptions.DontRequireReceiver);
         break;
     case "Shield":
         shieldBought = true;
@@ -943,7 +943,7 @@ public void UnlockWeapon(string boughtWeapon)
         ColorUnequipped(shieldButton);
         ColorUnequipped(shieldButtonAtFinish);
         wpnSelector = shieldSelectorCollider;
-        GameObject.Find("_GamePlay").SendMessage("BoughtShield", MissionManager.stats[1], SendMessageOptions.DontRequireReceiver);
+        GameObject.Find("_GamePlay").SendMessage("BoughtShield", MissionManager.stats[(int)Stat.missionsFinished], SendMessageOptions.DontRequireReceiver);
         break;
     case "Flamethrower":
         flamethrowerBought = true;
@@ -951,7 +951,7 @@ public void UnlockWeapon(string boughtWeapon)
         ColorUnequipped(flamethrowerButton);
         ColorUnequipped(flamethrowerButtonAtFinish);
         wpnSelector = flamethrowerSelectorCollider;
-        GameObject.Find("_GamePlay").SendMessage("BoughtFthrower", MissionManager.stats[1], SendMessageOptions.DontRequireReceiver);
+        GameObject.Find("_GamePlay").SendMessage("BoughtFthrower", MissionManager.stats[(int)Stat.missionsFinished], SendMessageOptions.DontRequireReceiver);
         break;
     case "Laser":
         laserBought = true;
@@ -959,7 +959,7 @@ public void UnlockWeapon(string boughtWeapon)
         ColorUnequipped(laserButton);
         ColorUnequipped(laserButtonAtFinish);
         wpnSelector = laserSelectorCollider;
-        GameObject.Find("_GamePlay").SendMessage("BoughtLaser", MissionManager.stats[1], SendMessageOptions.DontRequireReceiver);
+        GameObject.Find("_GamePlay").SendMessage("BoughtLaser", MissionManager.stats[(int)Stat.missionsFinished], SendMessageOptions.DontRequireReceiver);
         break;
     default:
         break;
