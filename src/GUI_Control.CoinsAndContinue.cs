@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 public partial class GUI_Control : MonoBehaviour
@@ -18,18 +16,18 @@ public partial class GUI_Control : MonoBehaviour
 		if ( levelTemp > 1 )
 		{
 			levelInfoBoss_1.SetActive(true);
-			((UILabel)this.levelInfoBoss_1.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = RuntimeServices.op_Addition("Level ", levelTemp);
+			((UILabel)this.levelInfoBoss_1.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = "Level " + levelTemp;
 			// The reward grows by one increment per level above 2, capped at 2,000,000 extra. At
 			// level 2 the extra is 0; at level 5 it is 3 increments. A negative increment clamps
 			// to 0.
 			reward = this.missionManager.boss_1_levelReward + Mathf.Clamp(this.missionManager.boss_1_levelIncrement * (levelTemp-2), 0, 2000000);
-			((UILabel)this.levelInfoBoss_1.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = RuntimeServices.op_Addition("+", this.PretifyNumber(reward));
+			((UILabel)this.levelInfoBoss_1.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = "+" + this.PretifyNumber(reward);
 		}
 		else
 		{
 			levelInfoBoss_1.SetActive(true);
-			((UILabel)this.levelInfoBoss_1.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = RuntimeServices.op_Addition("Level ", levelTemp);
-			((UILabel)this.levelInfoBoss_1.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = RuntimeServices.op_Addition("+", this.missionManager.BossMissionReward(1));
+			((UILabel)this.levelInfoBoss_1.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = "Level " + levelTemp;
+			((UILabel)this.levelInfoBoss_1.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = "+" + this.missionManager.BossMissionReward(1);
 		}
 		
 		levelTemp = SecuredPlayerPrefs.GetInt("boss2level", 1);
@@ -37,15 +35,15 @@ public partial class GUI_Control : MonoBehaviour
 		if ( levelTemp > 1 )
 		{
 			levelInfoBoss_2.SetActive(true);
-			((UILabel)this.levelInfoBoss_2.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = RuntimeServices.op_Addition("Level ", levelTemp);
+			((UILabel)this.levelInfoBoss_2.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = "Level " + levelTemp;
 			reward = this.missionManager.boss_2_levelReward + Mathf.Clamp(this.missionManager.boss_2_levelIncrement * (levelTemp-2), 0, 2000000);
-			((UILabel)this.levelInfoBoss_2.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = RuntimeServices.op_Addition("+", this.PretifyNumber(reward));
+			((UILabel)this.levelInfoBoss_2.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = "+" + this.PretifyNumber(reward);
 		}
 		else
 		{
 			levelInfoBoss_2.SetActive(true);
-			((UILabel)this.levelInfoBoss_2.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = RuntimeServices.op_Addition("Level ", levelTemp);
-			((UILabel)this.levelInfoBoss_2.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = RuntimeServices.op_Addition("+", this.missionManager.BossMissionReward(2));
+			((UILabel)this.levelInfoBoss_2.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = "Level " + levelTemp;
+			((UILabel)this.levelInfoBoss_2.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = "+" + this.missionManager.BossMissionReward(2);
 		}
 		
 		levelTemp = SecuredPlayerPrefs.GetInt("boss3level", 1);
@@ -53,15 +51,15 @@ public partial class GUI_Control : MonoBehaviour
 		if ( levelTemp > 1 )
 		{
 			levelInfoBoss_3.SetActive(true);
-			((UILabel)this.levelInfoBoss_3.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = RuntimeServices.op_Addition("Level ", levelTemp);
+			((UILabel)this.levelInfoBoss_3.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = "Level " + levelTemp;
 			reward = this.missionManager.boss_3_levelReward + Mathf.Clamp(this.missionManager.boss_3_levelIncrement * (levelTemp-2), 0, 2000000);
-			((UILabel)this.levelInfoBoss_3.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = RuntimeServices.op_Addition("+", this.PretifyNumber(reward));
+			((UILabel)this.levelInfoBoss_3.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = "+" + this.PretifyNumber(reward);
 		}
 		else
 		{
 			levelInfoBoss_3.SetActive(true);
-			((UILabel)this.levelInfoBoss_3.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = RuntimeServices.op_Addition("Level ", levelTemp);
-			((UILabel)this.levelInfoBoss_3.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = RuntimeServices.op_Addition("+", this.missionManager.BossMissionReward(3));
+			((UILabel)this.levelInfoBoss_3.transform.Find("BkgndLevel/Label").gameObject.GetComponent(typeof(UILabel))).text = "Level " + levelTemp;
+			((UILabel)this.levelInfoBoss_3.transform.Find("BkgndReward/Label").gameObject.GetComponent(typeof(UILabel))).text = "+" + this.missionManager.BossMissionReward(3);
 		}
 		
 		// Waits one frame so the labels have taken their new text before their widths are read.
@@ -207,7 +205,7 @@ public partial class GUI_Control : MonoBehaviour
 	{
 		GUI_Control.coins += coinIncrease;
 		this.SetCoinsNo();
-		this.ScheduleShortMessage( (string)(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Enjoy Your Prize", "\n"), coinIncrease.ToString()), " Coins!")) );
+		this.ScheduleShortMessage( "Enjoy Your Prize" + "\n" + coinIncrease.ToString() + " Coins!" );
 		SecuredPlayerPrefs.Save();
 	}
 
@@ -219,7 +217,7 @@ public partial class GUI_Control : MonoBehaviour
 		GUI_Control.coins += coinIncrease;
 		this.SetCoinsNo();
 		
-		this.ScheduleShortMessage( (string)(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.PretifyNumber(coinIncrease), " Coins Gained."), "\n"), "Thank You!")) );
+		this.ScheduleShortMessage( this.PretifyNumber(coinIncrease) + " Coins Gained." + "\n" + "Thank You!" );
 		GUI_Control.adsActive = false;
 		SecuredPlayerPrefs.SetBool("adsActive", false);
 		SecuredPlayerPrefs.Save();
@@ -230,7 +228,7 @@ public partial class GUI_Control : MonoBehaviour
 		GUI_Control.repairKits += rpkitsIncrease;
 		this.SetKitsNo();
 		
-		this.ScheduleShortMessage( (string)(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.PretifyNumber(rpkitsIncrease), " Repair-Kits Gained."), "\n"), "Thank You!")) );
+		this.ScheduleShortMessage( this.PretifyNumber(rpkitsIncrease) + " Repair-Kits Gained." + "\n" + "Thank You!" );
 		GUI_Control.adsActive = false;
 		SecuredPlayerPrefs.SetBool("adsActive", false);
 		SecuredPlayerPrefs.Save();
@@ -243,8 +241,8 @@ public partial class GUI_Control : MonoBehaviour
 		SecuredPlayerPrefs.Save();
 		// Picks the singular or plural wording for the kit count.
 		if ( rpkitsIncrease == 1 )
-		this.ScheduleShortMessage( (string)(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Enjoy Your Prize", "\n"), rpkitsIncrease.ToString()), " Repair-Kit!")) ); else
-		this.ScheduleShortMessage( (string)(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Enjoy Your Prize", "\n"), rpkitsIncrease.ToString()), " Repair-Kits!")) );
+		this.ScheduleShortMessage( "Enjoy Your Prize" + "\n" + rpkitsIncrease.ToString() + " Repair-Kit!" ); else
+		this.ScheduleShortMessage( "Enjoy Your Prize" + "\n" + rpkitsIncrease.ToString() + " Repair-Kits!" );
 	}
 
 	public virtual void SetCoinsNo()
@@ -312,7 +310,7 @@ public partial class GUI_Control : MonoBehaviour
 
 	public virtual void SetKitsNo()
 	{
-		this.repairLabel.text = (string)(GUI_Control.repairKits.ToString());
+		this.repairLabel.text = GUI_Control.repairKits.ToString();
 		
 		if ( repairLabelObj.activeInHierarchy )
 		((UIPlayTween)this.repairLabelObj.GetComponent(typeof(UIPlayTween))).Play(true);
@@ -322,14 +320,14 @@ public partial class GUI_Control : MonoBehaviour
 
 	public virtual void RestoreFailed()
 	{
-		this.ScheduleShortMessage( (string)(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Oops! Something Went Wrong.", "\n"), "Restore Failed.")) );
+		this.ScheduleShortMessage( "Oops! Something Went Wrong." + "\n" + "Restore Failed." );
 	}
 
 	public virtual void PurchasedCoinDoubler()
 	{
 		SecuredPlayerPrefs.SetInt("coinMultiplier", 2);
 		GUI_Control.coinMultiplier = 2;
-		this.ScheduleShortMessage( (string)(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Coin Doubler Activated.", "\n"), "Thank You!")) );
+		this.ScheduleShortMessage( "Coin Doubler Activated." + "\n" + "Thank You!" );
 		GUI_Control.adsActive = false;
 		SecuredPlayerPrefs.SetBool("adsActive", false);
 		SecuredPlayerPrefs.Save();
@@ -419,7 +417,7 @@ public partial class GUI_Control : MonoBehaviour
 		SecuredPlayerPrefs.SetBool("twoPlayerGameUnlocked", true);
 		this.twoPlayerGameUnlocked = true;
 		this.HideDuelInfoDisplay();
-		this.ScheduleShortMessage( (string)(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Two Player Game Unlocked.", "\n"), "Thank You!")) );
+		this.ScheduleShortMessage( "Two Player Game Unlocked." + "\n" + "Thank You!" );
 		GUI_Control.adsActive = false;
 		SecuredPlayerPrefs.SetBool("adsActive", false);
 		SecuredPlayerPrefs.Save();
@@ -442,7 +440,7 @@ public partial class GUI_Control : MonoBehaviour
 
 	public virtual void PurchaseFailed()
 	{
-		this.ScheduleShortMessage( (string)(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Oops, Purchase Failed.", "\n"), "Check Your Internet Connection")) );
+		this.ScheduleShortMessage( "Oops, Purchase Failed." + "\n" + "Check Your Internet Connection" );
 	}
 
 	/// <summary>
@@ -596,7 +594,7 @@ public partial class GUI_Control : MonoBehaviour
 			((GUI_PnlColliders)this.menuPanels[10].GetComponent(typeof(GUI_PnlColliders))).DisableColliders();
 			((UIPlayTween)this.menuPanels[10].GetComponent(typeof(UIPlayTween))).Play(true);
 			
-			((UILabel)this.rusrElements[0].GetComponent(typeof(UILabel))).text = (string)(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Upgrade ", wpn), "\n"), "For "), this.PretifyNumber(this.askingPrice)), " Coins?"));
+			((UILabel)this.rusrElements[0].GetComponent(typeof(UILabel))).text = "Upgrade " + wpn + "\n" + "For " + this.PretifyNumber(this.askingPrice) + " Coins?";
 			((GUI_RUSR_Yes)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).command = "BuyWeaponUpgrade";
 			((GUI_RUSR_Yes)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).previousPanel = null;
 			((GUI_RUSR_Yes)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).nextPanel = null;
@@ -617,7 +615,7 @@ public partial class GUI_Control : MonoBehaviour
 			((GUI_PnlColliders)this.menuPanels[10].GetComponent(typeof(GUI_PnlColliders))).DisableColliders();
 			((UIPlayTween)this.menuPanels[10].GetComponent(typeof(UIPlayTween))).Play(true);
 			
-			((UILabel)this.rusrElements[0].GetComponent(typeof(UILabel))).text = (string)(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Not Enough Coins!", "\n"), this.PretifyNumber(this.askingPrice)), " needed."), "\n"), "Get More Coins?"));
+			((UILabel)this.rusrElements[0].GetComponent(typeof(UILabel))).text = "Not Enough Coins!" + "\n" + this.PretifyNumber(this.askingPrice) + " needed." + "\n" + "Get More Coins?";
 			((GUI_RUSR_Yes)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).command = "GoToGetCoinsMenu";
 			((GUI_RUSR_Yes)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).previousPanel = menuPanels[14];
 			((GUI_RUSR_Yes)rusrElements[1].GetComponent(typeof(GUI_RUSR_Yes))).nextPanel = menuPanels[4];

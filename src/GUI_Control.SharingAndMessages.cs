@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Boo.Lang.Runtime;
 using System.Collections.Generic;
 
 public partial class GUI_Control : MonoBehaviour
