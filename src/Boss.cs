@@ -329,7 +329,7 @@ public class Boss : MonoBehaviour {
 				tmpEnemy = enemySpawner.allEnemyScripts[tmp];
 				break;
 			}
-			if ((bool)enemyShip) {
+			if (enemyShip) {
 				enemyShip.SetActive(true);
 				enemyShip.transform.position = shipPos;
 			}

@@ -19,7 +19,7 @@ public class GUI_AndroidBack : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void GoBack()
     {
-        if (this.escapeActive && (bool)this.collider && this.collider.enabled)
+        if (this.escapeActive && this.collider && this.collider.enabled)
         {
             this.gameObject.SendMessage("OnClick");
         }

@@ -539,7 +539,7 @@ public partial class GUI_Control : MonoBehaviour
 		}
 		// GameObject.Find only returns active objects, so a seeker that is already inactive is
 		// left alone.
-		if ((bool)GameObject.Find("LockOnSeeker"))
+		if (GameObject.Find("LockOnSeeker"))
 		{
 			GameObject.Find("LockOnSeeker").SetActive(false);
 		}

@@ -247,7 +247,7 @@ public partial class GUI_Control : MonoBehaviour
 		List<GUI_PnlColliders> list = new List<GUI_PnlColliders>();
 		// Most menu states block only their own panel; states 1, 9, 50 and 51 are excluded here
 		// because they span several panels and get their own branches below.
-		if (menuState != 1 && menuState != 9 && menuState != 50 && menuState != 51 && (bool)menuPanels[menuState] && (bool)(GUI_PnlColliders)menuPanels[menuState].GetComponent(typeof(GUI_PnlColliders)))
+		if (menuState != 1 && menuState != 9 && menuState != 50 && menuState != 51 && menuPanels[menuState] && (GUI_PnlColliders)menuPanels[menuState].GetComponent(typeof(GUI_PnlColliders)))
 		{
 			((GUI_PnlColliders)menuPanels[menuState].GetComponent(typeof(GUI_PnlColliders))).DisableCollidersAbsolute();
 			list.Add((GUI_PnlColliders)menuPanels[menuState].GetComponent(typeof(GUI_PnlColliders)));
@@ -418,7 +418,7 @@ public partial class GUI_Control : MonoBehaviour
 			SoundManager.PlaySFXLoop(spawnerObj, SoundManager.Load("Boat_engine"), true, 0.5f, 1f);
 		}
 		GameObject gameObject = GameObject.Find("LockOnSeeker");
-		if ((bool)gameObject && gameObject.activeSelf)
+		if (gameObject && gameObject.activeSelf)
 		{
 			SoundManager.PlaySFXLoop(gameObject, SoundManager.Load("Radar_Scanning_Noise"), true, 0.8f, 1f);
 		}
