@@ -323,10 +323,9 @@ public class Boss : MonoBehaviour {
 		int newShipTypeNo  = tmpEnemy.shipTypeNo;
 		Vector3 shipPos  = new Vector3(boatSpawner.position.x, 2, boatSpawner.position.z);
 		if (enemySpawner.allEnemyScripts.Count > 0) {
-			System.Int32 tmp  = 0;
-			for (; tmp < enemySpawner.allEnemyScripts.Count; tmp++) if (enemySpawner.allEnemyScripts[tmp].destroyed && enemySpawner.allEnemyScripts[tmp].shipTypeNo == newShipTypeNo) {
-				enemyShip = enemySpawner.allEnemies[tmp];
-				tmpEnemy = enemySpawner.allEnemyScripts[tmp];
+			for (int i = 0; i < enemySpawner.allEnemyScripts.Count; i++) if (enemySpawner.allEnemyScripts[i].destroyed && enemySpawner.allEnemyScripts[i].shipTypeNo == newShipTypeNo) {
+				enemyShip = enemySpawner.allEnemies[i];
+				tmpEnemy = enemySpawner.allEnemyScripts[i];
 				break;
 			}
 			if (enemyShip) {

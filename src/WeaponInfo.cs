@@ -30,11 +30,7 @@ public class WeaponInfo : MonoBehaviour {
 	/// </summary>
 	public void Awake() {
 		//bit shifting layermask
-		int layerMask1 = 1 << 16;
-		int layerMask2 = 1 << 9;
-		int layerMask3 = 1 << 17;
-		int layerMask4 = 1 << 18;
-		layerMask = layerMask1 | layerMask2 | layerMask3 | layerMask4;
+		layerMask = 1 << 16 | 1 << 9 | 1 << 17 | 1 << 18;
 		
 		usedSpeed = speed;
 		enemyHitByColl = null;

@@ -842,11 +842,11 @@ public void UpdateTicks(GameObject[] ticks, int toLevel)
     // Ticks are coloured by their position in the array, counting from 1. For example, at level 2
     // with 4 ticks, the first 2 get the equipped colour and the last 2 get the bought colour. A
     // level above the tick count lights every tick.
-    int temp = 0;
+    int tickNo = 0;
     foreach(GameObject tick in ticks)
     {
-        temp++;
-        if(temp <= toLevel)
+        tickNo++;
+        if(tickNo <= toLevel)
             tick.GetComponent<UIWidget>().color = equippedButtonColor;
         else
             tick.GetComponent<UIWidget>().color = boughtButtonColor;
