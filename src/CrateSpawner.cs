@@ -108,7 +108,7 @@ public class CrateSpawner : MonoBehaviour {
 				randomCrateNumbers.Clear ();
 				
 				
-				// A repair kit crate replaces all other choices once the sum of stats[(int)Stat.survivedTotal] and
+				// A repair kit crate replaces all other choices once the sum of Stat.survivedTotal and
 				// playTime exceeds the last spawn time by rpKitsSpawnOnEvery * progressDifficulty.
 				// For example, 10 * 1.5 means 15 seconds.
 				if ( MissionManager.stats[(int)Stat.survivedTotal]+GUI_Control.playTime-rpKitsSpawnedLastTime > rpKitsSpawnOnEvery*gameplay.progressDifficulty ) {

@@ -431,7 +431,7 @@ public class Enemy : MonoBehaviour
                // Coins (Only for countdown wave, not duel mode)
                if(! gameplay.isBoss && !Gameplay.twoPlayerGame ){
                    // With coinsIn 5, a coin multiplier of 2 and a wave multiplier of 1.5, the kill
-                   // pays 15 coins. The same total is added to stats[(int)Stat.coinsLocal].
+                   // pays 15 coins. The same total is added to Stat.coinsLocal.
                    var victoryCoins = coinsIn*GUI_Control.coinMultiplier*GUI_Control.waveCoinsMultiplier;
                    
                    GUI_Control.coins += victoryCoins;

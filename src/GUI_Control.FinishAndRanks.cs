@@ -19,8 +19,8 @@ public partial class GUI_Control : MonoBehaviour
 		}
 		else
 		{
-			// The price grows with stats[(int)Stat.missionsFinished]. For example, with stats[(int)Stat.missionsFinished] = 2 and an increment of 50
-			// the price is 6 * (3 * 50) = 900. The int cast truncates any fraction.
+			// The price grows with Stat.missionsFinished. For example, with missionsFinished = 2 and
+			// an increment of 50 the price is 6 * (3 * 50) = 900. The int cast truncates any fraction.
 			askingPrice = (int)(6 * ((MissionManager.stats[(int)Stat.missionsFinished] + 1) * missionManager.missionCoinsIncrement));
 			// The price stays in askingPrice because SkipMission deducts it later, once the player
 			// confirms.
@@ -368,8 +368,8 @@ public partial class GUI_Control : MonoBehaviour
 	public virtual void ApplyFinishStats()
 	{
 		numberOfContinues = 0;
-		// stats[(int)Stat.survivedLocal] must be set before it is added into stats[(int)Stat.survivedTotal] below, otherwise the previous
-		// run's time would be counted.
+		// Stat.survivedLocal must be set before it is added into Stat.survivedTotal below, otherwise
+		// the previous run's time would be counted.
 		MissionManager.stats[(int)Stat.survivedLocal] = playTime;
 		MissionManager.stats[(int)Stat.totalPlaythroughs] += 1;
 		if (!gameplay.isBoss)

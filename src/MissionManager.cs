@@ -180,10 +180,10 @@ public class MissionManager : MonoBehaviour
 			missionLabels.Add(((UILabel)oneLabelObj.GetComponent(typeof(UILabel))));
 		}
 		
-		// Creates 61 slots (indices 0..60). The code indexes up to stats[(int)Stat.destroyedBoss_3_Total] for the third boss
-		// flag, so this count must cover that index. SaveStats and LoadMissions pair slot i with
-		// the i-th name of the Stat enum.
-		for (int statsNo = 0; (statsNo <= 60); statsNo++)
+		// Creates one slot for each Stat name. The code indexes up to Stat.destroyedBoss_3_Total for
+		// the third boss flag, so this count must cover that index. SaveStats and LoadMissions pair
+		// slot i with the i-th name of the Stat enum.
+		for (int statsNo = 0; (statsNo < (int)Stat.NumberOfElements); statsNo++)
 		{
 			stats.Add(0);
 		}
@@ -274,8 +274,8 @@ public class MissionManager : MonoBehaviour
 		{
 			SaveStats();
 			SaveMissions();
-			// stats[(int)Stat.lastMission] is the index of the last mission handed out. Weapon unlocks are keyed to
-			// that index, not to the completed count in stats[(int)Stat.missionsFinished].
+			// Stat.lastMission is the index of the last mission handed out. Weapon unlocks are keyed to
+			// that index, not to the completed count in Stat.missionsFinished.
 			CheckWeaponUnlock(Mathf.RoundToInt(stats[(int)Stat.lastMission]));
 			
 			// The shop info shows only after more than three playthroughs since shopShownLastTime,
@@ -313,8 +313,8 @@ public class MissionManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Order matters here. Finish every mission (which bumps stats[(int)Stat.missionsFinished]), then update the rank, then
-	/// start replacements, then redraw, then animate. Coins are added only at the end, so one total
+	/// Order matters here. Finish every mission (which bumps Stat.missionsFinished), then update the
+	/// rank, then start replacements, then redraw, then animate. Coins are added only at the end, so one total
 	/// is banked and saved.
 	/// </summary>
 	public virtual IEnumerator FinishAndGetNewMission(List<int> missionsToChange)
@@ -389,8 +389,8 @@ public class MissionManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// missionToFinish is 1-based. stats[(int)Stat.missionsFinished] goes up before the reward is worked out, so the payout
-	/// uses the new completed count. For example, the 5th completion with an increment of 10 pays
+	/// missionToFinish is 1-based. Stat.missionsFinished goes up before the reward is worked out, so
+	/// the payout uses the new completed count. For example, the 5th completion with an increment of 10 pays
 	/// 50 coins.
 	/// </summary>
 	public virtual IEnumerator FinishMission(int missionToFinish, bool skipping)
@@ -432,8 +432,8 @@ public class MissionManager : MonoBehaviour
 			MissionManager.stats[(int)Stat.destroyedBoss_3_Total] = 1;
 		}
 		
-		// A skipped mission still counts toward stats[(int)Stat.missionsFinished] and the boss flags, but it pays no coins
-		// and shows no coin effect.
+		// A skipped mission still counts toward Stat.missionsFinished and the boss flags, but it pays
+		// no coins and shows no coin effect.
 		if (!skipping)
 		{
 			temporaryCoins += coinsGained;
@@ -521,8 +521,8 @@ public class MissionManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// missionToStart is 1-based. stats[(int)Stat.lastMission] moves forward to the next catalogue entry before that
-	/// entry is read.
+	/// missionToStart is 1-based. Stat.lastMission moves forward to the next catalogue entry before
+	/// that entry is read.
 	/// </summary>
 	public virtual void StartNewMissions(int missionToStart)
 	{
@@ -550,8 +550,9 @@ public class MissionManager : MonoBehaviour
 			guiControl.Unlock2PGame(true, true);
 		}
 		
-		// When stats[(int)Stat.missionsFinished] reaches the last catalogue index, all three slots are blocked and hidden.
-		// stats[(int)Stat.lastMission] is rolled back so it does not point past the catalogue.
+		// When Stat.missionsFinished reaches the last catalogue index, all three slots are blocked and
+		// hidden.
+		// Stat.lastMission is rolled back so it does not point past the catalogue.
 		if ((stats[(int)Stat.missionsFinished] == (MissionReader.allMissionsList.Count - 1)))
 		{
 			ShowAllMissionsComplete(true);
@@ -719,7 +720,7 @@ public class MissionManager : MonoBehaviour
 		}
 		else
 		{
-			// Example: nextBossAt 20 with stats[(int)Stat.missionsFinished] at 12 shows "COMPLETE 5 MORE".
+			// Example: nextBossAt 20 with Stat.missionsFinished at 12 shows "COMPLETE 5 MORE".
 			missionInfoText = (((("... COMPLETE ") + (nextBossAt - stats[(int)Stat.missionsFinished] - 3))) + (" MORE MISSIONS TO UNLOCK NEXT BOSS FIGHT ...     "));
 		}
 		
@@ -738,7 +739,7 @@ public class MissionManager : MonoBehaviour
 		
 		if ((stats[(int)Stat.missionsFinished] != (MissionReader.allMissionsList.Count - 1)))
 		{
-			// This repeats FinishMission's payout: the next completion pays (stats[(int)Stat.missionsFinished] + 1) *
+			// This repeats FinishMission's payout: the next completion pays (Stat.missionsFinished + 1) *
 			// increment.
 			missionInfoText += (((("... REWARD FOR COMPLETING NEXT MISSION: ") + ((stats[(int)Stat.missionsFinished] + 1) * missionCoinsIncrement))) + (" COINS! ...     "));
 		}
@@ -1327,7 +1328,7 @@ public class MissionManager : MonoBehaviour
 			float usedIcon;
 			
 			// A saved slot is restored only if it exists and is not blocked. Otherwise a fresh
-			// mission is started, which advances stats[(int)Stat.lastMission].
+			// mission is started, which advances Stat.lastMission.
 			if ((SecuredPlayerPrefs.HasKey("mission_1_goalMin") && !SecuredPlayerPrefs.GetBool("mission_1_blocked", false)))
 			{
 				missionNo = SecuredPlayerPrefs.GetFloat("mission_1_No", 0);
