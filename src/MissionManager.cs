@@ -898,14 +898,14 @@ public class MissionManager : MonoBehaviour
 			
 			// Only toWatch values 8..41 fall under the per-type naming below. Values at 7 or
 			// below, or 42 and up, use the branches above.
-			if ((!((active_Missions[i].toWatch <= 7)) && !((active_Missions[i].toWatch >= 42))))
+			if ((!((active_Missions[i].toWatch <= (int)Stat.enemiesDestroyedLocal)) && !((active_Missions[i].toWatch >= (int)Stat.destroyedBoss_1_Local))))
 			{
 				bool Total = true;
 				bool Local = true;
 				string enemyType = GetGoalTypeName(i);
 				
 				// Indices 17..25 and 34 and up are per-game. The rest of 8..41 are totals.
-				if ((((active_Missions[i].toWatch > 16) && (active_Missions[i].toWatch < 26))) || (active_Missions[i].toWatch > 33))
+				if ((((active_Missions[i].toWatch > (int)Stat.airplanesDestroyedTotal) && (active_Missions[i].toWatch < (int)Stat.destroyedDefaultTotal))) || (active_Missions[i].toWatch > (int)Stat.destroyedTorpedoTotal))
 				{
 					Total = false;
 				}
@@ -923,7 +923,7 @@ public class MissionManager : MonoBehaviour
 					active_Missions[i].isTotal = 0;
 				}
 				
-				if ((active_Missions[i].toWatch <= 25))
+				if ((active_Missions[i].toWatch <= (int)Stat.airplanesDestroyedLocal))
 				{
 					Local = true;
 				}
