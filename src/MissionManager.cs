@@ -415,7 +415,7 @@ public class MissionManager : MonoBehaviour
 		int coinsGained = (int)((MissionManager.stats[(int)Stat.missionsFinished] * missionCoinsIncrement));
 		
 		// A boss reward applies only when the finished mission's number equals a boss_N_at. It
-		// also sets that boss's defeated flag in stats[58..60].
+		// also sets that boss's defeated flag in Stat.destroyedBoss_1_Total to destroyedBoss_3_Total.
 		if ((Mathf.RoundToInt(active_Missions[missionIndex].missionNo) == boss_1_at))
 		{
 			coinsGained += boss_1_reward;
